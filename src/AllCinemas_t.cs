@@ -1,0 +1,4 @@
+public enum AllCinemas_t
+{
+	NONE = 0,
+}

@@ -1,0 +1,4 @@
+public enum AnimLoopType {
+	Repeat,
+	PingPong,		
+}

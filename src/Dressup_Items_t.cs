@@ -1,0 +1,4 @@
+public enum Dressup_Items_t {
+
+	NONE = 0,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+enum GameMode
+{
+	Normal,
+	TimeMode,
+	HardMode,
+};

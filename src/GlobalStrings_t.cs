@@ -1,0 +1,4 @@
+public enum GlobalStrings_t {
+
+	NONE = 0,
+}

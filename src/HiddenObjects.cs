@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// Clickable hidden object. Adds PointValue to the saved chapter score, hands the object to the
+/// game for the fly-to-bar animation, and optionally grants an inventory item.
+/// </summary>
+public class HiddenObjects : HotSpot 
+{
+	public HiddenObjectGame theGame;
+	public GameObject dragObj;
+	public GameObject hintObj;
+	public bool Multitouch;
+	public bool Required;
+	public bool Disabled;
+	public int PointValue = 100;
+	public string objGUID = System.Guid.NewGuid().ToString();
+	public Inventory_Items_t InvItem;
+	
+	private int currentScore;
+
+	/// <summary>
+	/// In multiplayer, Multitouch and Required objects are turned into Disabled ones, so
+	/// ConstructPrefab skips them when filling the list.
+	/// </summary>
+	public void Awake()
+	{
+		if(SceneController.instance.Multiplayer)
+		{
+			if(Multitouch)
+			{
+				Multitouch = false;
+				Disabled = true;
+			}
+			if(Required)
+			{
+				Required = false;
+				Disabled = true;
+			}
+		}
+	}
+	
+	public void Start()
+	{
+		if(dragObj == null)
+		{
+			string name = gameObject.name;
+			
+			// Falls back to a scene object named after this one with "_U" appended as the thing
+			// that flies to the bar.
+			dragObj = GameObject.Find(name + "_U");
+		}
+	}
+	
+	protected  override bool ClickActionSubclass(ref POINTER_INFO ptr)
+	{
+		Debug.Log(ptr.camera);
+		// currentScore is only read in the else branch, so on the first scoring click it keeps its
+		// previous value when copied to the player score below.
+		if(GameSave.GetChapterInt("chapterScore") == 0)
+		{
+			GameSave.SetChapterInt("chapterScore", PointValue);
+		}
+		else
+		{
+			currentScore = GameSave.GetChapterInt("chapterScore");
+			GameSave.SetChapterInt("chapterScore", currentScore + PointValue);
+		}
+		Debug.Log ("Current Score is " + GameSave.GetChapterInt("chapterScore"));
+		theGame.Click(this, ref ptr);
+
+		if(InvItem != Inventory_Items_t.NONE)
+		{
+			InventoryController.instance.AddToInventory(InvItem);
+			InventoryController.instance.TextBar.Hide(true,true);
+		}
+		
+		if(SceneController.instance.Multiplayer)
+		{
+			// The camera that received the tap decides the player: "Main Camera02" scores for
+			// player 1, "Main Camera01" for player 2.
+			if(ptr.camera.name == "Main Camera02")
+			{
+				Debug.Log ("Adding to player 1");
+				theGame.Player1Score = currentScore;
+				InventoryController.instance.Score[0].Text = currentScore.ToString();
+			}
+			else if(ptr.camera.name == "Main Camera01")
+			{
+				Debug.Log ("Adding to player 2");
+				theGame.Player2Score = currentScore;
+				InventoryController.instance.Score[1].Text = currentScore.ToString();
+			}
+		}
+		return true;
+	}
+}

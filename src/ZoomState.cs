@@ -1,0 +1,4 @@
+public enum ZoomState {
+
+	NONE = 0, Enable, Disable, Reset
+}

@@ -1,0 +1,10 @@
+public enum iTweenFSMType {
+	all,
+	move,
+	rotate,
+	scale,
+	shake,
+	position,
+	value,
+	look,
+}

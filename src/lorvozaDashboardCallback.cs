@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no code. Any use depends only on its type being present on an object.
+/// </summary>
+public class lorvozaDashboardCallback : MonoBehaviour {
+}

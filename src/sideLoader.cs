@@ -1,0 +1,62 @@
+using UnityEngine;
+using System.IO;
+
+public class sideLoader : MonoBehaviour
+{
+
+    public SpriteText progressPercentage;
+    public UIProgressBar progressBar;
+    public ShowHide infoBox;
+    public bool bDownloading;
+    public SpriteText availableSpace;
+    public UnityEngine.Object TitleScreen;
+    private WWW download;
+
+    void Start()
+    {
+        download = WWW.LoadFromCacheOrDownload("http://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d", 3);
+
+        DriveInfo[] allDrives = DriveInfo.GetDrives();
+
+        foreach(DriveInfo d in allDrives)
+        {
+            Debug.Log(d.AvailableFreeSpace / 1024 / 1024);
+
+            string str = ((d.AvailableFreeSpace / 1024 / 1024)).ToString();
+
+            availableSpace.Text = str;
+        }
+
+    }
+
+    void Update()
+    {
+        if (bDownloading && Application.internetReachability != NetworkReachability.NotReachable)
+        {
+
+            if (download.isDone == false)
+            {
+                progressBar.Value = download.progress;
+
+                float downloadValue = download.progress * 100;
+
+                int i = (int)downloadValue;
+
+                progressPercentage.Text = i.ToString();
+
+            }else{
+
+                Application.LoadLevel(TitleScreen.name);
+            }
+        }
+    }
+
+    void displayInfo()
+    {
+    }
+
+    void proccedToDownload()
+    {
+        bDownloading = true;
+    }
+}
