@@ -70,7 +70,7 @@ public class ActionOnHelper {
 	/// go is the object whose PackedSprite and Animation are played. textBox is handed on to
 	/// ShowString.
 	/// </summary>
-	public void RunAction(GameObject go, DialogBox textBox)
+	public void RunAction(GameObject go, DialogBox textBox = null)
 	{
 		// Removal runs before addition, so a state named in both ends up present.
 		if(RemoveState.State != States_t.NONE)
@@ -93,7 +93,7 @@ public class ActionOnHelper {
 		}
 		if(Show_String != null)
 		{
-			if(Show_String.scene_item != Scene_items_t.NONE)
+			if(Show_String.scene_item != Scene_Items_t.NONE)
 			{
 				ChapterData.instance.ShowString(textBox, Show_String.scene_item, Show_String.StringAction, Inventory_Items_t.NONE);
 			}

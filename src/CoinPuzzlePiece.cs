@@ -30,7 +30,7 @@ public class CoinPuzzlePiece : HotSpot
 	/// </summary>
 	protected override bool ClickActionSubclass(ref POINTER_INFO ptr)
 	{
-		if (State == CoinPuzzlePieceState.NONE) return false;
+		if (State == CoinPuzzlePieceState.empty) return false;
 		theGame.Click(this);
 		return true;
 	}

@@ -54,7 +54,7 @@ public class CutScene : MonoBehaviour {
 	/// Row layout: key, then one text per column; each line gets the fixed 20 s duration.
 	/// </summary>
 	void ReadCutSceneCSV(int curObj ) {
-		if (CurrentSequence[curObj] == CinemaSquences_t.none ) {
+		if (CurrentSequence[curObj] == CinemaSquences_t.NONE ) {
 			return;
 		}
 		CinemaSquences_t csq = CurrentSequence[curObj];

@@ -517,7 +517,7 @@ internal class GameSave : MonoBehaviour
         return list;
     }
 
-    public static int GetChapterInt(string key, int val)
+    public static int GetChapterInt(string key, int val = 0)
     {
         return PlayerPrefs.GetInt(instance.PrefKey + key, val);
     }

@@ -70,7 +70,7 @@ public class HiddenObjects : HotSpot
 
 		if(InvItem != Inventory_Items_t.NONE)
 		{
-			InventoryController.instance.AddToInventory(InvItem);
+			InventoryController.instance.AddToInventory(InvItem, 1);
 			InventoryController.instance.TextBar.Hide(true,true);
 		}
 		

@@ -256,7 +256,7 @@ public class HotSpot : MonoBehaviour, IUIObject
 				{										
 					// Text shows whenever the conditions pass, even if ClickActionSubclass2 then
 					// blocks the actions.
-					if (scene_item != Scene_Items_t.UNDEFINED)
+					if (scene_item != Scene_Items_t.NONE)
 					{
 						ChapterData.instance.ShowString(TextBox, scene_item, clickStringAction, Inventory_Items_t.NONE);
 					}

@@ -97,7 +97,7 @@ public class ShowHide : MonoBehaviour {
         }
     }
 
-    public void Show(bool bFade, bool bRunActions = true)
+    public void Show(bool bFade = false, bool bRunActions = true)
     {
         if(bubbleText != null)
         {
@@ -128,7 +128,7 @@ public class ShowHide : MonoBehaviour {
             theMiniGame.ShowMiniGame();
     }
 
-    public void Hide(bool bFade, bool bRunActions = true)
+    public void Hide(bool bFade = false, bool bRunActions = true)
     {
         if (Delay <= 0.0f)
             HideInternal(bFade, bRunActions);

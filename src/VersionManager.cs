@@ -56,7 +56,7 @@ public class VersionManager : MonoBehaviour
 
         DontDestroyOnLoad(this.gameObject);
 
-        if(CurrentPlatform == Platform_t.NULL)
+        if(CurrentPlatform == Platform_t.NONE)
             CurrentPlatform = Platform_t.Nook_Full;
         ReadPlatformCSV();
 
