@@ -1,0 +1,216 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J15 platform configuration and links, J16 pay wall and unlock, J17 achievements.
+public class StoreTests : GameTest
+{
+	static readonly string[] Keys = { "ProductID", "SupportPage", "PrivacyPolicy", "MoreGames", "IAPPurchaseID", "FlurryID", "TermsOfService" };
+
+	// The platform CSV: a header row, then one row per key whose cell in column n reads key+n.
+	static TextAsset PlatformCsv() => Csv("PlatformCSV", new[] { string.Join(",", Enum.GetNames(typeof(Platform_t))) }
+		.Concat(Keys.Select(k => k + string.Concat(Enumerable.Range(1, 10).Select(i => "," + k + i)))).ToArray());
+
+	// The persistent managers and the scene's GameSave (inside a Build or a scene builder).
+	static VersionManager Managers(Platform_t p)
+	{
+		var vm = Make("VersionManager", Vector3.zero, typeof(VersionManager)).GetComponent<VersionManager>();
+		vm.CurrentPlatform = p;
+		vm.PlatformCSV = PlatformCsv();
+		var am = Make("Achievements", Vector3.zero, typeof(AchievementManager)).GetComponent<AchievementManager>();
+		am.PlayPhoneMgr = Engine.CreatePrefab("PlayPhoneMgr");
+		am.GameCircleMgr = Engine.CreatePrefab("GameCircleMgr");
+		am.GameCircleAchievements = Enumerable.Range(0, 14).Select(i => "a" + i).ToArray();
+		am.AmazonFreePrefix = "free.";
+		am.AmazonFullPrefix = "full.";
+		Make("GameSave", Vector3.zero, typeof(GameSave));
+		return vm;
+	}
+
+	static HotSpot Button(string name, float x, float y = 0) => Box(name, new Vector3(x, y, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
+	static ShowHide Panel(string name, bool visible)
+	{
+		var s = Make(name, new Vector3(0, 0, 50), typeof(ShowHide)).GetComponent<ShowHide>();
+		s.Visible = visible;
+		s.Positional = false;
+		return s;
+	}
+
+	// Loads Main_Menu as the loader does: the managers, the title menu with its buttons, the upsell screen.
+	static TitleManager MainMenu(Platform_t p, Action<VersionManager> setup = null)
+	{
+		TitleManager tm = null;
+		Engine.RegisterScene("Main_Menu", () =>
+		{
+			UI(MainCamera());
+			var vm = Managers(p);
+			setup?.Invoke(vm);
+			tm = Make("TitleManager", Vector3.zero, typeof(TitleManager)).GetComponent<TitleManager>();
+			var b = tm.LORVOZAButtons = new LORVOZAItems();
+			b.TellAFriend = Button("TellAFriend", -4);
+			b.MoreGames = Button("MoreGames", -2);
+			b.Support = Button("Support", 0);
+			b.PrivacyPolicy = Button("Privacy", 2);
+			b.ToS = Button("ToS", 4);
+			b.PurchaseGame = Button("Buy", 0, -3);
+			b.UpgradeButton = Panel("Upgrade", true);
+			b.TrophiesButton = Box("Trophies", new Vector3(0, 3, 0));
+			tm.UpsellScreen = Panel("Upsell", true);
+		});
+		Application.LoadLevel("Main_Menu");
+		Engine.Run(0.2f);
+		return tm;
+	}
+
+	[Fact]
+	public void FirstLaunchOnAFreeEditionRestoresNothingAndStaysLocked()
+	{
+		var tm = MainMenu(Platform_t.Google_Free);
+		Assert.Equal(1, PlayerPrefs.GetInt("launch_count"));
+		Assert.Equal(1, PlayerPrefs.GetInt("firstLaunch"));
+		Assert.Equal(1, HasOffers.StartCount);
+		Assert.Equal("FlurryID1", FlurryAndroid.SessionKey);
+		Assert.Contains("FirstLaunch", FlurryAndroid.Events);
+		Assert.Equal(1, IABAndroid.RestoreCount);
+		Assert.Empty(IABAndroid.Purchases);
+		Assert.False(tm.UpsellScreen.Visible);
+		Assert.True(tm.LORVOZAButtons.UpgradeButton.Visible);
+		Assert.False(tm.LORVOZAButtons.TrophiesButton.active);
+
+		Tap(tm.LORVOZAButtons.PurchaseGame.gameObject);
+		Assert.Equal(new[] { "nc_full_google_unlock" }, IABAndroid.Purchases);
+		Assert.Equal(0, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData(Platform_t.Google_Full)]
+	[InlineData(Platform_t.NONE)] // left unset: read as Nook_Full
+	public void AFullEditionUnlocksAtTheTitle(Platform_t p)
+	{
+		VersionManager vm = null;
+		var tm = MainMenu(p, v => vm = v);
+		Assert.Equal(1, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
+		Assert.False(tm.LORVOZAButtons.UpgradeButton.Visible);
+		Assert.Equal("FlurryID" + (int)vm.CurrentPlatform, FlurryAndroid.SessionKey);
+		Assert.Empty(IABAndroid.InitKeys);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData(Platform_t.Google_Free, 1)]
+	[InlineData(Platform_t.iPad_Full, 10)]
+	[InlineData(Platform_t.NONE, 6)]
+	public void ThePlatformReadsItsOwnColumnOfTheCsv(Platform_t p, int column)
+	{
+		VersionManager vm = null;
+		Engine.Build(() => vm = Managers(p));
+		Assert.Equal(new[] { vm.ProductID, vm.SupportPage, vm.PrivacyPolicy, vm.MoreGames, vm.ProductUpgrade, vm.FlurryID, vm.TermsOfService },
+			Keys.Select(k => k + column).ToArray());
+	}
+
+	[Fact]
+	public void TitleLinksOpenPagesMailAndLogEvents()
+	{
+		PlayerPrefs.SetInt("firstLaunch", 1);
+		var tm = MainMenu(Platform_t.Amazon_Free);
+		var b = tm.LORVOZAButtons;
+		Assert.True(b.TrophiesButton.active);
+		foreach (var h in new[] { b.TellAFriend, b.MoreGames, b.Support, b.PrivacyPolicy, b.ToS }) Tap(h.gameObject);
+
+		Assert.Single(EtceteraAndroid.EmailsComposed);
+		Assert.Equal(4, Engine.OpenedUrls.Count);
+		Assert.StartsWith("amzn://apps/android?s=", Engine.OpenedUrls[0]);
+		Assert.EndsWith("rn=1873", Engine.OpenedUrls[1]);
+		Assert.EndsWith("privacy.html", Engine.OpenedUrls[2]);
+		Assert.EndsWith("terms.html", Engine.OpenedUrls[3]);
+		Assert.Equal(new[] { "Tell a friend email activated", "Clicked on More Games", "Showed Support Page", "Showed Privacy Policy Page", "Showed Terms of Service" }, FlurryAndroid.Events);
+		Assert.Equal(100f, GameCircle.AchievementProgress["free.a8"]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void MoreGamesOfflineShowsAnAlertInstead()
+	{
+		PlayerPrefs.SetInt("firstLaunch", 1);
+		var tm = MainMenu(Platform_t.Google_Full);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Tap(tm.LORVOZAButtons.MoreGames.gameObject);
+		Assert.Empty(Engine.OpenedUrls);
+		Assert.Single(EtceteraAndroid.Alerts);
+		Assert.Empty(GameCircle.AchievementProgress); // only Amazon submits
+	}
+
+	// A chapter scene with a one-item SequencePickup whose win runs FreemiumCheck.CheckPurchase, the
+	// pay wall "upsell" and its buy button, and the story sequence "Blocker_EndScene" waiting for the signal.
+	class Chapter { public GameObject item, buy; public ShowHide payWall, story; }
+	static Chapter PickupChapter(Platform_t p)
+	{
+		var c = new Chapter();
+		Engine.Build(() =>
+		{
+			UI(MainCamera());
+			Managers(p);
+			var nh = Make("NoHint", Vector3.zero, typeof(NoHint)).GetComponent<NoHint>();
+			nh.noHintCover = Make("Cover", Vector3.zero).transform;
+			c.item = Box("Item", new Vector3(-3, 0, 0), 1f, typeof(SequencePickupObject), typeof(ShowHide));
+			var sh = c.item.GetComponent<ShowHide>();
+			sh.Visible = true; sh.ShowPos = new Vector3(-3, 0, 0); sh.HidePos = new Vector3(100, 0, 0);
+			var game = Make("Pickup", Vector3.zero, typeof(SequencePickup), typeof(FreemiumCheck));
+			var sp = game.GetComponent<SequencePickup>();
+			sp.OrderedItems = new[] { c.item };
+			sp.ActiveOnStart = true;
+			sp.dontShowText = true;
+			var fc = game.GetComponent<FreemiumCheck>();
+			sp.ActionsOnWin = new ActionOnHelper { reflectTo = fc, methodName = "CheckPurchase" };
+			c.payWall = fc.PayWall = Panel("upsell", false);
+			c.buy = Box("BuyButton", new Vector3(3, 0, 0), 1f, typeof(HotSpot));
+			fc.PurchaseButton = c.buy.GetComponent<HotSpot>();
+			c.story = Panel("Comic1", false);
+			var seq = Make("Blocker_EndScene", Vector3.zero, typeof(Talk_Bubble_Sequences)).GetComponent<Talk_Bubble_Sequences>();
+			seq.showComicPieces = new[] { c.story };
+			seq.waitForTheSignal = true;
+			fc.theSequence = seq;
+		});
+		Engine.Step();
+		Tap(c.item);
+		Engine.Run(0.5f);
+		return c;
+	}
+
+	[Theory]
+	[InlineData(Platform_t.Google_Free, "nc_full_google_unlock")]
+	[InlineData(Platform_t.Amazon_Free, "nc_full_amazon_unlock")]
+	public void PayWallAfterAWinThenAPaidPurchaseUnlocksAndTheStoryGoesOn(Platform_t p, string sku)
+	{
+		var c = PickupChapter(p);
+		Assert.True(c.payWall.Visible);
+		Assert.False(c.story.Visible);
+
+		Tap(c.buy); // not paid: the store answers with its failure event
+		Engine.Run(0.5f);
+		Assert.Equal(0, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
+		Assert.True(c.payWall.Visible);
+		Assert.False(c.story.Visible);
+
+		IABAndroid.SetPaid(sku);
+		AmazonIAP.SetPaid(sku);
+		Tap(c.buy);
+		Engine.Run(0.5f);
+		Assert.Equal(1, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
+		Assert.False(c.payWall.Visible);
+		Assert.True(c.story.Visible);
+		Assert.Equal(2, IABAndroid.Purchases.Count + AmazonIAP.PurchaseRequests.Count);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void AFullEditionSkipsThePayWall()
+	{
+		var c = PickupChapter(Platform_t.Google_Full);
+		Assert.False(c.payWall.Visible);
+		Assert.True(c.story.Visible);
+		Assert.Empty(Engine.Errors);
+	}
+}
