@@ -47,6 +47,12 @@ public class VersionManager : MonoBehaviour
     private void Awake()
     {
         useGUILayout=false;
+        // A copy from loading Main_Menu again goes at once, so store events and launch counts are not doubled.
+        if(instance != this)
+        {
+            DestroyImmediate(gameObject);
+            return;
+        }
         //Increment the number of times that the app has
         //been loaded
         if(PlayerPrefs.GetInt("launch_count")<7)

@@ -127,6 +127,8 @@ public class StoreTests : GameTest
 		Assert.EndsWith("terms.html", Engine.OpenedUrls[3]);
 		Assert.Equal(new[] { "Tell a friend email activated", "Clicked on More Games", "Showed Support Page", "Showed Privacy Policy Page", "Showed Terms of Service" }, FlurryAndroid.Events);
 		Assert.Equal(100f, GameCircle.AchievementProgress["free.a8"]);
+		tm.SendMessage("ShowAchievements");
+		Assert.Equal(1, GameCircle.OverlayShown);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -212,5 +214,102 @@ public class StoreTests : GameTest
 		Assert.False(c.payWall.Visible);
 		Assert.True(c.story.Visible);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ReturningToTheMenuKeepsOneVersionManagerAndOneBuy()
+	{
+		PlayerPrefs.SetInt("firstLaunch", 1);
+		MainMenu(Platform_t.Google_Free);
+		Engine.RegisterScene("Chapter_01", () => { });
+		Application.LoadLevel("Chapter_01");
+		Engine.Run(0.2f);
+		Application.LoadLevel("Main_Menu");
+		Engine.Run(0.2f);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(VersionManager)));
+		Assert.Equal(1, PlayerPrefs.GetInt("launch_count"));
+		Assert.Equal(1, HasOffers.StartCount);
+		Tap(GameObject.Find("Buy"));
+		Assert.Single(IABAndroid.Purchases);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void KindleTabletsGetTheirOrientationFlipped()
+	{
+		Engine.Build(() => Managers(Platform_t.Amazon_Full));
+		BuildAndroid.MANUFACTURER = "Amazon"; BuildAndroid.MODEL = "KFTT";
+		try
+		{
+			Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
+			Engine.Step();
+			Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
+		}
+		finally { BuildAndroid.MANUFACTURER = BuildAndroid.MODEL = null; }
+		Engine.Step();
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+	}
+
+	// J17: the ending scene submits 1, then 3 without a hint and 2 (a second later) without a skip.
+	[Theory]
+	[InlineData(false, "full.a1,full.a2,full.a3")]
+	[InlineData(true, "full.a1")]
+	public void TheEndingSubmitsItsAchievements(bool skippedAndHinted, string expected)
+	{
+		Engine.Build(() => Managers(Platform_t.Amazon_Full));
+		Engine.Step();
+		Assert.True(GameCircle.Initialized);
+		Assert.NotNull(GameObject.Find("GameCircleMgr(Clone)"));
+		if (skippedAndHinted)
+		{
+			PlayerPrefs.SetInt("_Default_skipused", 1);
+			PlayerPrefs.SetInt("_Default_hintused", 1);
+		}
+		Engine.Build(() => Make("Ending", Vector3.zero, typeof(EndingAchievements)));
+		Engine.Run(1.2f);
+		Assert.Equal(expected, string.Join(",", GameCircle.AchievementProgress.Keys.OrderBy(k => k)));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TwoTvsAndTheVacuumSubmitTheirAchievements()
+	{
+		GameObject tv1 = null, tv2 = null, vac = null;
+		Engine.Build(() =>
+		{
+			Managers(Platform_t.Amazon_Free);
+			tv1 = Make("TV1", Vector3.zero, typeof(Tvs));
+			tv2 = Make("TV2", Vector3.zero, typeof(Tvs));
+			vac = Make("Vacuum", Vector3.zero, typeof(Vaccum));
+		});
+		Engine.Step();
+		tv1.SendMessage("TVTapped");
+		tv1.SendMessage("TVTapped");
+		Assert.Empty(GameCircle.AchievementProgress);
+		tv2.SendMessage("TVTapped");
+		Assert.Equal(2, PlayerPrefs.GetInt("_Default_tvtotals"));
+		vac.SendMessage("VaccumeStarted");
+		Assert.Equal(new[] { "free.a12", "free.a13" }, GameCircle.AchievementProgress.Keys.OrderBy(k => k));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BulletAndHintCountersReachTheirThresholds()
+	{
+		Engine.Build(() => Managers(Platform_t.Amazon_Full));
+		Engine.Step();
+		PlayerPrefs.SetInt("_Default_totalbullets", 58);
+		var am = AchievementManager.instance;
+		am.SetupVariables();
+		am.BulletCount = 2;
+		am.Checkbullets();
+		Assert.Equal(new[] { "full.a7" }, GameCircle.AchievementProgress.Keys);
+		am.Checkbullets();
+		Assert.True(GameCircle.AchievementProgress.ContainsKey("full.a4"));
+		Assert.Equal(60, PlayerPrefs.GetInt("_Default_totalbullets"));
+		for (int i = 0; i < 5; i++) am.UpdateHints();
+		Assert.False(GameCircle.AchievementProgress.ContainsKey("full.a0"));
+		am.UpdateHints();
+		Assert.True(GameCircle.AchievementProgress.ContainsKey("full.a0"));
 	}
 }
