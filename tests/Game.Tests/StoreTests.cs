@@ -63,24 +63,27 @@ public class StoreTests : GameTest
 		return tm;
 	}
 
-	[Fact]
-	public void FirstLaunchOnAFreeEditionRestoresNothingAndStaysLocked()
+	[Theory]
+	[InlineData(Platform_t.Google_Free)]
+	[InlineData(Platform_t.Amazon_Free)]
+	public void FirstLaunchOnAFreeEditionBuysNothingAndStaysLocked(Platform_t p)
 	{
-		var tm = MainMenu(Platform_t.Google_Free);
+		var tm = MainMenu(p);
 		Assert.Equal(1, PlayerPrefs.GetInt("launch_count"));
 		Assert.Equal(1, PlayerPrefs.GetInt("firstLaunch"));
 		Assert.Equal(1, HasOffers.StartCount);
-		Assert.Equal("FlurryID1", FlurryAndroid.SessionKey);
+		Assert.Equal("FlurryID" + (int)p, FlurryAndroid.SessionKey);
 		Assert.Contains("FirstLaunch", FlurryAndroid.Events);
-		Assert.Equal(1, IABAndroid.RestoreCount);
-		Assert.Empty(IABAndroid.Purchases);
+		Assert.Equal(p == Platform_t.Google_Free ? 1 : 0, IABAndroid.RestoreCount);
+		Assert.Equal(p == Platform_t.Amazon_Free ? 1 : 0, AmazonIAP.ItemDataRequests.Count);
+		Assert.Empty(IABAndroid.Purchases.Concat(AmazonIAP.PurchaseRequests));
 		Assert.False(tm.UpsellScreen.Visible);
 		Assert.True(tm.LORVOZAButtons.UpgradeButton.Visible);
-		Assert.False(tm.LORVOZAButtons.TrophiesButton.active);
 
 		Tap(tm.LORVOZAButtons.PurchaseGame.gameObject);
-		Assert.Equal(new[] { "nc_full_google_unlock" }, IABAndroid.Purchases);
+		Assert.Single(IABAndroid.Purchases.Concat(AmazonIAP.PurchaseRequests));
 		Assert.Equal(0, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
+		Assert.True(tm.LORVOZAButtons.UpgradeButton.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -117,7 +120,15 @@ public class StoreTests : GameTest
 		var tm = MainMenu(Platform_t.Amazon_Free);
 		var b = tm.LORVOZAButtons;
 		Assert.True(b.TrophiesButton.active);
-		foreach (var h in new[] { b.TellAFriend, b.MoreGames, b.Support, b.PrivacyPolicy, b.ToS }) Tap(h.gameObject);
+		HotSpot logged = null;
+		Engine.Build(() =>
+		{
+			logged = Button("Options", 4, -3);
+			var fl = logged.gameObject.AddComponent<FlurryLogger>();
+			fl.EventName = "Opened options";
+			logged.ActionsOnClick = new ActionOnHelper { reflectTo = fl, methodName = "LogClickEvent" };
+		});
+		foreach (var h in new[] { b.TellAFriend, b.MoreGames, b.Support, b.PrivacyPolicy, b.ToS, logged }) Tap(h.gameObject);
 
 		Assert.Single(EtceteraAndroid.EmailsComposed);
 		Assert.Equal(4, Engine.OpenedUrls.Count);
@@ -125,7 +136,7 @@ public class StoreTests : GameTest
 		Assert.EndsWith("rn=1873", Engine.OpenedUrls[1]);
 		Assert.EndsWith("privacy.html", Engine.OpenedUrls[2]);
 		Assert.EndsWith("terms.html", Engine.OpenedUrls[3]);
-		Assert.Equal(new[] { "Tell a friend email activated", "Clicked on More Games", "Showed Support Page", "Showed Privacy Policy Page", "Showed Terms of Service" }, FlurryAndroid.Events);
+		Assert.Equal(new[] { "Tell a friend email activated", "Clicked on More Games", "Showed Support Page", "Showed Privacy Policy Page", "Showed Terms of Service", "Opened options" }, FlurryAndroid.Events);
 		Assert.Equal(100f, GameCircle.AchievementProgress["free.a8"]);
 		tm.SendMessage("ShowAchievements");
 		Assert.Equal(1, GameCircle.OverlayShown);
@@ -207,10 +218,13 @@ public class StoreTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact]
-	public void AFullEditionSkipsThePayWall()
+	[Theory]
+	[InlineData(Platform_t.Google_Full, 0)]
+	[InlineData(Platform_t.Google_Free, 1)] // bought before
+	public void AFullOrUnlockedEditionSkipsThePayWall(Platform_t p, int unlocked)
 	{
-		var c = PickupChapter(Platform_t.Google_Full);
+		PlayerPrefs.SetInt("GAMEUNLOCKED", unlocked);
+		var c = PickupChapter(p);
 		Assert.False(c.payWall.Visible);
 		Assert.True(c.story.Visible);
 		Assert.Empty(Engine.Errors);
