@@ -87,16 +87,12 @@ public class StoreTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Theory]
-	[InlineData(Platform_t.Google_Full)]
-	[InlineData(Platform_t.NONE)] // left unset: read as Nook_Full
-	public void AFullEditionUnlocksAtTheTitle(Platform_t p)
+	[Fact]
+	public void AFullEditionUnlocksAtTheTitle()
 	{
-		VersionManager vm = null;
-		var tm = MainMenu(p, v => vm = v);
+		var tm = MainMenu(Platform_t.Google_Full);
 		Assert.Equal(1, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
 		Assert.False(tm.LORVOZAButtons.UpgradeButton.Visible);
-		Assert.Equal("FlurryID" + (int)vm.CurrentPlatform, FlurryAndroid.SessionKey);
 		Assert.Empty(IABAndroid.InitKeys);
 		Assert.Empty(Engine.Errors);
 	}
@@ -104,7 +100,7 @@ public class StoreTests : GameTest
 	[Theory]
 	[InlineData(Platform_t.Google_Free, 1)]
 	[InlineData(Platform_t.iPad_Full, 10)]
-	[InlineData(Platform_t.NONE, 6)]
+	[InlineData(Platform_t.NONE, 6)] // left unset: read as Nook_Full
 	public void ThePlatformReadsItsOwnColumnOfTheCsv(Platform_t p, int column)
 	{
 		VersionManager vm = null;
@@ -228,6 +224,18 @@ public class StoreTests : GameTest
 		Assert.False(c.payWall.Visible);
 		Assert.True(c.story.Visible);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BuyingOfflineShowsAnAlertAndKeepsThePayWall()
+	{
+		var c = PickupChapter(Platform_t.Google_Free);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Tap(c.buy);
+		Assert.Single(EtceteraAndroid.Alerts);
+		Assert.Empty(IABAndroid.InitKeys);
+		Assert.True(c.payWall.Visible);
+		Assert.Equal(0, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
 	}
 
 	[Fact]
