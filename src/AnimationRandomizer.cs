@@ -24,7 +24,7 @@ public class AnimationRandomizer : MonoBehaviour {
 	{
 		if(!CurrentObject.IsAnimating())
 		{
-			int ran = UnityEngine.Random.Range(0, RandomRange - 1);
+			int ran = UnityEngine.Random.Range(0, RandomRange + 1);
 			
 			int curPos = 0;
 			

@@ -48,7 +48,7 @@ public class SuperDuperTexturedButton : HotSpot {
 			{
 				if(!bTracking)
 					UnpressedToPressed();
-				if(bTracking)
+				else
 					PressedToUnpressed();
 				ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
 			}
