@@ -599,6 +599,7 @@ public class InventoryController : MonoBehaviour {
 	    position.y = slot.y;
 	    inv.Swatch.transform.position = position;
 	    inv.Count = inv.Count - numToRemove;
+	    ChapterData.instance.NotifyInventoryChanged(inv.ID);
 	} else {
 	    // fade it away
 	    m_fadeAnim = new FadeOut(inv.Swatch, 0.5f, false, false, RemoveFromInventoryHelper, found );
