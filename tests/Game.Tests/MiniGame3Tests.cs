@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -126,6 +127,60 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.False(lift.Visible);
 		Tap(game.buttons[0]);
 		Assert.True(lift.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// A gear the player drags by its hotspot (the prefab wires the press to Dragger.StartDrag).
+	GearPiece Gear(Vector3 pos, Transform pivot, int auto = 0)
+	{
+		var go = Box("Gear", pos, 45, typeof(HotSpot), typeof(Dragger), typeof(GearPiece));
+		go.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+		go.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = go.GetComponent<Dragger>(), methodName = "StartDrag" };
+		go.GetComponent<Dragger>().DropBackOnFail = false;
+		var g = go.GetComponent<GearPiece>();
+		g.winningPiece = pivot; g.autoRotationDirection = auto;
+		return g;
+	}
+
+	void DragTo(GameObject go, Vector3 world)
+	{
+		var from = Cam.WorldToScreenPoint(go.transform.position);
+		var to = Cam.WorldToScreenPoint(world) - new Vector3(0, Inv.GetXOffset(), 0);
+		Input.SetPointer(0, from, true); Engine.Step();
+		for (int i = 1; i <= 4; i++) { Input.SetPointer(0, Vector3.Lerp(from, to, i / 4f), true); Engine.Step(); }
+		Input.SetPointer(0, to, false); Engine.Step();
+	}
+
+	[Fact]
+	public void M29_GearsDraggedOntoTheirPivotsTurnTogetherAndWin()
+	{
+		DraggerManager game = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			game = Frame<DraggerManager>(typeof(ShowHide));
+			game.GetComponent<ShowHide>().Visible = true;
+			Cam.orthographicSize = 100;
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.whenPuzzleDone = new ActionOnHelper { ShowObjects = new[] { done } };
+			game.validPivots = new[] { Make("P0", new Vector3(-40, 0, 0)), Make("P1", Vector3.zero), Make("P2", new Vector3(40, 0, 0)) };
+			game.gearPieces = new[] { Gear(new Vector3(-80, 0, 0), null, 1) }
+				.Concat(game.validPivots.Select((p, i) => Gear(new Vector3(i * 60 - 60, -60, 0), p.transform))).ToArray();
+		});
+		Engine.Run(0.5f);
+		var g = game.gearPieces;
+		DragTo(g[2].gameObject, new Vector3(30, 40, 0));
+		Assert.False(g[2].attached);
+		Engine.Run(0.6f);
+		Assert.True(Vector3.Distance(new Vector3(0, -60, 0), g[2].transform.position) < 0.01f);
+		DragTo(g[1].gameObject, new Vector3(-35, 5, 0));
+		Assert.True(new Vector3(-40, 0, 0) == g[1].transform.position);
+		Assert.True(g[1].rotating);
+		DragTo(g[2].gameObject, new Vector3(5, 5, 0));
+		Assert.False(done.Visible);
+		DragTo(g[3].gameObject, new Vector3(45, 5, 0));
+		Assert.True(g[3].rotating);
+		Assert.True(done.Visible);
 		Assert.True(Won(game));
 		Assert.Empty(Engine.Errors);
 	}
