@@ -68,7 +68,15 @@ namespace UnityEngine
 				var v = f.GetValue(o);
 				if (v == null) f.SetValue(o, v = CopyField(f, o, new Dictionary<object, object>(), false, depth));
 				if (depth < 6 && v != null && !(v is Object) && !(v is string) && !v.GetType().IsValueType)
-					if (v is IList l) { foreach (var x in l) if (x != null && !(x is Object) && !(x is string) && !x.GetType().IsValueType) FillNulls(x, depth + 1); }
+					if (v is IList l)
+					{
+						var et = v.GetType().IsArray ? v.GetType().GetElementType() : v.GetType().GetGenericArguments()[0];
+						for (int i = 0; i < l.Count; i++)
+						{
+							if (l[i] == null && Plain(et) && !typeof(Object).IsAssignableFrom(et) && et != typeof(string)) l[i] = New(et);
+							if (l[i] != null && !(l[i] is Object) && !(l[i] is string) && !l[i].GetType().IsValueType) FillNulls(l[i], depth + 1);
+						}
+					}
 					else FillNulls(v, depth + 1);
 			}
 		}

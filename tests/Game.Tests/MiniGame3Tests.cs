@@ -184,4 +184,119 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.True(Won(game));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void M34_AlleyGearChainTurnsOnceEveryPointHoldsAPiece()
+	{
+		L14_DraggerManager game = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			Chapter();
+			Cam.orthographicSize = 100;
+			game = Make("Alley", Vector3.zero, typeof(L14_DraggerManager)).GetComponent<L14_DraggerManager>();
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.whenPuzzleDone = new ActionOnHelper { ShowObjects = new[] { done } };
+			game.validPoints = new[] { Make("P0", new Vector3(-40, 0, 0)), Make("P1", new Vector3(0, 0, 0)) };
+			game.otherPieces = new[] { -80, -60, 60 }.Select(x =>
+			{
+				var go = Box("Piece", new Vector3(x, x == -80 ? 0 : -60, 0), 45, typeof(HotSpot), typeof(Dragger), typeof(L14_Construction_Site_Alley));
+				go.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+				go.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = go.GetComponent<Dragger>(), methodName = "StartDrag" };
+				go.GetComponent<Dragger>().DropBackOnFail = false;
+				go.GetComponent<Dragger>().ActionOnDrop = new ActionOnHelper { reflectTo = game, methodName = "OnDrop" };
+				var p = go.GetComponent<L14_Construction_Site_Alley>();
+				p.autoRotation = x == -80;
+				return p;
+			}).ToArray();
+		});
+		Engine.Step();
+		var pieces = game.otherPieces;
+		DragTo(pieces[1].gameObject, new Vector3(-35, 5, 0));
+		Assert.True(pieces[1].rotating);
+		Assert.False(done.Visible);
+		DragTo(pieces[2].gameObject, new Vector3(5, 5, 0));
+		Assert.True(pieces[2].rotating);
+		Assert.True(done.Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M30_MismatchCounterSavesProgressAndClearsWhenAllAreFound()
+	{
+		L10_Item_Count count = null;
+		System.Action build = () => Engine.Build(() =>
+		{
+			Chapter();
+			Inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
+			count = Make("Compare", Vector3.zero, typeof(L10_Item_Count)).GetComponent<L10_Item_Count>();
+			count.totalItems = 2;
+			count.showThisStupidThingToo = Make("Panel", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			var diff = Box("Mismatch", Vector3.zero, 1, typeof(HotSpot));
+			diff.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = count, methodName = "ChangeItemsRemaining" };
+		});
+		build();
+		Engine.Run(0.5f);
+		Assert.Equal("0 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Tap(Vector3.zero);
+		Assert.Equal("1 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Engine.Reset();
+		PlayerPrefs.SetInt("_DefaultCh11compareItems", 1);
+		build();
+		Engine.Run(0.5f);
+		Assert.Equal(1, count.itemsFound);
+		Assert.Equal("1 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Tap(Vector3.zero);
+		Assert.Equal("", Inv.ObjectiveText.Text);
+		Assert.Equal(2, GameSave.GetChapterInt("compareItems"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M40_DressUpAddsTheWornStateAndTheGuardSeesTheDisguise()
+	{
+		ScreenToDressup screen = null; ShowHide item = null, right = null, worn = null, old = null;
+		Engine.Build(() =>
+		{
+			Chapter();
+			screen = Make("Dressup", new Vector3(0, 20, 0), typeof(ShowHide), typeof(ScreenToDressup)).GetComponent<ScreenToDressup>();
+			screen.GetComponent<ShowHide>().Positional = false;
+			item = Box("Hat", new Vector3(-2, 0, 0), 1, typeof(ShowHide), typeof(ScreenToDressupItem)).GetComponent<ShowHide>();
+			item.Visible = true; item.Positional = false;
+			item.transform.parent = Level.transform;
+			ShowHide Panel(string n) => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			right = Panel("HatRight"); worn = Panel("HatWorn"); old = Panel("OldCoat"); old.Visible = true;
+			screen.Items = new[] { Dressup_Items_t.NONE };
+			screen.RightSideItem = new[] { right }; screen.DressupItem = new[] { worn }; screen.HideItems = new[] { old };
+			screen.DressedStates = new[] { States_t.Comic_03 };
+			Box("Wear", new Vector3(2, 0, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = screen, methodName = "DressUp" };
+			Box("Close", new Vector3(2, 2, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = screen, methodName = "CloseWindow" };
+		});
+		Engine.Step();
+		Tap(item.gameObject);
+		Assert.False(item.Visible);
+		Assert.True(screen.GetComponent<ShowHide>().Visible && right.Visible);
+		Tap(new Vector3(2, 0, 0));
+		Assert.True(worn.Visible);
+		Assert.False(old.Visible);
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_03));
+		Tap(new Vector3(2, 2, 0));
+		Assert.False(screen.GetComponent<ShowHide>().Visible || right.Visible);
+
+		ShowHide[] arms = null;
+		Engine.Build(() =>
+		{
+			var guard = Make("Guard", Vector3.zero, typeof(GuardChecker)).GetComponent<GuardChecker>();
+			guard.WearableStates = new[] { States_t.Comic_03 };
+			arms = new[] { "Bare0", "Bare1", "Armored0", "Armored1" }.Select(n => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>()).ToArray();
+			guard.GuardArms = arms;
+			guard.PlayerPrefName = "guardFooled";
+			guard.Guards = new[] { "G0", "G1" }.Select(n => Make(n, Vector3.zero, typeof(StateMachineHotSpot)).GetComponent<StateMachineHotSpot>()).ToArray();
+			guard.Guards[1].scene_item = (Scene_Items_t)5;
+		});
+		Engine.Step();
+		Assert.True(arms[2].Visible && arms[3].Visible && !arms[0].Visible);
+		Assert.Equal(1, PlayerPrefs.GetInt("guardFooled"));
+		Assert.Equal("It is a brush", Heads.Text);
+		Assert.Empty(Engine.Errors);
+	}
 }
