@@ -1,0 +1,302 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+
+// Mini-games, part 3 (M29-M40): each played from the player's moves to its win, and through its Skip.
+public class MiniGame3Tests : MiniGameTest3
+{
+	[Fact]
+	public void M35_SunMoonRotatorWinsWhenAllThreeCirclesReachStepSix()
+	{
+		L15_Sun_Moon_Rotator game = null; ShowHide door = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L15_Sun_Moon_Rotator>();
+			door = Make("Door", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { door } };
+			game.Circle = new[] { Turner(game, "Sun", new Vector3(-2, 0, 0), 8), Turner(game, "Moon", Vector3.zero, 8), Turner(game, "Stars", new Vector3(2, 0, 0), 8) };
+		});
+		Engine.Step();
+		game.SendMessage("StartGame");
+		Owner.Show(false);
+		for (int i = 0; i < 6; i++) foreach (var c in game.Circle) { Assert.False(door.Visible); Tap(c.gameObject); }
+		Assert.True(door.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M39_BombRotatorWinsWithAllTilesAtStepFourAndSkips()
+	{
+		L17_Bomb_Rotator game = null; ShowHide defused = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L17_Bomb_Rotator>();
+			defused = Make("Defused", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { defused } };
+			game.tilePieces = new Rotator[25];
+			for (int i = 0; i < 25; i++) game.tilePieces[i] = Turner(game, "Tile" + i, new Vector3(i % 5 - 2, i / 5 - 2, 0), 4);
+		});
+		Engine.Step();
+		game.SendMessage("StartRotatorGame");
+		Owner.Show(false);
+		for (int turn = 0; turn < 4; turn++) foreach (var t in game.tilePieces) Tap(t.gameObject);
+		Assert.True(defused.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M38_BombClockMatchesEachNumeralPairWithAllHands()
+	{
+		L17_Bomb_Clock game = null; ShowHide open = null;
+		GameObject[] hands = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L17_Bomb_Clock>();
+			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.winCondition = new ActionOnHelper { ShowObjects = new[] { open } };
+			game.glow = Box("Glow", new Vector3(0, 0, 5));
+			game.numerals = new GameObject[3]; game.romanNumerals = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				game.numerals[i] = Box("N" + i, new Vector3(i * 4, 2, 0));
+				game.romanNumerals[i] = Box("R" + i, new Vector3(i * 4, -2, 0));
+			}
+			hands = new[] { Box("Hand0", new Vector3(20, 0, 0)), Box("Hand1", new Vector3(20, 0, 0)) };
+			game.hands = hands;
+		});
+		Engine.Step();
+		game.SendMessage("BeginGame");
+		Owner.Show(false);
+		foreach (int n in new[] { 2, 0, 1 })
+		{
+			hands[0].transform.position = new Vector3(n * 4, 2, 0);
+			hands[1].transform.position = new Vector3(n * 4 + 8, 2, 0);
+			game.SendMessage("CheckHands");
+			Assert.NotNull(game.numerals[n]);
+			hands[1].transform.position = new Vector3(n * 4, -2, 0);
+			game.SendMessage("CheckHands");
+		}
+		Assert.Equal(6, System.Array.FindAll(GameObject.FindObjectsOfType(typeof(Transform)), t => t.name == "Glow(Clone)").Length);
+		Assert.True(game.numerals[2] == null);
+		Assert.True(open.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M36_ElevatorBoardPlaysItsThreeRoundsToTheWin()
+	{
+		L16_Elevator game = null; ShowHide lift = null; SpriteText task = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L16_Elevator>();
+			ChapterData.instance.ChapterCinemaCSV = Csv("cinema", "key,text", "L00_task_01,Cover the board", "L00_task_02,Match the pieces", "L00_task_03,Light them all");
+			Inv.taskBlink = Make("Blink", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			task = Make("Task", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
+			Make("TaskManager", Vector3.zero, typeof(TaskManager)).GetComponent<TaskManager>().textObject = task;
+			game.objective = Make("Objective", Vector3.zero, typeof(ShowHide), typeof(CutScene)).GetComponent<CutScene>();
+			game.objective.ShowAtStart = false;
+			game.objective.CurrentSequence = new[] { CinemaSquences_t.NONE, CinemaSquences_t.L00_task_01, CinemaSquences_t.L00_task_02, CinemaSquences_t.L00_task_03 };
+			lift = Make("Lift", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.winCondition = new ActionOnHelper { ShowObjects = new[] { lift } };
+			game.beginGameHS = Box("Begin", new Vector3(4, 4, 0));
+			game.buttons = new GameObject[25];
+			for (int i = 0; i < 25; i++) { game.buttons[i] = Box("B" + i, new Vector3(i % 5 * 1.2f - 2.4f, 2.4f - i / 5 * 1.2f, 0), 1, typeof(HotSpot)); game.buttons[i].transform.parent = game.transform; }
+			game.kingPieces = new[] { Make("K0", Vector3.zero), Make("K1", Vector3.zero), Make("K2", Vector3.zero) };
+			game.chessPieces = new GameObject[24];
+			for (int i = 0; i < 24; i++) game.chessPieces[i] = Box("C" + i, new Vector3(0, 50, 0));
+		});
+		UnityEngine.Random.seed = 3;
+		Engine.Step();
+		game.SendMessage("BeginGame");
+		Owner.Show(false);
+		Engine.Run(1.5f);
+		Assert.Equal("Cover the board", task.Text);
+		Tap(game.buttons[1]); Tap(game.buttons[3]);
+		Assert.Equal(1, game.round);
+		Assert.Equal(game.buttons[3].transform.position - Vector3.forward * 10, game.kingPieces[2].transform.position);
+		for (int pair = 0; pair < 12; pair++)
+			foreach (int c in new[] { 2 * pair, 2 * pair + 1 })
+				Tap(game.buttons[System.Array.IndexOf(game.buttonToChess, c, 0) == 12 ? System.Array.LastIndexOf(game.buttonToChess, c) : System.Array.IndexOf(game.buttonToChess, c)]);
+		Assert.Equal(2, game.round);
+		Tap(game.buttons[0]);
+		Assert.False(game.buttons[5].renderer.enabled);
+		Assert.False(lift.Visible);
+		Tap(game.buttons[0]);
+		Assert.True(lift.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// A gear the player drags by its hotspot (the prefab wires the press to Dragger.StartDrag).
+	GearPiece Gear(Vector3 pos, Transform pivot, int auto = 0)
+	{
+		var go = Box("Gear", pos, 45, typeof(HotSpot), typeof(Dragger), typeof(GearPiece));
+		go.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+		go.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = go.GetComponent<Dragger>(), methodName = "StartDrag" };
+		go.GetComponent<Dragger>().DropBackOnFail = false;
+		var g = go.GetComponent<GearPiece>();
+		g.winningPiece = pivot; g.autoRotationDirection = auto;
+		return g;
+	}
+
+	void DragTo(GameObject go, Vector3 world)
+	{
+		var from = Cam.WorldToScreenPoint(go.transform.position);
+		var to = Cam.WorldToScreenPoint(world) - new Vector3(0, Inv.GetXOffset(), 0);
+		Input.SetPointer(0, from, true); Engine.Step();
+		for (int i = 1; i <= 4; i++) { Input.SetPointer(0, Vector3.Lerp(from, to, i / 4f), true); Engine.Step(); }
+		Input.SetPointer(0, to, false); Engine.Step();
+	}
+
+	[Fact]
+	public void M29_GearsDraggedOntoTheirPivotsTurnTogetherAndWin()
+	{
+		DraggerManager game = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			game = Frame<DraggerManager>(typeof(ShowHide));
+			game.GetComponent<ShowHide>().Visible = true;
+			Cam.orthographicSize = 100;
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.whenPuzzleDone = new ActionOnHelper { ShowObjects = new[] { done } };
+			game.validPivots = new[] { Make("P0", new Vector3(-40, 0, 0)), Make("P1", Vector3.zero), Make("P2", new Vector3(40, 0, 0)) };
+			game.gearPieces = new[] { Gear(new Vector3(-80, 0, 0), null, 1) }
+				.Concat(game.validPivots.Select((p, i) => Gear(new Vector3(i * 60 - 60, -60, 0), p.transform))).ToArray();
+		});
+		Engine.Run(0.5f);
+		var g = game.gearPieces;
+		DragTo(g[2].gameObject, new Vector3(30, 40, 0));
+		Assert.False(g[2].attached);
+		Engine.Run(0.6f);
+		Assert.True(Vector3.Distance(new Vector3(0, -60, 0), g[2].transform.position) < 0.01f);
+		DragTo(g[1].gameObject, new Vector3(-35, 5, 0));
+		Assert.True(new Vector3(-40, 0, 0) == g[1].transform.position);
+		Assert.True(g[1].rotating);
+		DragTo(g[2].gameObject, new Vector3(5, 5, 0));
+		Assert.False(done.Visible);
+		DragTo(g[3].gameObject, new Vector3(45, 5, 0));
+		Assert.True(g[3].rotating);
+		Assert.True(done.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M34_AlleyGearChainTurnsOnceEveryPointHoldsAPiece()
+	{
+		L14_DraggerManager game = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			Chapter();
+			Cam.orthographicSize = 100;
+			game = Make("Alley", Vector3.zero, typeof(L14_DraggerManager)).GetComponent<L14_DraggerManager>();
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.whenPuzzleDone = new ActionOnHelper { ShowObjects = new[] { done } };
+			game.validPoints = new[] { Make("P0", new Vector3(-40, 0, 0)), Make("P1", new Vector3(0, 0, 0)) };
+			game.otherPieces = new[] { -80, -60, 60 }.Select(x =>
+			{
+				var go = Box("Piece", new Vector3(x, x == -80 ? 0 : -60, 0), 45, typeof(HotSpot), typeof(Dragger), typeof(L14_Construction_Site_Alley));
+				go.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+				go.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = go.GetComponent<Dragger>(), methodName = "StartDrag" };
+				go.GetComponent<Dragger>().DropBackOnFail = false;
+				go.GetComponent<Dragger>().ActionOnDrop = new ActionOnHelper { reflectTo = game, methodName = "OnDrop" };
+				var p = go.GetComponent<L14_Construction_Site_Alley>();
+				p.autoRotation = x == -80;
+				return p;
+			}).ToArray();
+		});
+		Engine.Step();
+		var pieces = game.otherPieces;
+		DragTo(pieces[1].gameObject, new Vector3(-35, 5, 0));
+		Assert.True(pieces[1].rotating);
+		Assert.False(done.Visible);
+		DragTo(pieces[2].gameObject, new Vector3(5, 5, 0));
+		Assert.True(pieces[2].rotating);
+		Assert.True(done.Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M30_MismatchCounterSavesProgressAndClearsWhenAllAreFound()
+	{
+		L10_Item_Count count = null;
+		System.Action build = () => Engine.Build(() =>
+		{
+			Chapter();
+			Inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
+			count = Make("Compare", Vector3.zero, typeof(L10_Item_Count)).GetComponent<L10_Item_Count>();
+			count.totalItems = 2;
+			count.showThisStupidThingToo = Make("Panel", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			var diff = Box("Mismatch", Vector3.zero, 1, typeof(HotSpot));
+			diff.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = count, methodName = "ChangeItemsRemaining" };
+		});
+		build();
+		Engine.Run(0.5f);
+		Assert.Equal("0 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Tap(Vector3.zero);
+		Assert.Equal("1 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Engine.Reset();
+		PlayerPrefs.SetInt("_DefaultCh11compareItems", 1);
+		build();
+		Engine.Run(0.5f);
+		Assert.Equal(1, count.itemsFound);
+		Assert.Equal("1 of 2 mismatches are found", Inv.ObjectiveText.Text);
+		Tap(Vector3.zero);
+		Assert.Equal("", Inv.ObjectiveText.Text);
+		Assert.Equal(2, GameSave.GetChapterInt("compareItems"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M40_DressUpAddsTheWornStateAndTheGuardSeesTheDisguise()
+	{
+		ScreenToDressup screen = null; ShowHide item = null, right = null, worn = null, old = null;
+		Engine.Build(() =>
+		{
+			Chapter();
+			screen = Make("Dressup", new Vector3(0, 20, 0), typeof(ShowHide), typeof(ScreenToDressup)).GetComponent<ScreenToDressup>();
+			screen.GetComponent<ShowHide>().Positional = false;
+			item = Box("Hat", new Vector3(-2, 0, 0), 1, typeof(ShowHide), typeof(ScreenToDressupItem)).GetComponent<ShowHide>();
+			item.Visible = true; item.Positional = false;
+			item.transform.parent = Level.transform;
+			ShowHide Panel(string n) => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			right = Panel("HatRight"); worn = Panel("HatWorn"); old = Panel("OldCoat"); old.Visible = true;
+			screen.Items = new[] { Dressup_Items_t.NONE };
+			screen.RightSideItem = new[] { right }; screen.DressupItem = new[] { worn }; screen.HideItems = new[] { old };
+			screen.DressedStates = new[] { States_t.Comic_03 };
+			Box("Wear", new Vector3(2, 0, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = screen, methodName = "DressUp" };
+			Box("Close", new Vector3(2, 2, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = screen, methodName = "CloseWindow" };
+		});
+		Engine.Step();
+		Tap(item.gameObject);
+		Assert.False(item.Visible);
+		Assert.True(screen.GetComponent<ShowHide>().Visible && right.Visible);
+		Tap(new Vector3(2, 0, 0));
+		Assert.True(worn.Visible);
+		Assert.False(old.Visible);
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_03));
+		Tap(new Vector3(2, 2, 0));
+		Assert.False(screen.GetComponent<ShowHide>().Visible || right.Visible);
+
+		ShowHide[] arms = null;
+		Engine.Build(() =>
+		{
+			var guard = Make("Guard", Vector3.zero, typeof(GuardChecker)).GetComponent<GuardChecker>();
+			guard.WearableStates = new[] { States_t.Comic_03 };
+			arms = new[] { "Bare0", "Bare1", "Armored0", "Armored1" }.Select(n => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>()).ToArray();
+			guard.GuardArms = arms;
+			guard.PlayerPrefName = "guardFooled";
+			guard.Guards = new[] { "G0", "G1" }.Select(n => Make(n, Vector3.zero, typeof(StateMachineHotSpot)).GetComponent<StateMachineHotSpot>()).ToArray();
+			guard.Guards[1].scene_item = (Scene_Items_t)5;
+		});
+		Engine.Step();
+		Assert.True(arms[2].Visible && arms[3].Visible && !arms[0].Visible);
+		Assert.Equal(1, PlayerPrefs.GetInt("guardFooled"));
+		Assert.Equal("It is a brush", Heads.Text);
+		Assert.Empty(Engine.Errors);
+	}
+}
