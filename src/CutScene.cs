@@ -79,20 +79,22 @@ public class CutScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Despite its name, each call hides the scene and runs the finish actions before reporting
-	/// completion.
+	/// Once finished, the first call while the scene is shown hides it and runs the finish actions.
 	/// </summary>
 	public bool IsFinished() {
-		if (ShowObjective) {
-			InventoryController.instance.ShowObjectives();
-			objectiveTimer = Time.time;
-			bShowingObjective = true;
-		}
-
-		this.GetComponent<ShowHide>().Hide(true, true);
-		ActionsOnFinish.RunAction( gameObject, null);
 		// Done when every line has been stepped past and the last line's time has run out.
-		return (TextIndex >= theText.Length) && ( Time.time > timeNext );
+		bool bFinished = (TextIndex >= theText.Length) && ( Time.time > timeNext );
+		if (bFinished && IsVisible()) {
+			if (ShowObjective) {
+				InventoryController.instance.ShowObjectives();
+				objectiveTimer = Time.time;
+				bShowingObjective = true;
+			}
+
+			this.GetComponent<ShowHide>().Hide(true, true);
+			ActionsOnFinish.RunAction( gameObject, null);
+		}
+		return bFinished;
 	}
 	
 	// Update is called once per frame

@@ -117,12 +117,13 @@ public class CutSceneController : MonoBehaviour {
 			loadScreen.GetComponent<ShowHide>().Show(true,true);
 			buttonController.GetComponent<ShowHide>().Hide(true,true);
 			bDone = true;
-		} else if ( !Scenes[Index].GetComponent<ShowHide>().Visible ) {
-			Scenes[Index].GetComponent<CutScene>().ShowCutScene();
 		} else if (Scenes[Index].GetComponent<CutScene>().IsFinished()) {
+			// Checked first: a scene that has finished may already have hidden itself.
 			Scenes[Index].GetComponent<CutScene>().Hide();
 			Index++;
 			HeadsUpText.instance.ClearText();
+		} else if ( !Scenes[Index].GetComponent<ShowHide>().Visible ) {
+			Scenes[Index].GetComponent<CutScene>().ShowCutScene();
 		} 
 	}
 	

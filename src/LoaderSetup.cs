@@ -175,9 +175,9 @@ public class LoaderSetup : MonoBehaviour
         Debug.Log("Getting ready to load level");
         if (Application.loadedLevelName == "loader" && !skipDownload)
 		{
-            // Checks for the streamed package at that version in the cache; otherwise the
-            // downloader scene is loaded.
-            if(Caching.IsVersionCached("http://acdn.downloads.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d",2))
+            // Checks for the streamed package the downloader fetches (same url and version) in the
+            // cache; otherwise the downloader scene is loaded.
+            if(Caching.IsVersionCached("http://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d",3))
                 Application.LoadLevel(AndroidMainMenu);
             else
 		        Application.LoadLevel(packageDownloader);
