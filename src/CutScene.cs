@@ -84,17 +84,18 @@ public class CutScene : MonoBehaviour {
 	public bool IsFinished() {
 		// Done when every line has been stepped past and the last line's time has run out.
 		bool bFinished = (TextIndex >= theText.Length) && ( Time.time > timeNext );
-		if (bFinished && IsVisible()) {
-			if (ShowObjective) {
-				InventoryController.instance.ShowObjectives();
-				objectiveTimer = Time.time;
-				bShowingObjective = true;
-			}
-
-			this.GetComponent<ShowHide>().Hide(true, true);
-			ActionsOnFinish.RunAction( gameObject, null);
+		if (!bFinished || !IsVisible()) {
+			return bFinished;
 		}
-		return bFinished;
+		if (ShowObjective) {
+			InventoryController.instance.ShowObjectives();
+			objectiveTimer = Time.time;
+			bShowingObjective = true;
+		}
+
+		this.GetComponent<ShowHide>().Hide(true, true);
+		ActionsOnFinish.RunAction( gameObject, null);
+		return true;
 	}
 	
 	// Update is called once per frame
