@@ -143,13 +143,11 @@ public class StartTests : GameTest
 	public void Loader_NextShowsTheNextCaptionAtOnce_SkipPartWayGoesOn()
 	{
 		var setup = Loader();
-		RunTo("", 1.5f);
+		Engine.Run(1.5f);
 		setup.SendMessage("Next");
 		Engine.Step(); Engine.Step();
-		Assert.Equal("Somewhere, a door has been left open.", StartScenes.Caption.Text);
 		setup.SendMessage("Skip");
-		var seen = RunTo(StartScenes.MainMenu, 2);
-		Assert.Empty(seen.Where(c => c != StartScenes.Caption.Text));
+		Assert.Equal(new[] { "Somewhere, a door has been left open." }, RunTo(StartScenes.MainMenu, 2));
 		Assert.Equal(StartScenes.MainMenu, Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
@@ -157,10 +155,10 @@ public class StartTests : GameTest
 	[Fact]
 	public void CutScene_SkipPartWayLoadsTheNextLevel()
 	{
-		var cc = CutScenes(out ShowHide done);
-		Assert.Equal(new[] { "Hello there" }, RunTo("Chapter_01", 1));
+		var cc = CutScenes(out _);
+		Engine.Run(1);
 		cc.SendMessage("Skip");
-		Assert.Empty(RunTo("Chapter_01", 1.5f).Where(c => c != "Hello there"));
+		Assert.Equal(new[] { "Hello there" }, RunTo("Chapter_01", 1.5f));
 		Assert.Equal(new[] { "Chapter_01" }, Engine.LoadedScenes);
 		Assert.Equal(0, cc.Index);
 	}
