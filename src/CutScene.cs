@@ -79,10 +79,14 @@ public class CutScene : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Despite its name, each call hides the scene and runs the finish actions before reporting
-	/// completion.
+	/// Once finished, the first call while the scene is shown hides it and runs the finish actions.
 	/// </summary>
 	public bool IsFinished() {
+		// Done when every line has been stepped past and the last line's time has run out.
+		bool bFinished = (TextIndex >= theText.Length) && ( Time.time > timeNext );
+		if (!bFinished || !IsVisible()) {
+			return bFinished;
+		}
 		if (ShowObjective) {
 			InventoryController.instance.ShowObjectives();
 			objectiveTimer = Time.time;
@@ -91,8 +95,7 @@ public class CutScene : MonoBehaviour {
 
 		this.GetComponent<ShowHide>().Hide(true, true);
 		ActionsOnFinish.RunAction( gameObject, null);
-		// Done when every line has been stepped past and the last line's time has run out.
-		return (TextIndex >= theText.Length) && ( Time.time > timeNext );
+		return true;
 	}
 	
 	// Update is called once per frame
