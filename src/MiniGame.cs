@@ -94,7 +94,7 @@ public class MiniGame : MonoBehaviour
     private void OnDisable()
     {
         Camera.main.GetComponent<CameraControls>().EnableMagnifyingGlass();
-        if (GameOwner.GetComponent<Level>())
+        if (GameOwner != null && GameOwner.GetComponent<Level>())
         {
             HideMiniGame();
         }
