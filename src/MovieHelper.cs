@@ -57,6 +57,7 @@ public class MovieHelper : MonoBehaviour
                 PlayAtStartDelay = false;
                 ftimer = 0.0f;
                 sh.Show(true, true);
+                ActionsForStartDelay.RunAction(gameObject);
                 Debug.Log("ActionsForStartDelay: Do stuff");
             }
         }
