@@ -71,7 +71,7 @@ public class Talk_Bubble_Sequences : MonoBehaviour {
 		if( nextItem && hangOn ){
 			
 			if( currentItem > 0 ){
-				showComicPieces[currentItem-1].Show(false,false);
+				showComicPieces[currentItem-1].Hide(false,false);
 			}
 			
 			showComicPieces[currentItem].Show(true,true);
