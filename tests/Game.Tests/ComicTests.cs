@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+public class ComicTests : StoryTest
+{
+	ShowHide[] panels; Comic_Camera comic;
+
+	// Three panels, 1 s each; the first and the last are "frame" panels the camera pans to. The last returns to the game.
+	void Comic(int count = 3) => Chapter(() =>
+	{
+		Engine.RegisterScene("Chapter_01", () => { });
+		panels = new ShowHide[count];
+		for (int i = 0; i < count; i++) { panels[i] = SH("Panel" + i); panels[i].CutSceneDelay = 1; }
+		panels[0].tag = panels[2].tag = "frame";
+		panels[0].ShowPos = new Vector3(100, 50, 0);
+		panels[2].ShowPos = new Vector3(-80, 20, 0);
+		panels[2].ActionsOnShow = new ActionOnHelper { LevelToLoad = Levels_t.L01_Gate_Puzzle, isComic = true };
+		comic = Add<Comic_Camera>("Comic", c => { c.showComicPieces = panels; c.pos1TotalTime = new[] { SH("Caption") }; });
+		c_caption = GameObject.Find("Caption").GetComponent<ShowHide>();
+		c_caption.CutSceneDelay = 2;
+	}, "L01_Comic");
+	ShowHide c_caption;
+
+	[Fact]
+	public void PanelsInTurnWithCameraMovesThenBackToTheGame()
+	{
+		Comic();
+		Engine.Run(0.2f);
+		Assert.True(panels[0].Visible && !panels[1].Visible);
+		Assert.Equal(3, panels[0].CutSceneDelay);
+		Engine.Run(1.8f);
+		var cam = Camera.main;
+		Assert.Equal(new Vector3(100, 50, -500), cam.transform.position);
+		Assert.InRange(cam.orthographicSize, 159, 161);
+		Assert.True(cam.GetComponent<CameraControls>().bDisabled);
+		Assert.False(panels[1].Visible);
+		Engine.Run(1.3f);
+		Assert.True(panels[1].Visible && !panels[2].Visible);
+		Engine.Run(1);
+		Assert.True(panels[2].Visible);
+		Assert.Equal("L01_Gate_Puzzle", GameSave.instance.ReadLevel(""));
+		Engine.Run(1);
+		Assert.Contains("Chapter_01", Engine.LoadedScenes);
+		Assert.Empty(Engine.Errors);
+	}
+}
