@@ -150,13 +150,13 @@ public class CutScene : MonoBehaviour {
 	}
 
 	public void UpdateObjective(int currentTask) {
-		if (theText.ToString() == string.Empty) {
+		GameSave.SetChapterInt(objGUID + "currentTask", currentTask);
+		ReadCutSceneCSV( currentTask );
+		if (theText[0].theText == string.Empty) {
 			InventoryController.instance.taskBlink.Hide(true, true);
 		} else {
 			InventoryController.instance.taskBlink.Show(true, true);
 		}
-		GameSave.SetChapterInt(objGUID + "currentTask", currentTask);
-		ReadCutSceneCSV( currentTask );
 		TaskManager.instance.StartDownUp();
 		StartCoroutine( WaitASecond(1));		
 	}
