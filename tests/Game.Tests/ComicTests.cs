@@ -3,28 +3,29 @@ using Xunit;
 
 public class ComicTests : StoryTest
 {
-	ShowHide[] panels; Comic_Camera comic;
+	ShowHide[] panels;
 
-	// Three panels, 1 s each; the first and the last are "frame" panels the camera pans to. The last returns to the game.
-	void Comic(int count = 3) => Chapter(() =>
+	// Three panels, 1 s each and 3 s for the first (Comic_Camera adds its caption's 2 s to it); the first and the
+	// last are "frame" panels the camera pans to. The last returns to the game.
+	void Comic(bool camera) => Chapter(() =>
 	{
 		Engine.RegisterScene("Chapter_01", () => { });
-		panels = new ShowHide[count];
-		for (int i = 0; i < count; i++) { panels[i] = SH("Panel" + i); panels[i].CutSceneDelay = 1; }
+		panels = new ShowHide[3];
+		for (int i = 0; i < 3; i++) { panels[i] = SH("Panel" + i); panels[i].CutSceneDelay = 1; }
 		panels[0].tag = panels[2].tag = "frame";
 		panels[0].ShowPos = new Vector3(100, 50, 0);
 		panels[2].ShowPos = new Vector3(-80, 20, 0);
 		panels[2].ActionsOnShow = new ActionOnHelper { LevelToLoad = Levels_t.L01_Gate_Puzzle, isComic = true };
-		comic = Add<Comic_Camera>("Comic", c => { c.showComicPieces = panels; c.pos1TotalTime = new[] { SH("Caption") }; });
-		c_caption = GameObject.Find("Caption").GetComponent<ShowHide>();
-		c_caption.CutSceneDelay = 2;
+		if (!camera) { panels[0].CutSceneDelay = 3; Add<Comic_Cutscenes>("Comic", c => c.showComicPieces = panels); return; }
+		var caption = SH("Caption");
+		caption.CutSceneDelay = 2;
+		Add<Comic_Camera>("Comic", c => { c.showComicPieces = panels; c.pos1TotalTime = new[] { caption }; });
 	}, "L01_Comic");
-	ShowHide c_caption;
 
-	[Fact]
-	public void PanelsInTurnWithCameraMovesThenBackToTheGame()
+	[Theory, InlineData(true), InlineData(false)]
+	public void PanelsInTurnWithCameraMovesThenBackToTheGame(bool camera)
 	{
-		Comic();
+		Comic(camera);
 		Engine.Run(0.2f);
 		Assert.True(panels[0].Visible && !panels[1].Visible);
 		Assert.Equal(3, panels[0].CutSceneDelay);

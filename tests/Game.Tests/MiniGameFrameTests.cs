@@ -12,7 +12,7 @@ public class MiniGameFrameTests : StoryTest
 {
 	ShowHide owner; FrameGame game; SkipButton skip; GameObject door;
 
-	void Scene(string wonGuid = null) => Chapter(() =>
+	void Scene(string wonGuid = null, States_t need = States_t.NONE) => Chapter(() =>
 	{
 		owner = SH("Puzzle");
 		game = Add<FrameGame>("Game");
@@ -26,6 +26,8 @@ public class MiniGameFrameTests : StoryTest
 		door = Box("Door", new Vector3(-2, 0, 0), 1, typeof(HotSpot));
 		door.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { ShowObjects = new[] { owner } };
 		if (wonGuid != null) GameSave.SetChapterInt((game.objGUID = wonGuid) + "won", 1);
+		if (need != States_t.NONE) owner.gameObject.AddComponent<SkipRequiredAction>().SkipAction = new ConditionHelper
+			{ Preconditions = new[] { new Precondition { State = new StatePrecondition { State = need } } } };
 	});
 
 	[Fact]
@@ -83,6 +85,19 @@ public class MiniGameFrameTests : StoryTest
 		Chapter(() => Add<MiniGame>("Unstarted").transform.parent = SH("Puzzle").transform);
 		Object.Destroy(GameObject.Find("Puzzle"));
 		Engine.Step();
+		Assert.Empty(Engine.Errors);
+	}
+
+	// With a SkipRequiredAction the skip button waits for its conditions; a state change mid-game brings it in.
+	[Fact]
+	public void SkipButtonWaitsForItsRequiredState()
+	{
+		Scene(need: States_t.InScene);
+		Tap(door);
+		Engine.Run(1);
+		Assert.Equal(0, skip.GetComponent<Rotator>().currentStep);
+		ChapterData.instance.AddState(States_t.InScene);
+		Assert.Equal(1, skip.GetComponent<Rotator>().currentStep);
 		Assert.Empty(Engine.Errors);
 	}
 }
