@@ -22,7 +22,7 @@ public class MiniGameFrameTests : StoryTest
 		skip.GetComponent<Rotator>().Final = new Vector3(0, 0, 90);
 		skip.SkipSlider = new GameObject("Slider");
 		skip.skipReady = SH("Ready");
-		skip.SkipDialog = Add<SkipDialogManager>("SkipDialog");
+		skip.SkipDialog = Add<SkipDialogManager>("SkipDialog", d => d.PosTopScreen = new Vector3(0, 9, 0));
 		door = Box("Door", new Vector3(-2, 0, 0), 1, typeof(HotSpot));
 		door.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { ShowObjects = new[] { owner } };
 		if (wonGuid != null) GameSave.SetChapterInt((game.objGUID = wonGuid) + "won", 1);
@@ -51,6 +51,8 @@ public class MiniGameFrameTests : StoryTest
 		Assert.Equal(1, GameSave.GetChapterInt(game.objGUID + "won"));
 		Assert.Equal(1, PlayerPrefs.GetInt(GameSave.instance.CurrentPlayerGUID + "_skipused"));
 		Assert.Equal(0, GameSave.GetChapterInt("noHint"));
+		Engine.Run(0.6f);
+		Assert.Equal(new Vector3(0, 9, 0), skip.SkipDialog.transform.position);
 		owner.Hide(true, true);
 		Assert.Null(ChapterData.instance.m_CurrentMiniGame);
 		Assert.Empty(Engine.Errors);
