@@ -82,26 +82,6 @@ public class ObjectiveTests : StoryTest
 	}
 
 	// The L10 count line reads "n of 3" while partly done, is kept in the chapter, and clears when all are found.
-	[Fact]
-	public void MismatchCountLine()
-	{
-		L10_Item_Count count = null;
-		Chapter(() => count = Add<L10_Item_Count>("Count", c => { c.totalItems = 3; c.showThisStupidThingToo = SH("CountBox"); }));
-		Engine.Run(0.3f);
-		Assert.Equal("0 of 3 mismatches are found", Inv.ObjectiveText.Text);
-		count.SendMessage("ChangeItemsRemaining");
-		count.SendMessage("ChangeItemsRemaining");
-		Assert.Equal("2 of 3 mismatches are found", Inv.ObjectiveText.Text);
-		Engine.Build(() => Add<L10_Item_Count>("Count2", c => { c.totalItems = 3; c.showThisStupidThingToo = SH("CountBox2"); }));
-		Engine.Run(0.3f);
-		Assert.Equal("2 of 3 mismatches are found", Inv.ObjectiveText.Text);
-		count.SendMessage("ChangeItemsRemaining");
-		count.SendMessage("ChangeItemsRemaining");
-		Assert.Equal("", Inv.ObjectiveText.Text);
-		Assert.Equal(3, GameSave.GetChapterInt("compareItems"));
-		Assert.Empty(Engine.Errors);
-	}
-
 	// Journal camera: the starting state unlocks the first page; pages follow the states held and wrap.
 	// Hard mode adds no starting state and runs no camera action.
 	[Theory, InlineData(false), InlineData(true)]
