@@ -41,7 +41,7 @@ public class MenuTests : MenuTest
 		Assert.Equal(m.Save.PlayerGUID, PlayerPrefs.GetString("CurrentPlayerGUID"));
 		Assert.True(m.Buttons.newOrContinue[0].Visible && !m.Buttons.newOrContinue[1].Visible);
 		EtceteraAndroidManager.ClickAlertButton("Cancel"); Engine.Step();
-		Assert.Equal(1, m.Save.GetPlayers().Count);
+		Assert.Single(m.Save.GetPlayers());
 		EtceteraAndroidManager.ClickAlertButton("OK"); Engine.Step();
 		Assert.Equal("Chapter_01", Application.loadedLevelName);
 		Assert.Equal(2, GameDataSaver.ReadStringArray("Players").Length);
@@ -118,6 +118,86 @@ public class MenuTests : MenuTest
 		Assert.Empty(m.Save.GetPlayers());
 		Assert.False(PlayerPrefs.HasKey("Players"));
 		Assert.Equal("Please create a profile", m.Profiles.CurrentPlayer.Text);
+		NoErrors();
+	}
+
+	// J7: Normal loads Chapter_01; Timed and Hard show the upgrade screen while upgradeDone is 0 (the gate
+	// stays) and keep the mode.
+	[Fact]
+	public void GameModes()
+	{
+		var m = MainMenu();
+		m.Profiles.SendMessage("onTimedClick");
+		m.Profiles.SendMessage("onHardClick");
+		Assert.True(m.Profiles.upgradeScreen.Visible);
+		Assert.Equal(GameMode.Normal, GameSave.GamePlayMode);
+		m.Profiles.SendMessage("onNormalClick");
+		Engine.Step();
+		Assert.Equal("Chapter_01", Application.loadedLevelName);
+		NoErrors();
+	}
+
+	// J7 rules: the hard check box switches the save prefix to "hard" and back; entering time mode deletes
+	// the keys recorded in an earlier time-mode game and leaves normal-mode keys alone.
+	[Fact]
+	public void ModePrefixesAndTimedReset()
+	{
+		var m = MainMenu();
+		m.Save.AddPlayer("Ann", true);
+		string guid = m.Save.PlayerGUID;
+		GameSave.SetChapterInt("score", 5);
+		m.Loader.SendMessage("hardCheatClick");
+		Assert.Equal(guid + "hard1", GameSave.PlayerKey);
+		Assert.True(m.Loader.HardCheck.Visible);
+		Assert.Equal(0, GameSave.GetChapterInt("score"));
+		m.Loader.SendMessage("hardCheatClick");
+		Assert.Equal(guid + "1", GameSave.PlayerKey);
+		GameSave.GamePlayMode = GameMode.TimeMode;
+		GameSave.SetChapterInt("score", 7);
+		Assert.Equal(1, PlayerPrefs.GetInt(guid + "timed1num_active_keys"));
+		m.Loader.resetGameMode();
+		Assert.Equal(5, GameSave.GetChapterInt("score"));
+		GameSave.GamePlayMode = GameMode.TimeMode;
+		Assert.Equal(0, GameSave.GetChapterInt("score"));
+		Assert.Equal(0, PlayerPrefs.GetInt(guid + "timed1num_active_keys"));
+		NoErrors();
+	}
+
+	// J8: each loader method loads its chapter or cut-scene; the last cut-scene records the win.
+	[Fact]
+	public void ChapterLoader()
+	{
+		var names = new[] { "Chapter_01", "Chapter_02", "Chapter_03", "Chapter_04", "chapter_05", "chapter_06", "chapter_07",
+			"chapter_01_cs", "chapter_02_cs", "chapter_02a_cs", "chapter_03_cs", "chapter_04_cs", "chapter_05_cs", "chapter_06_cs",
+			"chapter_06b_cs", "chapter_07_cs", "chapter_07b_cs", "chapter_07c_cs", "title" };
+		var calls = new[] { "loadChapter01", "loadChapter02", "loadChapter03", "loadChapter04", "loadChapter05", "loadChapter06",
+			"loadChapter07", "loadCineChapter01", "loadCineChapter02", "loadCineChapter02a", "loadCineChapter03", "loadCineChapter04",
+			"loadCineChapter05", "loadCineChapter06", "loadCineChapter06b", "loadCineChapter07", "loadCineChapter07b", "loadCineChapter07c", "loadTitle" };
+		Scenes(names);
+		foreach (var c in calls) { new GameObject("LevelLoader", typeof(LevelLoader)).SendMessage(c); Engine.Step(); }
+		Assert.Equal(names, Engine.LoadedScenes);
+		Assert.Equal(1, PlayerPrefs.GetInt("BeatGame"));
+		NoErrors();
+	}
+
+	// J9: the cheat button turns cheats on (cross and level select shown) and off; a level-select button
+	// starts a "cheatertemp" player at its level, which Chapter_01's GameSave reads back.
+	[Fact]
+	public void CheatsAndLevelSelect()
+	{
+		var m = MainMenu();
+		m.Profiles.SendMessage("cheaters");
+		Assert.True(PlayerPrefs.GetInt("cheats_on") == 1 && m.Profiles.cheatX.Visible && m.Profiles.levelSelectButton.Visible);
+		m.Profiles.SendMessage("cheaters");
+		Assert.True(PlayerPrefs.GetInt("cheats_on") == 0 && !m.Profiles.cheatX.Visible && !m.Profiles.levelSelectButton.Visible);
+		var pick = Box("L05", new Vector3(2, 2, 0), 1, typeof(LevelSelect)).GetComponent<LevelSelect>();
+		pick.LSLevelToLoad = Levels_t.L05_Scribblers_Apartment_Scene;
+		GameSave chapter = null;
+		Engine.RegisterScene("Chapter_01", () => (chapter = Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>()).ChapterName = "Chapter_01");
+		Tap(pick.gameObject);
+		Assert.Equal("Chapter_01", Application.loadedLevelName);
+		Assert.Equal("cheatertemp", chapter.PlayerName);
+		Assert.Equal("L05_Scribblers_Apartment_Scene", chapter.ReadLevel(""));
 		NoErrors();
 	}
 }
