@@ -156,10 +156,9 @@ public class OptionsMenu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		// Start defaults to 0.6999999 while the up/down handlers default to 1, so an unsaved
-		// volume shows at 0.7 but the first press steps from 1.
-		float MusicVolume_val = PlayerPrefs.GetFloat(MusicVolumeName, 0.6999999f);
-		float SoundVolume_val = PlayerPrefs.GetFloat(SoundVolumeName, 0.6999999f);
+		// An unsaved volume shows at 1, the default the up/down handlers and VolumeReader use.
+		float MusicVolume_val = PlayerPrefs.GetFloat(MusicVolumeName, 1);
+		float SoundVolume_val = PlayerPrefs.GetFloat(SoundVolumeName, 1);
 		
 		if (MusicVolumeIndicator != null)
 		{

@@ -200,4 +200,55 @@ public class MenuTests : MenuTest
 		Assert.Equal("L05_Scribblers_Apartment_Scene", chapter.ReadLevel(""));
 		NoErrors();
 	}
+
+	// J11: with no saved volume the knob shows the volume the music plays at; each button steps the saved
+	// volume by 0.1 within 0..1, the music follows and the knob slides; the handedness box toggles the key.
+	[Fact]
+	public void OptionsVolumeAndHandedness()
+	{
+		var o = MainMenu().Options;
+		var knob = o.MusicVolumeIndicator.transform;
+		Assert.Equal(-0.6f + 1.2f * o.MusicVolumeReader.audio.volume, knob.localPosition.x, 3);
+		o.SendMessage("MusicVolumeDown");
+		Assert.Equal(0.9f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+		Assert.Equal(0.9f, o.MusicVolumeReader.audio.volume, 3);
+		Assert.Equal(0.48f, knob.localPosition.x, 3);
+		for (int i = 0; i < 10; i++) o.SendMessage("MusicVolumeDown");
+		o.SendMessage("MusicVolumeUp");
+		Assert.Equal(0.1f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+		for (int i = 0; i < 10; i++) o.SendMessage("MusicVolumeUp");
+		Assert.Equal(1f, o.MusicVolumeReader.audio.volume);
+		o.SendMessage("setHandidness");
+		Assert.True(GameSave.Handidness && o.HandidnessCheck.Visible);
+		o.SendMessage("setHandidness");
+		Assert.True(!GameSave.Handidness && !o.HandidnessCheck.Visible);
+		NoErrors();
+	}
+
+	// J11 rules: the sound slider stores 0.7 when nothing is saved; dragging it previews the volume and
+	// the release stores it.
+	[Fact]
+	public void VolumeSlider()
+	{
+		MainMenu();
+		VolumeReader sound = null;
+		UISlider slider = null;
+		Engine.Build(() =>
+		{
+			sound = Make("Sfx", Vector3.zero, typeof(AudioSource), typeof(VolumeReader)).GetComponent<VolumeReader>();
+			sound.VolumeName = "SoundVolume";
+			slider = Box("Slider", new Vector3(0, -3, 0), 2, typeof(UISlider), typeof(VolumeController)).GetComponent<UISlider>();
+			slider.defaultValue = 0.7f;
+			slider.GetComponent<VolumeController>().VolumeItem = sound;
+		});
+		Engine.Step();
+		Assert.Equal(0.7f, PlayerPrefs.GetFloat("SoundVolume"));
+		Input.SetPointer(0, ScreenOf(new Vector3(0, -3, 0)), true); Engine.Step();
+		Input.SetPointer(0, ScreenOf(new Vector3(-0.5f, -3, 0)), true); Engine.Step();
+		Assert.Equal(0.25f, sound.Volume, 2);
+		Assert.Equal(0.7f, PlayerPrefs.GetFloat("SoundVolume"));
+		Input.SetPointer(0, ScreenOf(new Vector3(-0.5f, -3, 0)), false); Engine.Step();
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SoundVolume"), 2);
+		NoErrors();
+	}
 }
