@@ -251,4 +251,62 @@ public class MenuTests : MenuTest
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SoundVolume"), 2);
 		NoErrors();
 	}
+
+	// J13: the rate prompt shows while the game is unrated; RateGame opens the edition's store page and
+	// marks the game rated, so the next menu hides its rate button.
+	[Fact]
+	public void RateTheGame()
+	{
+		var m = MainMenu();
+		GameObject prompt = null;
+		Engine.Build(() => prompt = Make("RatePrompt", Vector3.zero, typeof(ShowHide), typeof(InGameRating)));
+		Engine.Step();
+		Assert.True(prompt.GetComponent<ShowHide>().Visible);
+		prompt.SendMessage("RateGame");
+		Assert.StartsWith("https://play.google.com/store/apps/details?id=", Assert.Single(Engine.OpenedUrls));
+		Assert.Equal(1, PlayerPrefs.GetInt("game_rated"));
+		Application.LoadLevel("Main_Menu"); Engine.Step(); Engine.Step();
+		Assert.False(m.Title.LORVOZAButtons.RateGameMain.Visible);
+		NoErrors();
+	}
+
+	// J13 rules: offline, the player is told and the game stays unrated; Amazon opens the store page of the
+	// platform CSV's ProductID.
+	[Fact]
+	public void RateOfflineAndAmazon()
+	{
+		var m = MainMenu(Platform_t.Amazon_Full);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		m.Version.ShowRating();
+		Assert.Equal("No Network Access", Assert.Single(EtceteraAndroid.Alerts).title);
+		Assert.Equal(0, PlayerPrefs.GetInt("game_rated"));
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		m.Version.ShowRating();
+		Assert.Equal("amzn://apps/android?p=amzn.full", Assert.Single(Engine.OpenedUrls));
+		NoErrors();
+	}
+
+	// J14: the sign-up button (TitleManager wires it to signUpRequest) slides in the newsletter dialog; its
+	// "yes" (startNewsletter) opens the mail composer, records the sign-up, shows the concept art and hides
+	// the button; on Amazon achievement 9 goes to GameCircle. The next menu keeps the button hidden.
+	[Fact]
+	public void NewsletterUnlocksConcepts()
+	{
+		var m = MainMenu(Platform_t.Amazon_Full);
+		Tap(m.Title.LORVOZAButtons.iSplash.gameObject);
+		Engine.Run(0.6f);
+		Assert.Equal(new Vector3(0, 1, 0), m.Title.NewsletterRequest.transform.position);
+		Assert.Equal(100f, GameCircle.AchievementProgress["ach9"]);
+		m.Title.SendMessage("startNewsletter");
+		Assert.Single(EtceteraAndroid.EmailsComposed);
+		Assert.Equal(1, PlayerPrefs.GetInt("hasSignedUp"));
+		Assert.Equal("concept", GameObject.Find("concepts_text").renderer.material.mainTexture.name);
+		Assert.False(m.Title.LORVOZAButtons.iSplash.Visible);
+		Application.LoadLevel("Main_Menu"); Engine.Step(); Engine.Step();
+		Assert.False(m.Title.LORVOZAButtons.iSplash.Visible);
+		Assert.Equal("concept", GameObject.Find("concepts_text").renderer.material.mainTexture.name);
+		m.Title.signUpRequest();
+		Assert.True(m.Title.Concepts.Visible);
+		NoErrors();
+	}
 }
