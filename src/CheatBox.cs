@@ -33,9 +33,10 @@ public class CheatBox : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// This sets only the label. CheatsEnabled keeps its inspector value, not this saved flag.
+		// The saved flag sets the label and CheatsEnabled, so Level.Start tints the new level again.
 		if (PlayerPrefs.GetInt("cheats_enabled", 0) == 1)
 		{
+			CheatsEnabled = true;
 			GetComponent<SpriteText>().Text = CheatsOn;
 		}
 		else

@@ -95,4 +95,48 @@ public abstract class MenuTest : GameTest
 		Engine.Step(); Engine.Step();
 		return m;
 	}
+
+	internal class Chapter { public SceneController Scene; public GameObject Menu, MenuButton, CloseButton; public CheatBox Cheats; public SequencePickup Sequence; }
+
+	// Chapter_01 as the in-game menu and the cheat box use it: SceneController (its level, the game camera with
+	// CameraControls), GameSave, UIManager; the additive InventoryControllerAndroid holds the menu button, the
+	// InGameMenu panel with its close button and the cheat box; the level scene holds the level root with a
+	// sequence of two items.
+	internal static Chapter ChapterScene(string level = "L01_Gate_Puzzle")
+	{
+		var c = new Chapter();
+		Scenes("Main_Menu");
+		Engine.RegisterScene("InventoryControllerAndroid", () =>
+		{
+			c.MenuButton = Box("MenuButton", new Vector3(4, 3, 0), 1, typeof(InvMenuButton));
+			c.MenuButton.renderer.sharedMaterial = new Material((Shader)null);
+			c.Menu = Make("InGameMenu", Vector3.zero, typeof(ShowHide), typeof(OptionsController), typeof(InGameMenu));
+			c.CloseButton = Box("CloseOptions", new Vector3(-4, 3, 0), 1, typeof(OptionsButton));
+			c.CloseButton.GetComponent<OptionsButton>().thePanel = c.Menu.GetComponent<ShowHide>();
+			c.Cheats = Make("CheatBox", Vector3.zero, typeof(SpriteText), typeof(CheatBox)).GetComponent<CheatBox>();
+			c.Cheats.CheatsOn = "Cheats on"; c.Cheats.CheatsOff = "Cheats off";
+		});
+		Engine.RegisterScene(level, () =>
+		{
+			var root = Make(level, Vector3.zero);
+			c.Sequence = Make("Sequence", Vector3.zero, typeof(SequencePickup)).GetComponent<SequencePickup>();
+			c.Sequence.OrderedItems = new[] { Box("item0", new Vector3(1, 0, 0), 1, typeof(ShowHide), typeof(SequencePickupObject)), Box("item1", new Vector3(2, 0, 0), 1, typeof(ShowHide), typeof(SequencePickupObject)) };
+			foreach (var item in c.Sequence.OrderedItems) item.transform.parent = root.transform;
+			c.Sequence.transform.parent = root.transform;
+		});
+		Engine.RegisterScene("Chapter_01", () =>
+		{
+			var cam = MainCamera();
+			cam.gameObject.AddComponent<CameraControls>().enabled = false; // its Start and pointer listener need the InventoryController
+			UI(cam);
+			Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>().ChapterName = "Chapter_01";
+			c.Scene = Make("_SceneController", Vector3.zero, typeof(GroupFader), typeof(ShowHide), typeof(SceneController)).GetComponent<SceneController>();
+			c.Scene.currentLevel = level;
+			c.Scene.GameCamera = cam;
+		});
+		Application.LoadLevel("Chapter_01");
+		Engine.RunUntil(() => GameObject.Find("/" + level) != null, 5);
+		Engine.Step();
+		return c;
+	}
 }

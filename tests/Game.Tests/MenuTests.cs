@@ -309,4 +309,64 @@ public class MenuTests : MenuTest
 		Assert.True(m.Title.Concepts.Visible);
 		NoErrors();
 	}
+
+	// J12: the menu button opens the in-game menu; PauseGame stops time and the camera, ResumeGame restarts
+	// them; Escape opens it too; the close button resumes and hides it; ReturnToMain loads Main_Menu with
+	// time running.
+	[Fact]
+	public void PauseMenu()
+	{
+		var c = ChapterScene();
+		var menu = c.Menu.GetComponent<ShowHide>();
+		var cam = c.Scene.GameCamera.GetComponent<CameraControls>();
+		Tap(c.MenuButton);
+		Assert.True(menu.Visible);
+		c.Menu.SendMessage("PauseGame");
+		Assert.True(Time.timeScale == 0 && cam.bDisabled);
+		c.Menu.SendMessage("ResumeGame");
+		Assert.True(Time.timeScale == 1 && !cam.bDisabled);
+		menu.Hide();
+		Input.SetKey("escape", true); Engine.Step(); Input.SetKey("escape", false);
+		Assert.True(menu.Visible);
+		c.Menu.SendMessage("PauseGame");
+		Tap(c.CloseButton);
+		Assert.True(Time.timeScale == 1 && !cam.bDisabled && !menu.Visible);
+		c.Menu.SendMessage("PauseGame");
+		c.Menu.SendMessage("ReturnToMain");
+		Engine.Step();
+		Assert.Equal("Main_Menu", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+		NoErrors();
+	}
+
+	// J10: the cheat box tints the level's sequence items magenta and reads "on"; pressed again it grays them
+	// and reads "off"; the choice is kept for the next chapter load.
+	[Fact]
+	public void CheatBoxTints()
+	{
+		var c = ChapterScene();
+		Assert.Equal("Cheats off", c.Cheats.GetComponent<SpriteText>().Text);
+		c.Cheats.SendMessage("ShowColliders");
+		Assert.Equal(Color.magenta, c.Sequence.OrderedItems[1].renderer.material.color);
+		Assert.Equal("Cheats on", c.Cheats.GetComponent<SpriteText>().Text);
+		c.Cheats.SendMessage("ShowColliders");
+		Assert.Equal(Color.gray, c.Sequence.OrderedItems[0].renderer.material.color);
+		Assert.Equal("Cheats off", c.Cheats.GetComponent<SpriteText>().Text);
+		NoErrors();
+	}
+
+	// J10 rules: a chapter opened with the cheat tint saved on reads "on" and is on, so the next press turns
+	// it off.
+	[Fact]
+	public void CheatBoxSavedOn()
+	{
+		PlayerPrefs.SetInt("cheats_enabled", 1);
+		var c = ChapterScene();
+		Assert.Equal("Cheats on", c.Cheats.GetComponent<SpriteText>().Text);
+		Assert.True(c.Cheats.CheatsEnabled);
+		c.Cheats.SendMessage("ShowColliders");
+		Assert.Equal("Cheats off", c.Cheats.GetComponent<SpriteText>().Text);
+		Assert.Equal(0, PlayerPrefs.GetInt("cheats_enabled"));
+		NoErrors();
+	}
 }
