@@ -22,7 +22,9 @@ public class MenuTests : MenuTest
 		Assert.True(Engine.QuitCalled);
 		m.Title.SendMessage("Continue");
 		Engine.Step();
-		Assert.Equal(new[] { "Main_Menu", "Chapter_01", "Main_Menu", "Chapter_01" }, Engine.LoadedScenes);
+		new GameObject("Back", typeof(TEMP_ToMainMenuAgain)).SendMessage("ToMainMenu");
+		Engine.Step();
+		Assert.Equal(new[] { "Main_Menu", "Chapter_01", "Main_Menu", "Chapter_01", "Main_Menu" }, Engine.LoadedScenes);
 		NoErrors();
 	}
 
@@ -45,6 +47,11 @@ public class MenuTests : MenuTest
 		EtceteraAndroidManager.ClickAlertButton("OK"); Engine.Step();
 		Assert.Equal("Chapter_01", Application.loadedLevelName);
 		Assert.Equal(2, GameDataSaver.ReadStringArray("Players").Length);
+		Application.LoadLevel("Main_Menu"); Engine.Step(); Engine.Step();
+		m.Buttons.SendMessage("GoContinue"); // nothing saved to continue: one more "temp" player, Chapter_01
+		Engine.Step();
+		Assert.Equal(new[] { "temp", "temp", "temp" }, GameDataSaver.ReadStringArray("Players"));
+		Assert.Equal("Chapter_01", Application.loadedLevelName);
 		NoErrors();
 	}
 
@@ -367,6 +374,32 @@ public class MenuTests : MenuTest
 		c.Cheats.SendMessage("ShowColliders");
 		Assert.Equal("Cheats off", c.Cheats.GetComponent<SpriteText>().Text);
 		Assert.Equal(0, PlayerPrefs.GetInt("cheats_enabled"));
+		NoErrors();
+	}
+
+	// J12 rules: in a comic level Escape opens the menu at the comic's position.
+	[Fact]
+	public void PauseMenuInComic()
+	{
+		var c = ChapterScene("L01_Comic");
+		Input.SetKey("escape", true); Engine.Step();
+		Assert.Equal(new Vector3(-6000f, 0, -450f), c.Menu.transform.localPosition);
+		NoErrors();
+	}
+
+	// J9 rules: with cheats on the hint button gives a hint with no hints left; with cheats off it does not.
+	[Theory]
+	[InlineData(1, true)]
+	[InlineData(0, false)]
+	public void CheatHints(int cheatsOn, bool hinted)
+	{
+		PlayerPrefs.SetInt("cheats_on", cheatsOn);
+		ChapterScene();
+		HintButton hint = null;
+		Engine.Build(() => { Managers(Platform_t.Google_Full); hint = Box("HintButton", Vector3.zero, 1, typeof(HintButton)).GetComponent<HintButton>(); });
+		Engine.Step();
+		hint.checkHintState();
+		Assert.Equal(hinted, FlurryAndroid.Events.Contains("USED HINT"));
 		NoErrors();
 	}
 }
