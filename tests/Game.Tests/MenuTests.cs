@@ -4,17 +4,22 @@ using Xunit;
 
 public class MenuTests : MenuTest
 {
-	// J4: New (Load) makes a "temp" player and loads Chapter_01, whose GameSave records the chapter; back in
-	// the menu, Continue loads it; Escape quits.
+	// J4: New (Load) makes a "temp" player and loads Chapter_01; a later chapter's GameSave records itself;
+	// back in the menu, Continue loads that chapter; Escape quits.
 	[Fact]
 	public void TitleNewContinueQuit()
 	{
 		var m = MainMenu();
-		Engine.RegisterScene("Chapter_01", () => Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>().SaveChapterOnLoad = true);
+		Engine.RegisterScene("Chapter_03", () =>
+		{
+			var save = Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>();
+			save.ChapterName = "Chapter_03"; save.SaveChapterOnLoad = true;
+		});
 		m.Title.SendMessage("Load");
 		Engine.Step();
 		Assert.Equal("Chapter_01", Application.loadedLevelName);
-		Engine.Step();
+		new GameObject("LevelLoader", typeof(LevelLoader)).SendMessage("loadChapter03");
+		Engine.Step(); Engine.Step();
 		new GameObject("native", typeof(LORVOZACallbackScript)).SendMessage("HandleMainMenuButtonClicked", "menu");
 		Engine.Step(); Engine.Step();
 		Assert.Equal("temp", m.Save.PlayerName);
@@ -24,7 +29,7 @@ public class MenuTests : MenuTest
 		Engine.Step();
 		new GameObject("Back", typeof(TEMP_ToMainMenuAgain)).SendMessage("ToMainMenu");
 		Engine.Step();
-		Assert.Equal(new[] { "Main_Menu", "Chapter_01", "Main_Menu", "Chapter_01", "Main_Menu" }, Engine.LoadedScenes);
+		Assert.Equal(new[] { "Main_Menu", "Chapter_01", "Chapter_03", "Main_Menu", "Chapter_03", "Main_Menu" }, Engine.LoadedScenes);
 		NoErrors();
 	}
 
