@@ -70,4 +70,69 @@ public class ChapterTests : ChapterTest
 		Assert.Equal("L03_Lab_Scene", SceneController.LevelIndex);
 		NoErrors();
 	}
+
+	// J20: a hotspot tap shows its text and runs its actions: state, SendMessage by name, show (fade) / hide /
+	// move / rotate, sound, particle, popup, kill; a state listener runs its own action after its delay.
+	[Fact]
+	public void J20_HotspotTap_RunsActions()
+	{
+		Chapter(); var sc = Controller("L00_Opening_Scene");
+		Engine.RegisterResource("okPrefab", Engine.CreatePrefab("ok", typeof(Popups), typeof(MeshRenderer)));
+		HotSpot gate = null; ShowHide lamp = null, crate = null, note = null; Mover cart = null; Rotator wheel = null;
+		MultiStateToggle sign = null; AudioSource speaker = null;
+		Engine.Build(() =>
+		{
+			gate = Spot<HotSpot>("Gate", Vector3.zero);
+			gate.scene_item = Scene_Items_t.L01_ENV01; gate.okPopup = true;
+			lamp = Spot<ShowHide>("Lamp", new Vector3(0, 3, 0)); lamp.Positional = false;
+			lamp.gameObject.AddComponent<GroupFader>().Duration = 0.5f;
+			crate = C<ShowHide>("Crate"); crate.Visible = true; crate.ShowPos = new Vector3(1, 1, 0); crate.HidePos = new Vector3(-99, 0, 0);
+			note = C<ShowHide>("Note"); note.ShowPos = new Vector3(2, 2, 0);
+			cart = C<Mover>("Cart"); cart.duration = 1; cart.position = new Vector3(3, 0, 0);
+			wheel = C<Rotator>("Wheel"); wheel.NumSteps = 4; wheel.Final = new Vector3(0, 0, 360);
+			sign = C<MultiStateToggle>("Sign"); sign.Persist = true; sign.objGUID = "sign";
+			sign.theImageList = new[] { Make("Img0", new Vector3(5, 5, 1)), Make("Img1", new Vector3(6, 6, 2)) };
+			speaker = C<AudioSource>("Speaker");
+			var sparks = C<ShowParticle>("Sparks"); sparks.particle = Engine.CreatePrefab("Spark", typeof(ParticleEmitter));
+			gate.ActionsOnClick = new ActionOnHelper
+			{
+				AddState = new StatePrecondition { State = States_t.InScene }, reflectTo = sign, methodName = "Toggle", arg = "1", isInt = true,
+				ShowObjects = new[] { lamp }, HideObjects = new[] { crate }, MoveObjects = new[] { cart }, RotateObjects = new[] { wheel },
+				playSound = new AudioClip { length = 1 }, audioSource = speaker.gameObject, showParticles = new[] { sparks },
+				TheHotSpot = new[] { gate.gameObject.AddComponent<HotSpotIsDone>() },
+			};
+			var listener = C<ActionOnStateChange>("Listener"); listener.Delay = 1;
+			listener.Conds = new ConditionHelper { Preconditions = new[] { new Precondition { State = new StatePrecondition { State = States_t.InScene } } } };
+			listener.theAction = new ActionOnHelper { ShowObjects = new[] { note } };
+		});
+		Engine.Run(0.2f);
+		Assert.False(lamp.renderer.enabled);
+
+		Tap(gate.gameObject);
+		Assert.Equal("A rusty gate.", Hud);
+		Assert.True(ChapterData.instance.HasState(States_t.InScene));
+		Assert.True(speaker.isPlaying);
+		Assert.Equal(1, sign.TogglePosition);
+		Assert.Equal(new Vector3(0, 0, 2), GameObject.Find("Img1(Clone)").transform.position);
+		Assert.Equal(90f, wheel.transform.localEulerAngles.z, 3);
+		Assert.Equal(new Vector3(-99, 0, 0), crate.transform.localPosition);
+		Assert.Equal(Vector3.zero, gate.GetComponent<BoxCollider>().size);
+		Assert.Equal(new Vector3(0, 0, -150), GameObject.Find("ok(Clone)").transform.position);
+		Assert.True(lamp.renderer.enabled);
+		Assert.False(note.Visible);
+		Engine.Run(1.2f);
+		Assert.NotNull(GameObject.Find("Spark(Clone)"));
+		Assert.Equal(1f, lamp.renderer.material.color.a);
+		Assert.Equal(new Vector3(3, 0, 0), cart.transform.localPosition);
+		Assert.True(note.Visible);
+		Assert.Equal(new Vector3(2, 2, 0), note.transform.localPosition);
+		Engine.Run(5);
+		Assert.Null(GameObject.Find("ok(Clone)"));
+		Assert.Null(GameObject.Find("Spark(Clone)"));
+		bool moved; GameSave.instance.ReadMovedState(cart.objGUID, out moved); Assert.True(moved);
+		bool shown; GameSave.instance.ReadShowHideState(crate.objGUID, out shown); Assert.False(shown);
+		Assert.Equal(1, GameSave.GetChapterInt(gate.GetComponent<HotSpotIsDone>().objGUID + "hotspotkilled"));
+		Assert.Equal(1, GameSave.GetChapterInt("sign"));
+		NoErrors();
+	}
 }
