@@ -11,7 +11,8 @@ public class ActionAfterAnimation : MonoBehaviour {
     }
 	 
 	/// <summary>
-	/// Checked every frame. The action runs on each frame in which the Animation is not playing.
+	/// Checked every frame. The action runs once, on the first frame in which the Animation is not
+	/// playing.
 	/// </summary>
 	void Update()
 	{
@@ -22,5 +23,6 @@ public class ActionAfterAnimation : MonoBehaviour {
 		
 		Debug.Log("Running action on completed animation");
 		AnimationComplete.RunAction(this.gameObject, null);
+		enabled = false;
 	}
 }

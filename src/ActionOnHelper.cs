@@ -112,6 +112,8 @@ public class ActionOnHelper {
 			}
 			else if(isFloat)
 			{
+				float reflectToArg = Convert.ToSingle(arg);
+				reflectTo.SendMessage(methodName, reflectToArg);
 			}
 			else if(isInt)
 			{

@@ -135,4 +135,79 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(1, GameSave.GetChapterInt("sign"));
 		NoErrors();
 	}
+
+	// J20: a state-machine hotspot runs its precondition (text in its dialog box) until its state is met, then its
+	// postcondition; a one-shot hotspot acts once; a failed EnabledWhen shows its text; all survive a chapter reload.
+	[Fact]
+	public void J20_StoryStates_SurviveChapterReload()
+	{
+		StateMachineHotSpot safe = null; OneShotHotSpot memo = null; HotSpot fountain = null; DialogBox box = null;
+		System.Action scene = () =>
+		{
+			Chapter(); Controller("L00_Opening_Scene");
+			Engine.Build(() =>
+			{
+				box = C<DialogBox>("Box", typeof(ShowHide)); box.ShowSeconds = 2;
+				Child(box, Make("BoxText", Vector3.zero, typeof(SpriteText)));
+				safe = Spot<StateMachineHotSpot>("Safe", new Vector3(-2, 0, 0)); safe.objGUID = "safe"; safe.TextBox = box;
+				safe.States = new[] { new EZSimpleState { State = States_t.L05_Puzzle_done,
+					Precondition = new ActionOnHelper { Show_String = new ShowString { scene_item = Scene_Items_t.L01_ENV02, StringAction = StringAction_t.look1 } },
+					Postcondition = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_Start } } } };
+				memo = Spot<OneShotHotSpot>("Memo", new Vector3(2, 0, 0)); memo.objGUID = "memo";
+				memo.ActionsOnClick = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.L05_Puzzle_done } };
+				fountain = Spot<HotSpot>("Fountain", new Vector3(0, 2, 0)); fountain.scene_item = Scene_Items_t.L01_ENV02;
+				fountain.EnabledWhen = new ConditionHelper { Preconditions = new[] { new Precondition {
+					State = new StatePrecondition { State = States_t.Comic_01, StringAction = StringAction_t.look } } } };
+				fountain.ActionsOnClick = new ActionOnHelper { GoToChapter = "Chapter_01" };
+			});
+		};
+		Engine.RegisterScene("Chapter_01", scene);
+		scene();
+		Engine.Run(0.5f);
+		Tap(safe.gameObject);
+		Assert.Equal("The water is murky.", box.GetComponentInChildren<SpriteText>().Text);
+		Assert.True(box.GetComponent<ShowHide>().Visible);
+		Tap(fountain.gameObject);
+		Assert.Equal("An old fountain.", Hud);
+		Tap(memo.gameObject); Tap(memo.gameObject);
+		Assert.Equal(1, GameSave.GetChapterInt("memoclick"));
+		Engine.Run(2.5f);
+		Assert.False(box.GetComponent<ShowHide>().Visible);
+		Tap(safe.gameObject);
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_Start));
+		Assert.Equal(1, GameSave.GetChapterInt("safe"));
+
+		ChapterData.instance.AddState(States_t.Comic_01);
+		Tap(fountain.gameObject);
+		Engine.Run(0.5f);
+		Assert.Equal("Chapter_01", Application.loadedLevelName);
+		Assert.Equal(1, safe.StateIndex);
+		Assert.True(safe.States[0].Done);
+		Assert.Equal(Vector3.zero, memo.GetComponent<BoxCollider>().size);
+		Assert.True(ChapterData.instance.HasState(States_t.L05_Puzzle_done));
+		Tap(safe.gameObject);
+		NoErrors();
+	}
+
+	// A float argument reaches the method named (ShowHide.HideWithDelay); an action after an animation runs once.
+	[Fact]
+	public void J20_ActionWiring_FloatArgAndAfterAnimation()
+	{
+		Chapter(); Controller("L00_Opening_Scene");
+		ShowHide door = null; Rotator wheel = null; GameObject anim = null;
+		Engine.Build(() =>
+		{
+			door = C<ShowHide>("Door"); door.Visible = true;
+			Spot<HotSpot>("Knob", Vector3.zero).ActionsOnClick = new ActionOnHelper { reflectTo = door, methodName = "HideWithDelay", arg = "0.5", isFloat = true };
+			wheel = C<Rotator>("Wheel"); wheel.NumSteps = 8; wheel.Final = new Vector3(0, 0, 360);
+			anim = Make("Anim", Vector3.zero, typeof(Animation), typeof(ActionAfterAnimation));
+			anim.animation.clip = new AnimationClip { length = 1 };
+			anim.GetComponent<ActionAfterAnimation>().AnimationComplete = new ActionOnHelper { RotateObjects = new[] { wheel } };
+		});
+		Tap(Vector3.zero);
+		Engine.Run(2);
+		Assert.False(door.Visible);
+		Assert.Equal(1, wheel.currentStep);
+		NoErrors();
+	}
 }
