@@ -210,4 +210,42 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(1, wheel.currentStep);
 		NoErrors();
 	}
+
+	// J21: on a German device the chapter reads de_ CSVs, and texts, journal pages, textures, bubbles and the
+	// objective pick their German versions.
+	[Fact]
+	public void J21_German_LocalisesTextsAndTextures()
+	{
+		Application.systemLanguage = SystemLanguage.German;
+		var data = Chapter(); Controller("L00_Opening_Scene");
+		Engine.Run(0.2f);
+		Engine.RegisterResource("JournalPages/german/page1", new TextAsset("Seite eins"));
+		Engine.RegisterResource("textures/de/sign", new Texture2D(1, 1) { name = "sign_de" });
+		SpriteText page = null, bubble = null; GameObject sign = null;
+		Engine.Build(() =>
+		{
+			Spot<HotSpot>("Gate", Vector3.zero).scene_item = Scene_Items_t.L01_ENV01;
+			page = C<SpriteText>("Page", typeof(SpriteTextlLocalized));
+			page.GetComponent<SpriteTextlLocalized>().BaseFile = new TextAsset("Page one") { name = "page1" };
+			sign = Make("Sign", Vector3.zero, typeof(MeshRenderer));
+			sign.renderer.material.mainTexture = new Texture2D(1, 1) { name = "sign" };
+			C<LocalizedTextures>("Loc").SourceObjects = new[] { sign };
+			var mb = C<Modular_Bubbles>("Bubble");
+			mb.textInput = "Hello"; mb.locInput = new LocalizedStrings { German = "Hallo" };
+			mb.pieces = new Transform[12]; for (int i = 0; i < 12; i++) mb.pieces[i] = Make("P" + i, Vector3.one).transform;
+			mb.spurs = new GameObject[4]; for (int i = 0; i < 4; i++) mb.spurs[i] = Make("S" + i, Vector3.zero, typeof(MeshRenderer));
+			Child(mb, Make("A1", Vector3.zero));
+			bubble = mb.textObject = C<SpriteText>("BubbleText");
+			var ot = C<ObjectiveText>("Objective"); ot.StartupText = "Open the gate"; ot.GermanText = "Oeffne das Tor";
+		});
+		Tap(Vector3.zero);
+		Assert.Equal("Ein rostiges Tor.", Hud);
+		Assert.Equal("Finde den Laborschluessel.", data.FindMovieLine("L03_task_02")[1]);
+		Assert.Equal("Seite eins", page.Text);
+		Assert.Equal("sign_de", sign.renderer.material.mainTexture.name);
+		Engine.Run(2);
+		Assert.Equal("Hallo", bubble.Text);
+		Assert.Equal("Oeffne das Tor", InventoryController.instance.ObjectiveText.Text);
+		NoErrors();
+	}
 }
