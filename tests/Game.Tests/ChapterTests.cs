@@ -248,4 +248,91 @@ public class ChapterTests : ChapterTest
 		Assert.Equal("Oeffne das Tor", InventoryController.instance.ObjectiveText.Text);
 		NoErrors();
 	}
+
+	// Time mode records every key it writes and deletes them when a timed game starts again; normal keys stay.
+	[Fact]
+	public void J18_TimeMode_StartsEachGameClean()
+	{
+		var data = Chapter();
+		GameSave.SetChapterInt("click", 1);
+		GameSave.GamePlayMode = GameMode.TimeMode;
+		GameSave.SetChapterInt("click", 2);
+		data.AddState(States_t.InScene);
+		Assert.Equal(2, GameSave.GetChapterInt("click"));
+		GameSave.GamePlayMode = GameMode.TimeMode;
+		Assert.Equal(0, GameSave.GetChapterInt("click"));
+		Assert.Null(GameSave.instance.ReadStates());
+		GameSave.GamePlayMode = GameMode.Normal;
+		Assert.Equal(1, GameSave.GetChapterInt("click"));
+	}
+
+	// SimpleChestOpener and PrisonerWantList set their scene up from the chapter's saved states.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void J20_ChestAndPrisoner_FollowStates(bool done)
+	{
+		var data = Chapter();
+		if (done) { data.AddState(States_t.L05_Puzzle_done); data.AddState(States_t.Comic_01); }
+		ShowHide closed = null, open = null, hand = null, helmet = null, horn = null;
+		Engine.Build(() =>
+		{
+			var chest = C<SimpleChestOpener>("Chest"); chest.OpenState = States_t.L05_Puzzle_done;
+			chest.ClosedChest = closed = C<ShowHide>("Closed"); closed.Visible = true;
+			chest.OpenChest = open = C<ShowHide>("Open");
+			var p = C<PrisonerWantList>("Prisoner"); p.FirstObjectState = States_t.L05_Puzzle_done; p.WantsItemState = States_t.Comic_01;
+			p.HandOut = hand = C<ShowHide>("HandOut"); p.Helmet = helmet = C<ShowHide>("Helmet"); p.UnicornHorn = horn = C<ShowHide>("Horn");
+		});
+		Engine.Step();
+		Assert.Equal(new[] { !done, done, true, !done, done }, new[] { closed, open, hand, helmet, horn }.Select(x => x.Visible));
+		NoErrors();
+	}
+
+	// J19: a comic LevelToLoad saves the comic as the level, fades out and reloads the chapter, which opens it.
+	[Fact]
+	public void J19_ComicTravel_ReloadsChapterIntoComic()
+	{
+		System.Action scene = () =>
+		{
+			Chapter();
+			Controller("L00_Opening_Scene", "L01_Comic").Fader = Make("Fader", Vector3.zero, typeof(MeshRenderer));
+			Engine.Build(() => Spot<HotSpot>("Panel", Vector3.zero).ActionsOnClick = new ActionOnHelper { LevelToLoad = Levels_t.L01_Comic, isComic = true });
+		};
+		Engine.RegisterScene("Chapter_01", scene);
+		scene();
+		Engine.Run(1);
+		Tap(Vector3.zero);
+		Assert.True(Engine.RunUntil(() => GameObject.Find("/L01_Comic") != null, 3));
+		Assert.Equal(new[] { "InventoryControllerAndroid", "L00_Opening_Scene", "Chapter_01", "InventoryControllerAndroid", "L01_Comic" }, Engine.LoadedScenes);
+		NoErrors();
+	}
+
+	// A toggling Mover runs its after-actions going out and reverts them coming back; a row of toggles steps on
+	// each action and runs its completion at the last.
+	[Fact]
+	public void J20_MoverToggleAndToggleRow()
+	{
+		var data = Chapter(); Controller("L00_Opening_Scene");
+		Mover lid = null; ListOfMultiStateToggles row = null; HotSpot key = null;
+		Engine.Build(() =>
+		{
+			lid = C<Mover>("Lid"); lid.Toggle = true; lid.position = new Vector3(0, 2, 0);
+			lid.ActionsAfter = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_02 } };
+			row = C<ListOfMultiStateToggles>("Row");
+			row.Toggles = new[] { C<MultiStateToggle>("T0"), C<MultiStateToggle>("T1") };
+			foreach (var t in row.Toggles) t.theImageList = new[] { Make(t.name + "a", Vector3.one), Make(t.name + "b", Vector3.one) };
+			row.ActionOnComplete = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_03 } };
+			key = Spot<HotSpot>("Key", Vector3.zero);
+			key.ActionsOnClick = new ActionOnHelper { MoveObjects = new[] { lid }, Toggle = row, TogleIndex = 1 };
+		});
+		Engine.Run(0.2f);
+		Tap(key.gameObject);
+		Assert.True(data.HasState(States_t.Comic_02));
+		Assert.Equal(new[] { 1, -1 }, row.Toggles.Select(t => t.TogglePosition));
+		Tap(key.gameObject);
+		Assert.False(data.HasState(States_t.Comic_02));
+		Assert.Equal(Vector3.zero, lid.transform.localPosition);
+		Assert.True(data.HasState(States_t.Comic_03));
+		NoErrors();
+	}
 }
