@@ -670,6 +670,7 @@ public class InventoryController : MonoBehaviour {
 		// Language fallback: any language not listed uses the base Name.
 		if( Utils.IsGerman() ) { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.German; }
 		else if( Utils.IsFrench() ) { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.French; }
+		else if( Utils.IsItalian() ) { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.Italian; }
 		else if( Utils.IsSpanish() ) { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.Spanish; }
 		else if( Utils.IsJapanese() ) { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.Japanese; }
 		else { textClone.GetComponent<SpriteText>().Text = m_inventory[invIndex].InventoryItem.Name.Name; }

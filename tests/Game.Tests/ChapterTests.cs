@@ -335,4 +335,28 @@ public class ChapterTests : ChapterTest
 		Assert.True(data.HasState(States_t.Comic_03));
 		NoErrors();
 	}
+
+	// J21: the label of an item dragged out of the bar (BeginDragInv1 by name) is in the device language.
+	[Fact]
+	public void J21_InventoryLabel_Italian()
+	{
+		Application.systemLanguage = SystemLanguage.Italian;
+		Chapter();
+		Engine.Build(() =>
+		{
+			var brush = Make("Brush", Vector3.zero, typeof(InventoryItem), typeof(MeshRenderer)).GetComponent<InventoryItem>();
+			Child(Make("InventoryItems", Vector3.zero).transform, brush.gameObject);
+			brush.Item = Inventory_Items_t.NONE + 1; brush.Name = new ItemName { Name = "Brush", Italian = "Pennello" };
+			Make("UICamera", Vector3.zero, typeof(Camera));
+		});
+		Controller("L00_Opening_Scene");
+		Engine.Run(0.5f);
+		var ic = InventoryController.instance;
+		ic.ItemLabel = Engine.CreatePrefab("Label", typeof(SpriteText));
+		ic.InventorySlider = C<UIScrollList>("Slider");
+		ic.AddToInventory(Inventory_Items_t.NONE + 1, 1);
+		ic.SendMessage("BeginDragInv1");
+		Assert.Equal("Pennello", GameObject.Find("Label(Clone)").GetComponent<SpriteText>().Text);
+		NoErrors();
+	}
 }
