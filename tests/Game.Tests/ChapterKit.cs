@@ -44,7 +44,7 @@ public abstract class ChapterTest : GameTest
 		{
 			sc = C<SceneController>("_SceneController", typeof(ShowHide), typeof(GroupFader), typeof(MeshRenderer));
 			sc.StartingLevel = Levels_t.L00_Opening_Scene;
-			sc.CHPlayedOnce = "CH1PlayedOnce";
+			sc.CHPlayedOnce = "CH1PlayedOnce"; sc.ChapterLogo = C<ShowHide>("Logo");
 			sc.sfxAudioSource = C<AudioSource>("sfx");
 			sc.envAudioSource = C<AudioSource>("env");
 			sc.musicAudioSource = C<AudioSource>("music");

@@ -61,6 +61,8 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(0, GameSave.GetChapterInt("noHint", -1));
 		Assert.Contains("STARTED LEVEL : L01_Gate_Puzzle", FlurryAndroid.Events);
 		Assert.False(sc.GetComponent<ShowHide>().Visible);
+		Assert.True(sc.ChapterLogo.ShownOnce && !sc.ChapterLogo.Visible);
+		Assert.Equal(1, PlayerPrefs.GetInt("CH1PlayedOnce"));
 
 		Tap(new Vector3(2, 0, 0));
 		Assert.True(Engine.RunUntil(() => GameObject.Find("/L03_Lab_Scene") != null, 5));
@@ -358,5 +360,24 @@ public class ChapterTests : ChapterTest
 		ic.SendMessage("BeginDragInv1");
 		Assert.Equal("Pennello", GameObject.Find("Label(Clone)").GetComponent<SpriteText>().Text);
 		NoErrors();
+	}
+
+	// Look texts of a row are shown in turn and wrap; look2 cells join the look1 texts; hint shows the hint cell.
+	[Fact]
+	public void J20_StringsCsv_LookTextsRotate()
+	{
+		Chapter(); Controller("L00_Opening_Scene");
+		Engine.Build(() =>
+		{
+			Spot<HotSpot>("Gate", Vector3.zero).scene_item = Scene_Items_t.L01_ENV01;
+			var f = Spot<HotSpot>("Fountain", new Vector3(2, 0, 0)); f.scene_item = Scene_Items_t.L01_ENV02; f.clickStringAction = StringAction_t.look2;
+		});
+		Engine.Run(0.2f);
+		var seen = new System.Collections.Generic.List<string>();
+		foreach (var x in new[] { 0, 0, 0, 2, 2 }) { Tap(new Vector3(x, 0, 0)); seen.Add(Hud); }
+		ChapterData.instance.ShowString(null, Scene_Items_t.L01_ENV01, StringAction_t.hint, Inventory_Items_t.NONE);
+		seen.Add(Hud);
+		Assert.Equal(new[] { "A rusty gate.", "It will not open by hand.", "A rusty gate.", "The water is murky.", "Nothing glints in it.",
+			"Something could pry the gate open." }, seen);
 	}
 }
