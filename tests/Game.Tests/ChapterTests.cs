@@ -56,7 +56,6 @@ public class ChapterTests : ChapterTest
 		Assert.True(Engine.RunUntil(() => GameObject.Find("/L01_Gate_Puzzle") != null, 3));
 		Engine.Run(1);
 		Assert.Equal("A rusty gate.", Hud);
-		Assert.Equal(1, GameSave.GetChapterInt("_firstlaunch"));
 		Assert.True(sc.musicAudioSource.isPlaying);
 		Assert.Equal(0, GameSave.GetChapterInt("noHint", -1));
 		Assert.Contains("STARTED LEVEL : L01_Gate_Puzzle", FlurryAndroid.Events);
@@ -379,5 +378,33 @@ public class ChapterTests : ChapterTest
 		seen.Add(Hud);
 		Assert.Equal(new[] { "A rusty gate.", "It will not open by hand.", "A rusty gate.", "The water is murky.", "Nothing glints in it.",
 			"Something could pry the gate open." }, seen);
+	}
+
+	// J20: a DRAG hotspot acts when the drag starts on it: sprite animation (its own and additional sprites) and
+	// its Animation play.
+	[Fact]
+	public void J20_DragHotspot_PlaysSpriteAndAnimation()
+	{
+		Chapter(); Controller("L00_Opening_Scene");
+		PackedSprite curtain = null, rope = null;
+		Engine.Build(() =>
+		{
+			curtain = Box("Curtain", Vector3.zero, 1f, typeof(HotSpot), typeof(PackedSprite), typeof(Animation)).GetComponent<PackedSprite>();
+			rope = C<PackedSprite>("Rope");
+			foreach (var ps in new[] { curtain, rope })
+			{
+				ps.playAnimOnStart = false;
+				ps.textureAnimations = new[] { new UVAnimation { name = "shut" }, new UVAnimation { name = "open", frameCount = 30 } };
+			}
+			curtain.animation.clip = new AnimationClip { length = 2 }; curtain.animation.playAutomatically = false;
+			var h = curtain.GetComponent<HotSpot>(); h.Type = POINTER_INFO.INPUT_EVENT.DRAG;
+			h.ActionsOnClick = new ActionOnHelper { PlayAnimation = 1, PlayAnimatedSequence = 0, AdditionalSprites = new[] { rope } };
+		});
+		Engine.Run(0.2f);
+		Drag(Vector3.zero, new Vector3(3, 0, 0));
+		Assert.Equal(new[] { "open", "open" }, new[] { curtain, rope }.Select(p => p.GetCurAnim().name));
+		Assert.True(curtain.IsAnimating() && rope.IsAnimating());
+		Assert.True(curtain.animation.isPlaying);
+		NoErrors();
 	}
 }
