@@ -20,7 +20,7 @@ public abstract class ChapterTest : GameTest
 		Engine.Build(() =>
 		{
 			UI(MainCamera());
-			C<GameSave>("GameSave").ChapterName = "Chapter_01";
+			var save = C<GameSave>("GameSave"); save.ChapterName = "Chapter_01"; save.SaveChapterOnLoad = true;
 			data = C<ChapterData>("ChapterData");
 			data.ChapterStringsCSV = (TextAsset)Resources.Load("Chapter_01_Strings", typeof(TextAsset));
 			data.ChapterCinemaCSV = (TextAsset)Resources.Load("Chapter_01_Cinema", typeof(TextAsset));

@@ -29,6 +29,8 @@ public class ChapterTests : ChapterTest
 		save.SetCurrentPlayer(ann);
 		Assert.Equal(1, GameSave.GetChapterInt("click"));
 		Assert.Equal(new[] { "Ann", "Bob" }, GameDataSaver.ReadStringArray("Players"));
+		Engine.Step();
+		Assert.Equal("Chapter_01", save.GetCurrentChapter());
 		NoErrors();
 	}
 
