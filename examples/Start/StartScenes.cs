@@ -99,7 +99,7 @@ public static class StartScenes
 			var vm = Add<VersionManager>("VersionManager");
 			vm.CurrentPlatform = Platform_t.Google_Free;
 			vm.PlatformCSV = (TextAsset)Resources.Load("Platforms", typeof(TextAsset));
-			Add<GameSave>("GameSave");
+			Add<GameSave>("GameSave").ChapterName = "Chapter_01";
 			var am = Add<AchievementManager>("AchievementManager");
 			am.PlayPhoneMgr = Engine.CreatePrefab("PlayPhoneMgr");
 			am.GameCircleMgr = Engine.CreatePrefab("GameCircleMgr");
