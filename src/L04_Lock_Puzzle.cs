@@ -49,6 +49,7 @@ public class L04_Lock_Puzzle : MiniGame
 		yield return new WaitForSeconds(delayTime);
 		
 		ActionsOnWin.RunAction(gameObject);
+		MiniGame_Win();
 	}								  
 
 	void GotBottomLock()

@@ -81,6 +81,15 @@ public abstract class MiniGameTest2 : GameTest
 		return hs;
 	}
 
+	// A hotspot that is also a shown ShowHide (hidden: not tappable).
+	protected static ShowHide HotSh(string name, Vector3 pos, MonoBehaviour target, string method, string arg = "")
+	{
+		var sh = Hot(name, pos, target, method, arg).gameObject.AddComponent<ShowHide>();
+		sh.Visible = true; sh.Positional = false; sh.Persist = false;
+		return sh;
+	}
+
+	protected static void Taps(Vector3 p, int n) { for (int i = 0; i < n; i++) Tap(p); }
 	protected void Skip() => Tap(SkipPos);
 	protected static int Chapter(string key) => GameSave.GetChapterInt(key, -1);
 }

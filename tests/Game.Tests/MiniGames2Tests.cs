@@ -70,4 +70,68 @@ public class MiniGames2Tests : MiniGameTest2
 		Assert.Equal(1, Chapter(lp.objGUID + "won"));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M25_SafeOpensOnTheCombinationOrSkip(bool skip)
+	{
+		L07_Safe_Puzzle sp = null; ShowHide open = null;
+		Chapter(() =>
+		{
+			sp = Game<L07_Safe_Puzzle>(out _);
+			sp.solution = new[] { 1, 0, 0, 0, 0, 0, 0, 9 };
+			sp.numbers = Shs("Digit", 80);
+			sp.safeDone = Shs("Closed", 3, true);
+			sp.safeOpen = open = Sh("Open");
+			sp.allButtons = new[] { HotSh("Up0", new Vector3(-2, 0, 0), sp, "Increase", "0"), HotSh("Down7", new Vector3(2, 0, 0), sp, "Decrease", "7") };
+		});
+		sp.SendMessage("StartSafePuzzle");
+		Assert.True(sp.numbers[70].Visible);
+		if (skip) Skip();
+		else
+		{
+			Tap(new Vector3(2, 0, 0)); Tap(new Vector3(2, 0, 0));
+			Assert.True(sp.numbers[79].Visible && !sp.numbers[78].Visible);
+			Engine.Run(0.3f);
+			Tap(new Vector3(-2, 0, 0));
+		}
+		Assert.True(open.Visible && sp.bWon && !sp.safeDone[0].Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M17_DeadboltsOneFourThreeOpenTheDoor(bool skip)
+	{
+		L04_Lock_Puzzle lk = null; ShowHide win = null;
+		Chapter(() =>
+		{
+			var root = Make("LockRoot", new Vector3(0, -1000, 0));
+			lk = Game<L04_Lock_Puzzle>(out var w);
+			w.transform.parent = root.transform;
+			GameObject Part(string n, float y) { var g = Make(n, new Vector3(0, y - 1000, 0)); g.transform.parent = root.transform; return g; }
+			lk.bigKey = Part("Key", 0); lk.bottomLock = Part("Bottom", -1); lk.theLock_01 = Part("L1", 1); lk.theLock_02 = Part("L2", 2); lk.theLock_03 = Part("L3", 3);
+			lk.animatedLock = Make("Bolt", Vector3.zero, typeof(PackedSprite)).GetComponent<PackedSprite>();
+			lk.animatedHandle = Make("Handle", Vector3.zero, typeof(PackedSprite)).GetComponent<PackedSprite>();
+			UVAnimation[] Anims(int n) { var a = new UVAnimation[n]; for (int i = 0; i < n; i++) a[i] = new UVAnimation { framerate = 0 }; return a; }
+			lk.animatedLock.textureAnimations = Anims(4); lk.animatedHandle.textureAnimations = Anims(1);
+			lk.ActionsOnWin = Act(out win);
+			Hot("BoltHS", new Vector3(-2, 0, 0), lk, "TurnDeadbolt"); Hot("HandleHS", new Vector3(2, 0, 0), lk, "TurnHandle");
+		});
+		GameObject.Find("LockRoot").transform.position = Vector3.zero;
+		Vector3 bolt = new Vector3(-2, 0, 0), handle = new Vector3(2, 0, 0);
+		if (skip) Skip();
+		else
+		{
+			lk.SendMessage("GotBottomLock");
+			Tap(bolt); Tap(handle); Engine.Run(1.2f);
+			Assert.Equal(new Vector3(-25, 1, 0), lk.theLock_01.transform.localPosition);
+			Tap(bolt); Tap(handle); Engine.Run(1.2f);
+			Assert.Equal(new Vector3(0, 1, 0), lk.theLock_01.transform.localPosition);
+			Taps(bolt, 3); Tap(handle); Taps(bolt, 3); Tap(handle); Taps(bolt, 3); Tap(handle);
+			Assert.False(win.Visible);
+		}
+		Engine.Run(2.5f);
+		Assert.True(win.Visible && lk.bWon);
+		Assert.Equal(0, Chapter("noHint"));
+		Assert.Empty(Engine.Errors);
+	}
 }
