@@ -16,10 +16,12 @@ public class L05_Case_Puzzle : MiniGame
 	void Skip()
 	{
 		ActionOnWin.RunAction(this.gameObject, null);
+		MiniGame_Win();
 	}
 
 	public void CheckWin(){
 		ActionOnWin.RunAction(this.gameObject, null);
+		MiniGame_Win();
 	}
 	
 	void Update()

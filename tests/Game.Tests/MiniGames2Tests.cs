@@ -134,4 +134,74 @@ public class MiniGames2Tests : MiniGameTest2
 		Assert.Equal(0, Chapter("noHint"));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M18_PowerCircuitLightsAllLampsAndWins(bool skip)
+	{
+		int[] sol = { 2, 3, 2, 3, 2, 3, 4, 2, 1, 1, 4, 1, 2, 4, 1, 1, 3, 2, 1, 2, 1, 2, 4, 1 };
+		L05_Power_Puzzle pp = null; ShowHide win = null;
+		Chapter(() =>
+		{
+			pp = Game<L05_Power_Puzzle>(out _);
+			pp.ActionsOnWin = Act(out win);
+			pp.lights = Shs("Lamp", 4);
+			pp.puzzleCircles = new Rotator[24];
+			for (int i = 0; i < 24; i++)
+			{
+				var r = pp.puzzleCircles[i] = Box("Piece" + i, new Vector3(i % 6 * 1.5f - 4, i / 6 * 1.5f - 2, 0), 1f, typeof(HotSpot), typeof(Rotator)).GetComponent<Rotator>();
+				r.NumSteps = 4; r.Loop = true; r.Final = new Vector3(0, 0, 360);
+				r.currentStep = i == 0 || i == 7 ? 1 : sol[i];
+				r.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = r, methodName = "Rotate" };
+				r.ActionsAfter = new ActionOnHelper { reflectTo = pp, methodName = "CheckWin" };
+			}
+		});
+		pp.SendMessage("BeginPuzzle");
+		Assert.Equal(1, Chapter("powerPuzzleStarted"));
+		if (skip) Skip();
+		else
+		{
+			Tap(pp.puzzleCircles[7].gameObject);
+			Assert.False(pp.lights[0].Visible || win.Visible);
+			Tap(pp.puzzleCircles[0].gameObject);
+			Assert.True(pp.lights[0].Visible && pp.lights[1].Visible && pp.lights[2].Visible && pp.lights[3].Visible);
+		}
+		Assert.True(win.Visible && pp.bWon);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M19_CasePiecesDroppedInTheirSlotsWin(bool skip)
+	{
+		L05_Case_Puzzle cp = null; ShowHide win = null;
+		Chapter(() =>
+		{
+			cp = Game<L05_Case_Puzzle>(out _);
+			cp.ActionOnWin = Act(out win);
+			var all = Make("AllPlaced", Vector3.zero, typeof(ActionOnStateChange)).GetComponent<ActionOnStateChange>();
+			all.Conds = new ConditionHelper { Preconditions = new Precondition[2] };
+			all.theAction = new ActionOnHelper { reflectTo = cp, methodName = "CheckWin" };
+			for (int i = 0; i < 2; i++)
+			{
+				var st = new StatePrecondition { State = (States_t)(i + 1) };
+				all.Conds.Preconditions[i] = new Precondition { State = st };
+				var slot = Box("Slot" + i, new Vector3(3, i * 3 - 1.5f, 0), 2f, typeof(SnappingHotSpot)).GetComponent<SnappingHotSpot>();
+				slot.SnapTo = slot.gameObject;
+				slot.ActionOnDrop = new ActionOnHelper { AddState = st };
+				var p = Box("Piece" + i, new Vector3(-3, i * 3 - 1.5f, 0), 1f, typeof(Dragger), typeof(L05_Case_Pieces)).GetComponent<L05_Case_Pieces>();
+				p.Type = POINTER_INFO.INPUT_EVENT.DRAG; p.GameManager = cp;
+				p.GetComponent<Dragger>().HotSpots = new[] { slot.gameObject };
+			}
+		});
+		if (skip) Skip();
+		else
+		{
+			Drag(new Vector3(-3, -1.5f, 0), new Vector3(3, -2.8f, 0), 20);
+			Assert.Equal(new Vector3(3, -1.5f, 0), GameObject.Find("Piece0").transform.position);
+			Assert.False(win.Visible);
+			Drag(new Vector3(-3, 1.5f, 0), new Vector3(3, 0.2f, 0), 20);
+		}
+		Assert.True(win.Visible && cp.bWon);
+		Assert.Equal(0, Chapter("noHint"));
+		Assert.Empty(Engine.Errors);
+	}
 }
