@@ -185,7 +185,7 @@ public class L03_Lab_Puzzle : MiniGame
 
     /// <summary>
     /// Skipping marks the game won at once. It then slides the machine to its last position,
-    /// puzzlePositions[3], after a 1 s delay.
+    /// puzzlePositions[3], after a 1 s delay, and goes to the valve stage as a skipped reload does.
     /// </summary>
     public void Skip()
     {
@@ -208,6 +208,8 @@ public class L03_Lab_Puzzle : MiniGame
             "islocal", 
             true
         }));
+        StartCoroutine(WaitToStartBottle(2f));
+        thePuzzleState = 3;
     }
 
     /// <summary>

@@ -204,4 +204,70 @@ public class MiniGames2Tests : MiniGameTest2
 		Assert.Equal(0, Chapter("noHint"));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M16_LabMachineFourStagesFillTheVial(bool skip)
+	{
+		L03_Lab_Puzzle lab = null;
+		Chapter(() =>
+		{
+			lab = Game<L03_Lab_Puzzle>(out _);
+			lab.machineBack = Make("MachineBack", Vector3.zero); lab.gaugeArrow = Make("Arrow", Vector3.zero).transform;
+			lab.gaugeRedLight = lab.liquidFill = lab.woosh = Make("Fx", Vector3.zero, typeof(MeshRenderer));
+			lab.greenTicks = Shs("Tick", 7); lab.gaugePuzzleLights = Shs("GaugeLight", 4);
+			lab.gaugePuzzleButton = new[] { HotSh("Miss", new Vector3(-5, 3, 0), lab, "NeedleMiss"), HotSh("Hit", new Vector3(-5, 3, 0), lab, "NeedleHit") };
+			lab.switchLights_01 = Shs("SL1_", 4); lab.switchLights_02 = Shs("SL2_", 4); lab.switchLights_03 = Shs("SL3_", 4);
+			lab.screenGroup_01 = Shs("SG1_", 4); lab.screenGroup_02 = Shs("SG2_", 4); lab.screenGroup_03 = Shs("SG3_", 4);
+			lab.rotatorSwitches = new Rotator[3]; lab.switchHotSpots = new ShowHide[3];
+			for (int i = 0; i < 3; i++)
+			{
+				var d = lab.switchHotSpots[i] = HotSh("Dial" + i, new Vector3(i * 2 - 2, 3, 0), null, "Rotate");
+				var r = lab.rotatorSwitches[i] = d.gameObject.AddComponent<Rotator>();
+				d.Visible = false; d.GetComponent<HotSpot>().ActionsOnClick.reflectTo = r;
+				r.NumSteps = 4; r.Loop = true; r.ActionsAfter = new ActionOnHelper { reflectTo = lab, methodName = "UpdateLights" };
+			}
+			lab.memorySwitchHotSpots = new ShowHide[11];
+			for (int i = 0; i < 11; i++) lab.memorySwitchHotSpots[i] = HotSh("Mem" + i, new Vector3(i - 5, -1, 0), lab, "CheckSwitch", (2 * i).ToString());
+			lab.memorySwitches = Shs("MemSprite", 22); lab.memoryLights = Shs("MemLight", 4); lab.memoryLightGlow = Shs("Glow", 3); lab.memoryLightFail = Sh("Fail");
+			lab.cheatBox = Make("Cheat", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
+			lab.ValveHotSpot = HotSh("Valve", new Vector3(0, -3, 0), lab, "FillBottle"); lab.ValveHotSpot.Visible = false;
+			lab.animValve = Make("Valve", Vector3.zero, typeof(AnimScript)).GetComponent<AnimScript>();
+			lab.liquidDown = Sh("Liquid"); lab.showWoosh = Sh("Woosh"); lab.grabVial = Sh("Vial");
+		});
+		lab.SendMessage("BeginGame");
+		Assert.Equal(1, Chapter("L03machine"));
+		if (skip) Skip();
+		else
+		{
+			// The needle: tap the gauge button while it shows a hit (or a miss) until the press counts.
+			void Needle(int b, System.Func<bool> counted)
+			{
+				for (int n = 0; n < 20 && !counted(); n++)
+				{
+					Engine.RunUntil(() => lab.gaugePuzzleButton[b].Visible && !lab.gaugePuzzleButton[1 - b].Visible);
+					Tap(new Vector3(-5, 3, 0)); Engine.Run(0.3f);
+				}
+			}
+			Needle(1, () => lab.gaugePuzzleLights[1].Visible);
+			Needle(0, () => lab.gaugePuzzleLights[0].Visible);
+			Assert.False(lab.gaugePuzzleLights[1].Visible);
+			Needle(1, () => lab.gaugePuzzleLights[1].Visible); Needle(1, () => lab.gaugePuzzleLights[2].Visible); Needle(1, () => lab.thePuzzleState == 1);
+			Assert.Equal(1, lab.thePuzzleState);
+			foreach (var (d, n) in new[] { (0, 3), (1, 2), (2, 4) })
+				for (int k = 0; k < n; k++) { Tap(lab.switchHotSpots[d].gameObject); Engine.Run(0.4f); }
+			Engine.Run(3f);
+			Assert.Equal(2, lab.thePuzzleState);
+			// The memory panel: the cheat box shows each sequence while it plays.
+			foreach (int len in new[] { 3, 4, 5 })
+			{
+				Assert.True(Engine.RunUntil(() => lab.cheatBox.Text.StartsWith(len + " switch") && lab.memorySwitchHotSpots[0].Visible, 20));
+				foreach (var t in lab.cheatBox.Text.Split(':')[1].Trim().Split(' ')) { Tap(new Vector3(int.Parse(t) - 5, -1, 0)); Engine.Run(0.4f); }
+			}
+		}
+		Assert.True(Engine.RunUntil(() => lab.ValveHotSpot.Visible, 5));
+		Tap(lab.ValveHotSpot.gameObject); Engine.Run(3.5f);
+		Assert.True(lab.grabVial.Visible && lab.bWon && lab.thePuzzleState == 3);
+		Assert.Equal(skip ? 0 : 2, GameCircle.AchievementProgress.Count);
+		Assert.Empty(Engine.Errors);
+	}
 }
