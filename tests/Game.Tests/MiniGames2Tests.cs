@@ -205,8 +205,9 @@ public class MiniGames2Tests : MiniGameTest2
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void M16_LabMachineFourStagesFillTheVial(bool skip)
+	// slip: one wrong memory switch, which restarts the panel and forfeits achievement 7.
+	[Theory, InlineData(false, false), InlineData(false, true), InlineData(true, false)]
+	public void M16_LabMachineFourStagesFillTheVial(bool skip, bool slip)
 	{
 		L03_Lab_Puzzle lab = null;
 		Chapter(() =>
@@ -258,6 +259,13 @@ public class MiniGames2Tests : MiniGameTest2
 			Engine.Run(3f);
 			Assert.Equal(2, lab.thePuzzleState);
 			// The memory panel: the cheat box shows each sequence while it plays.
+			if (slip)
+			{
+				Assert.True(Engine.RunUntil(() => lab.cheatBox.Text.StartsWith("3 switch") && lab.memorySwitchHotSpots[0].Visible, 20));
+				Tap(new Vector3((int.Parse(lab.cheatBox.Text.Split(' ')[4]) + 1) % 11 - 5, -1, 0));
+				Engine.Step();
+				Assert.True(lab.memoryLightFail.Visible);
+			}
 			foreach (int len in new[] { 3, 4, 5 })
 			{
 				Assert.True(Engine.RunUntil(() => lab.cheatBox.Text.StartsWith(len + " switch") && lab.memorySwitchHotSpots[0].Visible, 20));
@@ -267,7 +275,7 @@ public class MiniGames2Tests : MiniGameTest2
 		Assert.True(Engine.RunUntil(() => lab.ValveHotSpot.Visible, 5));
 		Tap(lab.ValveHotSpot.gameObject); Engine.Run(3.5f);
 		Assert.True(lab.grabVial.Visible && lab.bWon && lab.thePuzzleState == 3);
-		Assert.Equal(skip ? 0 : 2, GameCircle.AchievementProgress.Count);
+		Assert.Equal(skip ? 0 : slip ? 1 : 2, GameCircle.AchievementProgress.Count);
 		Assert.Empty(Engine.Errors);
 	}
 }
