@@ -157,15 +157,14 @@ public class MiniGames2bTests : MiniGameTest2
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Theory, InlineData(false), InlineData(true)]
-	public void M26_GuessThePasswordThenTypeIt(bool skip)
+	L07_Typing Typing(out ShowHide win)
 	{
-		L07_Typing tp = null; ShowHide win = null;
+		L07_Typing tp = null; ShowHide w = null;
 		Chapter(() =>
 		{
 			tp = Game<L07_Typing>(out _);
 			tp.passwords = new[] { "bike", "bike", "bike" }; tp.tryCount = 2;
-			tp.ActionsOnWin = Act(out win);
+			tp.ActionsOnWin = Act(out w);
 			tp.theTypeWriter = Make("TypeWriter", Vector3.zero, typeof(TypeWriter)).GetComponent<TypeWriter>();
 			tp.theTypeWriter.singleLetterOnly = true;
 			tp.displayPass = Make("Pass", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
@@ -181,6 +180,14 @@ public class MiniGames2bTests : MiniGameTest2
 				k.ActionsOnClick = new ActionOnHelper { reflectTo = tp, methodName = "GetLetter" };
 			}
 		});
+		win = w;
+		return tp;
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void M26_GuessThePasswordThenTypeIt(bool skip)
+	{
+		var tp = Typing(out var win);
 		tp.SendMessage("BeginGame");
 		Assert.Equal("****", tp.displayPass.Text);
 		void Type(string s) { foreach (char c in s) Tap(GameObject.Find(c.ToString())); }
@@ -218,6 +225,42 @@ public class MiniGames2bTests : MiniGameTest2
 		Assert.True(again.startShakin);
 		ps.SendMessage("HideStupid");
 		Assert.False(ps.renderer.enabled);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void M26_SpaceForfeitsTheGuessAndClearsTheTypingAndFatsoOpens()
+	{
+		var tp = Typing(out var win);
+		tp.SendMessage("BeginGame");
+		void Key(string k) { tp.theTypeWriter.inputCharacter(k); tp.SendMessage("GetLetter"); }
+		Key("b"); Key("Space");
+		Assert.Equal("****", tp.displayPass.Text);
+		foreach (char c in "bike") Key(c.ToString());
+		Key("f"); Key("Space");
+		Assert.Equal("", tp.displayPass.Text);
+		foreach (char c in "fatso") Key(c.ToString());
+		Assert.True(win.Visible && tp.bWon);
+		Assert.Empty(GameCircle.AchievementProgress);
+	}
+
+	[Fact]
+	public void M22_TheHoleCountSurvivesAReloadAndFiresOnlyOnTheLastHole()
+	{
+		L06_Lights_Out a = null, b = null; ShowHide done = null;
+		Chapter(() => a = Make("Holes", Vector3.zero, typeof(L06_Lights_Out)).GetComponent<L06_Lights_Out>());
+		a.SendMessage("FixedHole"); a.SendMessage("FixedHole");
+		Engine.Build(() =>
+		{
+			b = Make("HolesReloaded", Vector3.zero, typeof(L06_Lights_Out)).GetComponent<L06_Lights_Out>();
+			b.objGUID = a.objGUID; b.numberOfThings = 3; b.whenHolesAreFixed = Act(out done);
+		});
+		Engine.Step();
+		b.SendMessage("FixedHole");
+		Assert.True(done.Visible);
+		done.Hide();
+		b.SendMessage("FixedHole");
+		Assert.False(done.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }
