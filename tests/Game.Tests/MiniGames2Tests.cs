@@ -18,14 +18,14 @@ public class MiniGames2Tests : MiniGameTest2
 		});
 		Assert.True(Cam.GetComponent<CameraControls>().bDisabled);
 		Assert.Equal(3, UIManager.instance.uiCameras.Length);
+		Tap(Vector3.zero);
+		Assert.True(open.Visible);
+		open.Hide();
 		gc.SendMessage("FinalMove");
 		Engine.Run(0.3f);
 		Assert.False(gc.AdditionalCamera.enabled);
 		Tap(Vector3.zero);
 		Assert.False(open.Visible);
-		gc.AdditionalCamera.enabled = true;
-		Tap(Vector3.zero);
-		Assert.True(open.Visible);
 		Object.Destroy(gc.gameObject); Engine.Step();
 		Assert.Equal(2, UIManager.instance.uiCameras.Length);
 		Assert.Empty(Engine.Errors);
