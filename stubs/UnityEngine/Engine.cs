@@ -99,7 +99,7 @@ namespace UnityEngine
 				RunDestroys();
 				RunLoads();
 			}
-			finally { inFrame = false; Input.EndFrame(); }
+			finally { inFrame = false; Input.EndFrame(); PlayerPrefs.Flush(); }
 		}
 
 		// Steps frames of dt until `seconds` of frame time (unscaled) have passed; at least one frame.

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> data = new Dictionary<string, object>();
-		static bool loaded;
+		static bool loaded, dirty;
 		static string path;
 
 		internal static string Path
@@ -28,15 +28,17 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static bool HasKey(string key) => Data.ContainsKey(key ?? "");
-		public static void DeleteKey(string key) { if (Data.Remove(key ?? "")) Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
+		public static void DeleteKey(string key) { if (Data.Remove(key ?? "")) dirty = true; }
+		public static void DeleteAll() { Data.Clear(); dirty = true; }
 
-		// A null key is the empty key, as the engine passes it on.
-		static void Set(string key, object value) { Data[key ?? ""] = value; Save(); }
+		// A null key is the empty key, as the engine passes it on. Changes reach the file at the end of the frame.
+		static void Set(string key, object value) { Data[key ?? ""] = value; dirty = true; }
+		internal static void Flush() { if (dirty) Save(); }
 
 		// One line per key: type (i, f, s), key and value, tab separated and escaped.
 		public static void Save()
 		{
+			dirty = false;
 			var sb = new StringBuilder();
 			foreach (var kv in Data)
 			{
@@ -66,7 +68,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			data.Clear();
-			loaded = true;
+			loaded = true; dirty = false;
 			try { File.Delete(Path); } catch (Exception) { }
 		}
 
