@@ -299,4 +299,51 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.Equal("It is a brush", Heads.Text);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The crossword's keyboard (each key named by the letter it types, "&" the backspace, its tap wired to GetLetter)
+	// and a button per word that makes it the active one.
+	[Fact]
+	public void M31_CrosswordWinsOnTheKeyThatCompletesTheSixthWord()
+	{
+		L11_Crossword game = null; ShowHide solved = null;
+		string[] words = { "AB", "BA", "CAB", "AC", "CA", "BC" }, select = { "Across2", "Across3", "Across5", "Down1", "Down2", "Down4" };
+		Engine.Build(() =>
+		{
+			game = Frame<L11_Crossword>();
+			solved = Make("Solved", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { solved } };
+			game.theTypeWriter = Make("TypeWriter", Vector3.zero, typeof(TypeWriter)).GetComponent<TypeWriter>();
+			game.theTypeWriter.singleLetterOnly = true;
+			for (int i = 0; i < 4; i++)
+			{
+				var key = Box("ABC&".Substring(i, 1), new Vector3(i * 1.5f - 3, -3, 0), 1, typeof(TypeWriterKeys)).GetComponent<TypeWriterKeys>();
+				key.TheTypeWriter = game.theTypeWriter;
+				key.ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = "GetLetter" };
+			}
+			var cells = words.Select(w => w.Select(c => Make("Cell", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>()).ToArray()).ToArray();
+			game.Across2 = cells[0]; game.Across3 = cells[1]; game.Across5 = cells[2]; game.Down1 = cells[3]; game.Down2 = cells[4]; game.Down4 = cells[5];
+			game.RoundInts = new int[6]; game.WordStore = new string[6]; game.RoundsWon = new bool[6]; game.WinWords = words;
+			for (int i = 0; i < 6; i++)
+				Box(select[i], new Vector3(i * 1.5f - 4, 3, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = select[i] + "Active" };
+		});
+		Engine.Step();
+		game.SendMessage("BeginGame");
+		Owner.Show(false);
+		void Type(string s) { foreach (var c in s) Tap(new Vector3("ABC&".IndexOf(c) * 1.5f - 3, -3, 0)); }
+		Type("AC");
+		Assert.False(game.RoundsWon[0]);
+		Type("&B");
+		Assert.Equal("AB", game.WordStore[0]);
+		Assert.True(game.RoundsWon[0]);
+		for (int i = 1; i < 6; i++)
+		{
+			Assert.False(solved.Visible);
+			Tap(new Vector3(i * 1.5f - 4, 3, 0));
+			Type(words[i]);
+		}
+		Assert.Equal("C", game.Down4[1].Text);
+		Assert.True(solved.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
 }
