@@ -346,4 +346,52 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.True(Won(game));
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The dial turns about its centre after the finger: pressed at `a` degrees round it, swept in 10-degree moves to
+	// `b` (the first move only seeds the dragger's direction, so the dial turns b - a less one move).
+	static void Sweep(float a, float b)
+	{
+		Vector3 At(float d) => ScreenOf(new Vector3(Mathf.Cos(d * Mathf.Deg2Rad), Mathf.Sin(d * Mathf.Deg2Rad), 0) * 1.5f);
+		Input.SetPointer(0, At(a), true); Engine.Step();
+		for (float d = a; d != b; ) { d += b > a ? 10 : -10; Input.SetPointer(0, At(d), true); Engine.Step(); }
+		Input.SetPointer(0, At(b), false); Engine.Step();
+	}
+
+	[Fact]
+	public void M32_MotelDialHeldOnEachNumberDropsTheLockUntilItOpens()
+	{
+		L11_Motel_Room game = null; ShowHide open = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L11_Motel_Room>();
+			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.winCondition = new ActionOnHelper { ShowObjects = new[] { open } };
+			var dial = Box("Dial", Vector3.zero, 4, typeof(HotSpot), typeof(PivottedDragger));
+			dial.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+			dial.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = dial.GetComponent<PivottedDragger>(), methodName = "StartDrag" };
+			game.rotaterObj = dial.GetComponent<PivottedDragger>();
+			game.rotaterObj.DropBackOnFail = false;
+			game.rotationValues = new[] { 90, 30 };
+			game.lockObj = Make("Lock", new Vector3(0, 40, 0));
+			game.winPosition = Make("LockOpen", new Vector3(0, -40, 0)).transform;
+		});
+		Engine.Step();
+		game.SendMessage("StartGame");
+		Owner.Show(false);
+		Sweep(0, 100);
+		Sweep(100, 70);
+		Engine.Run(1.5f);
+		Assert.Equal(40, game.lockObj.transform.position.y);
+		Sweep(70, 100);
+		Assert.Equal(90, game.rotaterObj.transform.eulerAngles.z, 1);
+		Engine.Run(1.5f);
+		Assert.Equal(25, game.lockObj.transform.position.y, 3);
+		Assert.NotNull(GameObject.Find("clickPrefab(Clone)"));
+		Sweep(100, 30);
+		Engine.Run(1.5f);
+		Assert.True(game.lockObj.transform.position == game.winPosition.position);
+		Assert.True(open.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
 }
