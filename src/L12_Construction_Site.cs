@@ -209,10 +209,10 @@ public class L12_Construction_Site : MonoBehaviour
 	{
 		StartCoroutine(TesterProofing(1.5f));
 		bushNum[1] = curBush;
-		// StopCoroutine by name does not stop a coroutine started with an IEnumerator, so an
-		// earlier AnimateNick may still run and stop the animation early.
+		// Started by name so that StopCoroutine by name can stop an earlier AnimateNick, which
+		// would otherwise stop the animation early.
 		StopCoroutine("AnimateNick");
-		StartCoroutine(AnimateNick(1.4f));
+		StartCoroutine("AnimateNick", 1.4f);
 		// bushNum[0] only changes when this move finishes, so a wall hit partway through sends
 		// Nick back to the bush he left.
 		iTween.MoveTo(nick, iTween.Hash(
@@ -261,7 +261,7 @@ public class L12_Construction_Site : MonoBehaviour
 		Debug.Log(bushNum[1] + " is the newest bush");
 		iTween.Stop(nick);
 		StopCoroutine("AnimateNick");
-		StartCoroutine(AnimateNick(1.4f));
+		StartCoroutine("AnimateNick", 1.4f);
 		// Moves at half the normal speed.
 		iTween.MoveTo(nick, iTween.Hash(
 			"easetype", "linear",

@@ -394,4 +394,90 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.True(Won(game));
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The stand-in has no trigger physics: a contact is sent by name, as the physics engine sends it.
+	static void Touch(GameObject a, GameObject b) => a.SendMessage("OnTriggerEnter", b.collider);
+
+	[Fact]
+	public void M33_NickRunsBushToBushIsSentBackByWallsAndLightsAndFallsIntoTheSewer()
+	{
+		L12_Construction_Site site = null; GameObject nick = null, wall = null, scissors = null, hole = null;
+		ShowHide Panel(string n) => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		Engine.Build(() =>
+		{
+			Chapter();
+			Cam.orthographicSize = 100;
+			Inv.taskBlink = Panel("Blink");
+			Make("TaskManager", Vector3.zero, typeof(TaskManager)).GetComponent<TaskManager>().textObject = Make("Task", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
+			site = Make("PuzzleManager", Vector3.zero, typeof(L12_Construction_Site)).GetComponent<L12_Construction_Site>();
+			site.puzzleManager = site.gameObject;
+			site.objective = Make("Objective", Vector3.zero, typeof(ShowHide), typeof(CutScene)).GetComponent<CutScene>();
+			site.objective.ShowAtStart = false;
+			site.objective.CurrentSequence = new[] { CinemaSquences_t.L00_task_01 };
+			ChapterData.instance.ChapterCinemaCSV = Csv("cinema", "key,text", "L00_task_01,Sneak past the lights");
+			nick = Box("Nick", Vector3.zero, 2, typeof(AnimScript), typeof(L12_Nick_Hit_Something));
+			nick.tag = "nick";
+			nick.GetComponent<L12_Nick_Hit_Something>().puzzleController = site;
+			site.nick = nick; site.nickAnim = nick.GetComponent<AnimScript>();
+			site.bushes = new Transform[6]; site.bushHotSpots = new ShowHide[6];
+			for (int i = 0; i < 6; i++)
+			{
+				site.bushes[i] = Make("Bush" + i, new Vector3(i * 40 - 100, 0, 0)).transform;
+				var hs = Box("BushSpot" + i, new Vector3(i * 40 - 100, 20, 0), 10, typeof(ShowHide), typeof(HotSpot));
+				hs.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = site, methodName = "BushClick", arg = i.ToString(), isInt = true };
+				site.bushHotSpots[i] = hs.GetComponent<ShowHide>(); site.bushHotSpots[i].Visible = true; site.bushHotSpots[i].ShowPos = hs.transform.position;
+			}
+			site.spotLight = new GameObject[5]; site.spotLightStartPos = new Transform[5]; site.spotLightDestPos = new Transform[5];
+			for (int i = 0; i < 5; i++)
+			{
+				site.spotLight[i] = Box("Light" + i, new Vector3(i * 40 - 80, 80, 0), 10, typeof(L12_Light_Hit_Something));
+				site.spotLight[i].GetComponent<L12_Light_Hit_Something>().puzzleController = site;
+				site.spotLight[i].GetComponent<L12_Light_Hit_Something>().myNumber = i;
+				site.spotLightStartPos[i] = Make("From" + i, site.spotLight[i].transform.position).transform;
+				site.spotLightDestPos[i] = Make("To" + i, new Vector3(i * 40 - 80, 60, 0)).transform;
+			}
+			wall = Box("Wall", Vector3.zero); wall.tag = "wall";
+			scissors = Box("Scissors", Vector3.zero); scissors.tag = "scissors";
+			hole = Box("Hole", Vector3.zero); hole.tag = "holeInTheGround";
+			site.sewerHatches = new[] { Panel("HatchOpen"), Panel("HatchShut") };
+			site.scissorHotSpot = Panel("ScissorSpot"); site.giveScissors = Panel("GiveScissors");
+			site.loadSewer = Panel("LoadSewer"); site.sewerHole = Panel("SewerHole"); site.blackScreen = Panel("Black"); site.failScreen = Panel("Fail");
+		});
+		Engine.Step();
+		Assert.True(nick.transform.position == site.bushes[0].position);
+		Tap(new Vector3(-60, 20, 0));
+		Engine.Run(1);
+		Assert.Equal("Sneak past the lights", TaskManager.instance.textObject.Text);
+		Assert.True(nick.transform.position == site.bushes[1].position);
+		Assert.Equal(1, site.bushNum[0]);
+		Engine.Run(1);
+		Tap(new Vector3(100, 20, 0));
+		Engine.Run(0.7f);
+		Touch(nick, wall);
+		Engine.Run(0.8f);
+		Assert.True(site.nickAnim.playing && nick.transform.position.x > -60);
+		Engine.Run(1.5f);
+		Assert.True(nick.transform.position == site.bushes[1].position);
+		Assert.False(site.nickAnim.playing);
+
+		Touch(site.spotLight[2], nick);
+		Engine.Run(1.2f);
+		Assert.True(site.spotLight[2].transform.position == nick.transform.position);
+		Assert.True(site.failScreen.Visible);
+		Assert.Equal(0, site.bushNum[1]);
+		site.SendMessage("ResetNick");
+		Assert.True(nick.transform.position == site.bushes[0].position && site.spotLight[2].collider.enabled);
+
+		Touch(nick, scissors);
+		Assert.True(site.giveScissors.Visible);
+		Engine.Run(1.1f);
+		Touch(nick, hole);
+		Engine.Run(2.3f);
+		Assert.Equal(1, GameSave.GetChapterInt("constructionSite"));
+		Assert.True(site.blackScreen.Visible && site.sewerHatches[0].Visible && site.loadSewer.Visible);
+		Assert.False(site.sewerHole.Visible || site.sewerHatches[1].Visible);
+		site.SendMessage("ResetNick");
+		Assert.True(nick.transform.position == site.bushes[5].position);
+		Assert.Empty(Engine.Errors);
+	}
 }
