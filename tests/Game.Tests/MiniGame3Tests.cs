@@ -480,4 +480,64 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.True(nick.transform.position == site.bushes[5].position);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The nine pipes: steam, needle and valve animations, a valve hotspot per pipe (its tap wired to ValveHit(i)), open
+	// for steamDelays (3 s) once the steam has faded; the lift button and the elevator board the pipes start.
+	static L16_Pipe_Puzzle Pipes(L16_Pipe_Puzzle g)
+	{
+		T[] Nine<T>(System.Func<int, T> f) => Enumerable.Range(0, 9).Select(f).ToArray();
+		T One<T>(string n, int i) where T : Component => Make(n + i, Vector3.zero, typeof(T)).GetComponent<T>();
+		g.steamDelays = Nine(i => 3f); g.steamIsOff = new bool[9]; g.steamIsReallyOff = new bool[9]; g.steamIsSputter = new bool[9];
+		g.steamParticles = Nine(i => One<ParticleSystem>("Steam", i));
+		g.itsHot = Nine(i => One<ShowHide>("Hot", i));
+		g.valveAnims = Nine(i => One<AnimScript>("Valve", i)); g.needleAnims = Nine(i => One<AnimScript>("Needle", i));
+		g.valveHotSpots = Nine(i =>
+		{
+			var v = Box("ValveSpot" + i, new Vector3(i * 1.2f - 4.8f, 0, 0), 1, typeof(ShowHide), typeof(HotSpot));
+			v.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = g, methodName = "ValveHit", arg = i.ToString(), isInt = true };
+			v.GetComponent<ShowHide>().Positional = false;
+			return v.GetComponent<ShowHide>();
+		});
+		g.liftButton = One<ShowHide>("Lift", 0);
+		g.elevatorPuzzle = One<L16_Elevator>("Elevator", 0);
+		return g;
+	}
+
+	[Fact]
+	public void M37_ValvesClosedInTheirQuietWindowsWinAndTenBurnsGiveOuch()
+	{
+		L16_Pipe_Puzzle game = null; ShowHide open = null;
+		Engine.Build(() =>
+		{
+			game = Pipes(Frame<L16_Pipe_Puzzle>());
+			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { open } };
+			Box("Steam", new Vector3(0, 3, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = "TouchHotThing" };
+			((VersionManager)Object.FindObjectOfType(typeof(VersionManager))).CurrentPlatform = Platform_t.Amazon_Full;
+			var am = Make("Achievements", Vector3.zero, typeof(AchievementManager)).GetComponent<AchievementManager>();
+			am.GameCircleMgr = Engine.CreatePrefab("GameCircleMgr");
+			am.AmazonFullPrefix = "full_"; am.GameCircleAchievements = new[] { "a", "b", "c", "d", "e", "ouch" };
+		});
+		Engine.Run(0.3f);
+		Owner.Show(false);
+		Tap(game.valveHotSpots[0].gameObject);
+		for (int i = 0; i < 9; i++) Tap(new Vector3(0, 3, 0));
+		Assert.Empty(GameCircle.AchievementProgress);
+		Tap(new Vector3(0, 3, 0));
+		Assert.Equal(100, GameCircle.AchievementProgress["full_ouch"]);
+		Assert.False(game.steamIsReallyOff[0]);
+		Engine.Run(1.5f);
+		for (int i = 0; i < 8; i++) Tap(game.valveHotSpots[i].gameObject);
+		Assert.True(game.steamIsReallyOff[7]);
+		Engine.Run(3.5f);
+		Tap(game.valveHotSpots[8].gameObject);
+		Assert.False(game.steamIsReallyOff[8] || open.Visible);
+		Assert.True(Engine.RunUntil(() => game.valveHotSpots[8].Visible, 15));
+		Assert.True(game.steamParticles[0].emissionRate == 0 && !game.steamParticles[0].isPlaying);
+		Tap(game.valveHotSpots[8].gameObject);
+		Assert.True(open.Visible && game.liftButton.Visible);
+		Assert.Equal(1, GameSave.GetChapterInt("pipesDone"));
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
 }
