@@ -540,4 +540,45 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.True(Won(game));
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The player taps the global skip button once the game is shown: its Skip runs the win (key set, win action run).
+	[Theory]
+	[InlineData("DraggerManager", null)]
+	[InlineData("L11_Crossword", "BeginGame")]
+	[InlineData("L11_Motel_Room", "StartGame")]
+	[InlineData("L15_Sun_Moon_Rotator", "StartGame")]
+	[InlineData("L16_Pipe_Puzzle", null)]
+	[InlineData("L17_Bomb_Clock", "BeginGame")]
+	[InlineData("L17_Bomb_Rotator", "StartRotatorGame")]
+	public void SkipTappedOnAShownGameWinsIt(string name, string start)
+	{
+		MiniGame g = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			g = name switch
+			{
+				"DraggerManager" => Frame<DraggerManager>(typeof(ShowHide)),
+				"L11_Crossword" => Frame<L11_Crossword>(),
+				"L11_Motel_Room" => Frame<L11_Motel_Room>(),
+				"L15_Sun_Moon_Rotator" => Frame<L15_Sun_Moon_Rotator>(),
+				"L16_Pipe_Puzzle" => Pipes(Frame<L16_Pipe_Puzzle>()),
+				"L17_Bomb_Clock" => Frame<L17_Bomb_Clock>(),
+				_ => Frame<L17_Bomb_Rotator>()
+			};
+			if (g.GetComponent<ShowHide>()) g.GetComponent<ShowHide>().Visible = true;
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			g.GetType().GetFields().Single(f => f.FieldType == typeof(ActionOnHelper)).SetValue(g, new ActionOnHelper { ShowObjects = new[] { done } });
+			if (g is L11_Motel_Room m) { m.rotaterObj = Make("Dial", Vector3.zero, typeof(PivottedDragger)).GetComponent<PivottedDragger>(); m.rotationValues = new[] { 90 }; }
+		});
+		Engine.Step();
+		if (start != null) g.SendMessage(start);
+		Engine.Run(0.3f);
+		Owner.Show(false);
+		Engine.Run(1);
+		Assert.False(done.Visible || g.bWon);
+		TapSkip();
+		Assert.True(done.Visible);
+		Assert.True(Won(g));
+		Assert.Empty(Engine.Errors);
+	}
 }
