@@ -299,4 +299,286 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.Equal("It is a brush", Heads.Text);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The crossword's keyboard (each key named by the letter it types, "&" the backspace, its tap wired to GetLetter)
+	// and a button per word that makes it the active one.
+	[Fact]
+	public void M31_CrosswordWinsOnTheKeyThatCompletesTheSixthWord()
+	{
+		L11_Crossword game = null; ShowHide solved = null;
+		string[] words = { "AB", "BA", "CAB", "AC", "CA", "BC" }, select = { "Across2", "Across3", "Across5", "Down1", "Down2", "Down4" };
+		Engine.Build(() =>
+		{
+			game = Frame<L11_Crossword>();
+			solved = Make("Solved", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { solved } };
+			game.theTypeWriter = Make("TypeWriter", Vector3.zero, typeof(TypeWriter)).GetComponent<TypeWriter>();
+			game.theTypeWriter.singleLetterOnly = true;
+			for (int i = 0; i < 4; i++)
+			{
+				var key = Box("ABC&".Substring(i, 1), new Vector3(i * 1.5f - 3, -3, 0), 1, typeof(TypeWriterKeys)).GetComponent<TypeWriterKeys>();
+				key.TheTypeWriter = game.theTypeWriter;
+				key.ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = "GetLetter" };
+			}
+			var cells = words.Select(w => w.Select(c => Make("Cell", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>()).ToArray()).ToArray();
+			game.Across2 = cells[0]; game.Across3 = cells[1]; game.Across5 = cells[2]; game.Down1 = cells[3]; game.Down2 = cells[4]; game.Down4 = cells[5];
+			game.RoundInts = new int[6]; game.WordStore = new string[6]; game.RoundsWon = new bool[6]; game.WinWords = words;
+			for (int i = 0; i < 6; i++)
+				Box(select[i], new Vector3(i * 1.5f - 4, 3, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = select[i] + "Active" };
+		});
+		Engine.Step();
+		game.SendMessage("BeginGame");
+		Owner.Show(false);
+		void Type(string s) { foreach (var c in s) Tap(new Vector3("ABC&".IndexOf(c) * 1.5f - 3, -3, 0)); }
+		Type("AC");
+		Assert.False(game.RoundsWon[0]);
+		Type("&B");
+		Assert.Equal("AB", game.WordStore[0]);
+		Assert.True(game.RoundsWon[0]);
+		for (int i = 1; i < 6; i++)
+		{
+			Assert.False(solved.Visible);
+			Tap(new Vector3(i * 1.5f - 4, 3, 0));
+			Type(words[i]);
+		}
+		Assert.Equal("C", game.Down4[1].Text);
+		Assert.True(solved.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The dial turns about its centre after the finger: pressed at `a` degrees round it, swept in 10-degree moves to
+	// `b` (the first move only seeds the dragger's direction, so the dial turns b - a less one move).
+	static void Sweep(float a, float b)
+	{
+		Vector3 At(float d) => ScreenOf(new Vector3(Mathf.Cos(d * Mathf.Deg2Rad), Mathf.Sin(d * Mathf.Deg2Rad), 0) * 1.5f);
+		Input.SetPointer(0, At(a), true); Engine.Step();
+		for (float d = a; d != b; ) { d += b > a ? 10 : -10; Input.SetPointer(0, At(d), true); Engine.Step(); }
+		Input.SetPointer(0, At(b), false); Engine.Step();
+	}
+
+	[Fact]
+	public void M32_MotelDialHeldOnEachNumberDropsTheLockUntilItOpens()
+	{
+		L11_Motel_Room game = null; ShowHide open = null;
+		Engine.Build(() =>
+		{
+			game = Frame<L11_Motel_Room>();
+			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.winCondition = new ActionOnHelper { ShowObjects = new[] { open } };
+			var dial = Box("Dial", Vector3.zero, 4, typeof(HotSpot), typeof(PivottedDragger));
+			dial.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
+			dial.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = dial.GetComponent<PivottedDragger>(), methodName = "StartDrag" };
+			game.rotaterObj = dial.GetComponent<PivottedDragger>();
+			game.rotaterObj.DropBackOnFail = false;
+			game.rotationValues = new[] { 90, 30 };
+			game.lockObj = Make("Lock", new Vector3(0, 40, 0));
+			game.winPosition = Make("LockOpen", new Vector3(0, -40, 0)).transform;
+		});
+		Engine.Step();
+		game.SendMessage("StartGame");
+		Owner.Show(false);
+		Sweep(0, 100);
+		Sweep(100, 70);
+		Engine.Run(1.5f);
+		Assert.Equal(40, game.lockObj.transform.position.y);
+		Sweep(70, 100);
+		Assert.Equal(90, game.rotaterObj.transform.eulerAngles.z, 1);
+		Engine.Run(1.5f);
+		Assert.Equal(25, game.lockObj.transform.position.y, 3);
+		Assert.NotNull(GameObject.Find("clickPrefab(Clone)"));
+		Sweep(100, 30);
+		Engine.Run(1.5f);
+		Assert.True(game.lockObj.transform.position == game.winPosition.position);
+		Assert.True(open.Visible);
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The stand-in has no trigger physics: a contact is sent by name, as the physics engine sends it.
+	static void Touch(GameObject a, GameObject b) => a.SendMessage("OnTriggerEnter", b.collider);
+
+	[Fact]
+	public void M33_NickRunsBushToBushIsSentBackByWallsAndLightsAndFallsIntoTheSewer()
+	{
+		L12_Construction_Site site = null; GameObject nick = null, wall = null, scissors = null, hole = null;
+		ShowHide Panel(string n) => Make(n, Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		Engine.Build(() =>
+		{
+			Chapter();
+			Cam.orthographicSize = 100;
+			Inv.taskBlink = Panel("Blink");
+			Make("TaskManager", Vector3.zero, typeof(TaskManager)).GetComponent<TaskManager>().textObject = Make("Task", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
+			site = Make("PuzzleManager", Vector3.zero, typeof(L12_Construction_Site)).GetComponent<L12_Construction_Site>();
+			site.puzzleManager = site.gameObject;
+			site.objective = Make("Objective", Vector3.zero, typeof(ShowHide), typeof(CutScene)).GetComponent<CutScene>();
+			site.objective.ShowAtStart = false;
+			site.objective.CurrentSequence = new[] { CinemaSquences_t.L00_task_01 };
+			ChapterData.instance.ChapterCinemaCSV = Csv("cinema", "key,text", "L00_task_01,Sneak past the lights");
+			nick = Box("Nick", Vector3.zero, 2, typeof(AnimScript), typeof(L12_Nick_Hit_Something));
+			nick.tag = "nick";
+			nick.GetComponent<L12_Nick_Hit_Something>().puzzleController = site;
+			site.nick = nick; site.nickAnim = nick.GetComponent<AnimScript>();
+			site.bushes = new Transform[6]; site.bushHotSpots = new ShowHide[6];
+			for (int i = 0; i < 6; i++)
+			{
+				site.bushes[i] = Make("Bush" + i, new Vector3(i * 40 - 100, 0, 0)).transform;
+				var hs = Box("BushSpot" + i, new Vector3(i * 40 - 100, 20, 0), 10, typeof(ShowHide), typeof(HotSpot));
+				hs.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = site, methodName = "BushClick", arg = i.ToString(), isInt = true };
+				site.bushHotSpots[i] = hs.GetComponent<ShowHide>(); site.bushHotSpots[i].Visible = true; site.bushHotSpots[i].ShowPos = hs.transform.position;
+			}
+			site.spotLight = new GameObject[5]; site.spotLightStartPos = new Transform[5]; site.spotLightDestPos = new Transform[5];
+			for (int i = 0; i < 5; i++)
+			{
+				site.spotLight[i] = Box("Light" + i, new Vector3(i * 40 - 80, 80, 0), 10, typeof(L12_Light_Hit_Something));
+				site.spotLight[i].GetComponent<L12_Light_Hit_Something>().puzzleController = site;
+				site.spotLight[i].GetComponent<L12_Light_Hit_Something>().myNumber = i;
+				site.spotLightStartPos[i] = Make("From" + i, site.spotLight[i].transform.position).transform;
+				site.spotLightDestPos[i] = Make("To" + i, new Vector3(i * 40 - 80, 60, 0)).transform;
+			}
+			wall = Box("Wall", Vector3.zero); wall.tag = "wall";
+			scissors = Box("Scissors", Vector3.zero); scissors.tag = "scissors";
+			hole = Box("Hole", Vector3.zero); hole.tag = "holeInTheGround";
+			site.sewerHatches = new[] { Panel("HatchOpen"), Panel("HatchShut") };
+			site.scissorHotSpot = Panel("ScissorSpot"); site.giveScissors = Panel("GiveScissors");
+			site.loadSewer = Panel("LoadSewer"); site.sewerHole = Panel("SewerHole"); site.blackScreen = Panel("Black"); site.failScreen = Panel("Fail");
+		});
+		Engine.Step();
+		Assert.True(nick.transform.position == site.bushes[0].position);
+		Tap(new Vector3(-60, 20, 0));
+		Engine.Run(1);
+		Assert.Equal("Sneak past the lights", TaskManager.instance.textObject.Text);
+		Assert.True(nick.transform.position == site.bushes[1].position);
+		Assert.Equal(1, site.bushNum[0]);
+		Engine.Run(1);
+		Tap(new Vector3(100, 20, 0));
+		Engine.Run(0.7f);
+		Touch(nick, wall);
+		Engine.Run(0.8f);
+		Assert.True(site.nickAnim.playing && nick.transform.position.x > -60);
+		Engine.Run(1.5f);
+		Assert.True(nick.transform.position == site.bushes[1].position);
+		Assert.False(site.nickAnim.playing);
+
+		Touch(site.spotLight[2], nick);
+		Engine.Run(1.2f);
+		Assert.True(site.spotLight[2].transform.position == nick.transform.position);
+		Assert.True(site.failScreen.Visible);
+		Assert.Equal(0, site.bushNum[1]);
+		site.SendMessage("ResetNick");
+		Assert.True(nick.transform.position == site.bushes[0].position && site.spotLight[2].collider.enabled);
+
+		Touch(nick, scissors);
+		Assert.True(site.giveScissors.Visible);
+		Engine.Run(1.1f);
+		Touch(nick, hole);
+		Engine.Run(2.3f);
+		Assert.Equal(1, GameSave.GetChapterInt("constructionSite"));
+		Assert.True(site.blackScreen.Visible && site.sewerHatches[0].Visible && site.loadSewer.Visible);
+		Assert.False(site.sewerHole.Visible || site.sewerHatches[1].Visible);
+		site.SendMessage("ResetNick");
+		Assert.True(nick.transform.position == site.bushes[5].position);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The nine pipes: steam, needle and valve animations, a valve hotspot per pipe (its tap wired to ValveHit(i)), open
+	// for steamDelays (3 s) once the steam has faded; the lift button and the elevator board the pipes start.
+	static L16_Pipe_Puzzle Pipes(L16_Pipe_Puzzle g)
+	{
+		T[] Nine<T>(System.Func<int, T> f) => Enumerable.Range(0, 9).Select(f).ToArray();
+		T One<T>(string n, int i) where T : Component => Make(n + i, Vector3.zero, typeof(T)).GetComponent<T>();
+		g.steamDelays = Nine(i => 3f); g.steamIsOff = new bool[9]; g.steamIsReallyOff = new bool[9]; g.steamIsSputter = new bool[9];
+		g.steamParticles = Nine(i => One<ParticleSystem>("Steam", i));
+		g.itsHot = Nine(i => One<ShowHide>("Hot", i));
+		g.valveAnims = Nine(i => One<AnimScript>("Valve", i)); g.needleAnims = Nine(i => One<AnimScript>("Needle", i));
+		g.valveHotSpots = Nine(i =>
+		{
+			var v = Box("ValveSpot" + i, new Vector3(i * 1.2f - 4.8f, 0, 0), 1, typeof(ShowHide), typeof(HotSpot));
+			v.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = g, methodName = "ValveHit", arg = i.ToString(), isInt = true };
+			v.GetComponent<ShowHide>().Positional = false;
+			return v.GetComponent<ShowHide>();
+		});
+		g.liftButton = One<ShowHide>("Lift", 0);
+		g.elevatorPuzzle = One<L16_Elevator>("Elevator", 0);
+		return g;
+	}
+
+	[Fact]
+	public void M37_ValvesClosedInTheirQuietWindowsWinAndTenBurnsGiveOuch()
+	{
+		L16_Pipe_Puzzle game = null; ShowHide open = null;
+		Engine.Build(() =>
+		{
+			game = Pipes(Frame<L16_Pipe_Puzzle>());
+			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			game.ActionsOnWin = new ActionOnHelper { ShowObjects = new[] { open } };
+			Box("Steam", new Vector3(0, 3, 0), 1, typeof(HotSpot)).GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = game, methodName = "TouchHotThing" };
+			((VersionManager)Object.FindObjectOfType(typeof(VersionManager))).CurrentPlatform = Platform_t.Amazon_Full;
+			var am = Make("Achievements", Vector3.zero, typeof(AchievementManager)).GetComponent<AchievementManager>();
+			am.GameCircleMgr = Engine.CreatePrefab("GameCircleMgr");
+			am.AmazonFullPrefix = "full_"; am.GameCircleAchievements = new[] { "a", "b", "c", "d", "e", "ouch" };
+		});
+		Engine.Run(0.3f);
+		Owner.Show(false);
+		Tap(game.valveHotSpots[0].gameObject);
+		for (int i = 0; i < 9; i++) Tap(new Vector3(0, 3, 0));
+		Assert.Empty(GameCircle.AchievementProgress);
+		Tap(new Vector3(0, 3, 0));
+		Assert.Equal(100, GameCircle.AchievementProgress["full_ouch"]);
+		Assert.False(game.steamIsReallyOff[0]);
+		Engine.Run(1.5f);
+		for (int i = 0; i < 8; i++) Tap(game.valveHotSpots[i].gameObject);
+		Assert.True(game.steamIsReallyOff[7]);
+		Engine.Run(3.5f);
+		Tap(game.valveHotSpots[8].gameObject);
+		Assert.False(game.steamIsReallyOff[8] || open.Visible);
+		Assert.True(Engine.RunUntil(() => game.valveHotSpots[8].Visible, 15));
+		Assert.True(game.steamParticles[0].emissionRate == 0 && !game.steamParticles[0].isPlaying);
+		Tap(game.valveHotSpots[8].gameObject);
+		Assert.True(open.Visible && game.liftButton.Visible);
+		Assert.Equal(1, GameSave.GetChapterInt("pipesDone"));
+		Assert.True(Won(game));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The player taps the global skip button once the game is shown: its Skip runs the win (key set, win action run).
+	[Theory]
+	[InlineData("DraggerManager", null)]
+	[InlineData("L11_Crossword", "BeginGame")]
+	[InlineData("L11_Motel_Room", "StartGame")]
+	[InlineData("L15_Sun_Moon_Rotator", "StartGame")]
+	[InlineData("L16_Pipe_Puzzle", null)]
+	[InlineData("L17_Bomb_Clock", "BeginGame")]
+	[InlineData("L17_Bomb_Rotator", "StartRotatorGame")]
+	public void SkipTappedOnAShownGameWinsIt(string name, string start)
+	{
+		MiniGame g = null; ShowHide done = null;
+		Engine.Build(() =>
+		{
+			g = name switch
+			{
+				"DraggerManager" => Frame<DraggerManager>(typeof(ShowHide)),
+				"L11_Crossword" => Frame<L11_Crossword>(),
+				"L11_Motel_Room" => Frame<L11_Motel_Room>(),
+				"L15_Sun_Moon_Rotator" => Frame<L15_Sun_Moon_Rotator>(),
+				"L16_Pipe_Puzzle" => Pipes(Frame<L16_Pipe_Puzzle>()),
+				"L17_Bomb_Clock" => Frame<L17_Bomb_Clock>(),
+				_ => Frame<L17_Bomb_Rotator>()
+			};
+			if (g.GetComponent<ShowHide>()) g.GetComponent<ShowHide>().Visible = true;
+			done = Make("Done", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			g.GetType().GetFields().Single(f => f.FieldType == typeof(ActionOnHelper)).SetValue(g, new ActionOnHelper { ShowObjects = new[] { done } });
+			if (g is L11_Motel_Room m) { m.rotaterObj = Make("Dial", Vector3.zero, typeof(PivottedDragger)).GetComponent<PivottedDragger>(); m.rotationValues = new[] { 90 }; }
+		});
+		Engine.Step();
+		if (start != null) g.SendMessage(start);
+		Engine.Run(0.3f);
+		Owner.Show(false);
+		Engine.Run(1);
+		Assert.False(done.Visible || g.bWon);
+		TapSkip();
+		Assert.True(done.Visible);
+		Assert.True(Won(g));
+		Assert.Empty(Engine.Errors);
+	}
 }
