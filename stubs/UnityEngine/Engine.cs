@@ -32,7 +32,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-			objects.Clear(); coroutines.Clear(); doomed.Clear(); loads.Clear(); pending.Clear();
+			objects.Clear(); coroutines.Clear(); touching.Clear(); doomed.Clear(); loads.Clear(); pending.Clear();
 			defer = 0; inFrame = false; mouseTarget = null;
 			scenes.Clear(); sceneOrder.Clear();
 			Resources.Clear(); PlayerPrefs.Clear();
@@ -92,6 +92,7 @@ namespace UnityEngine
 				MouseMessages();
 				RunStarts();
 				while (Time.BeginFixed()) try { Each("FixedUpdate"); } finally { Time.inFixed = false; }
+				Triggers();
 				Each("Update");
 				RunCoroutines(false);
 				Each("LateUpdate");
@@ -289,6 +290,25 @@ namespace UnityEngine
 				any = false;
 				foreach (var c in Snapshot()) if (!c.started && c.awoken && c.IsOn && Live(c)) { c.started = true; any = true; Message(c, "Start"); }
 			}
+		}
+
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		// The physics' part: when a trigger collider starts to overlap another (world bounds), both objects get OnTriggerEnter once.
+		static void Triggers()
+		{
+			var all = Snapshot().OfType<Collider>().Where(c => c.enabled && Live(c)).Select(c => (c, b: c.bounds)).ToList();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (var t in all.Where(x => x.c.isTrigger))
+				foreach (var o in all)
+				{
+					if (o.c == t.c || o.c.isTrigger && o.c.GetInstanceID() < t.c.GetInstanceID() || !t.b.Intersects(o.b)) continue;
+					now.Add((t.c, o.c));
+					if (touching.Contains((t.c, o.c))) continue;
+					Send(t.c.gameObject, "OnTriggerEnter", o.c);
+					Send(o.c.gameObject, "OnTriggerEnter", t.c);
+				}
+			touching.Clear(); touching.UnionWith(now);
 		}
 
 		static void Each(string name) { foreach (var c in Snapshot()) if (c.started && c.IsOn && Live(c)) Message(c, name); }

@@ -395,8 +395,8 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The stand-in has no trigger physics: a contact is sent by name, as the physics engine sends it.
-	static void Touch(GameObject a, GameObject b) => a.SendMessage("OnTriggerEnter", b.collider);
+	// An object moves onto another; the next frame's physics sends the contact to both.
+	static void MoveOnto(GameObject mover, GameObject target) { mover.transform.position = target.transform.position; Engine.Step(); }
 
 	[Fact]
 	public void M33_NickRunsBushToBushIsSentBackByWallsAndLightsAndFallsIntoTheSewer()
@@ -416,7 +416,7 @@ public class MiniGame3Tests : MiniGameTest3
 			site.objective.CurrentSequence = new[] { CinemaSquences_t.L00_task_01 };
 			ChapterData.instance.ChapterCinemaCSV = Csv("cinema", "key,text", "L00_task_01,Sneak past the lights");
 			nick = Box("Nick", Vector3.zero, 2, typeof(AnimScript), typeof(L12_Nick_Hit_Something));
-			nick.tag = "nick";
+			nick.tag = "nick"; nick.collider.isTrigger = true;
 			nick.GetComponent<L12_Nick_Hit_Something>().puzzleController = site;
 			site.nick = nick; site.nickAnim = nick.GetComponent<AnimScript>();
 			site.bushes = new Transform[6]; site.bushHotSpots = new ShowHide[6];
@@ -425,7 +425,7 @@ public class MiniGame3Tests : MiniGameTest3
 				site.bushes[i] = Make("Bush" + i, new Vector3(i * 40 - 100, 0, 0)).transform;
 				var hs = Box("BushSpot" + i, new Vector3(i * 40 - 100, 20, 0), 10, typeof(ShowHide), typeof(HotSpot));
 				hs.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = site, methodName = "BushClick", arg = i.ToString(), isInt = true };
-				site.bushHotSpots[i] = hs.GetComponent<ShowHide>(); site.bushHotSpots[i].Visible = true; site.bushHotSpots[i].ShowPos = hs.transform.position;
+				site.bushHotSpots[i] = hs.GetComponent<ShowHide>(); site.bushHotSpots[i].Visible = true; site.bushHotSpots[i].ShowPos = hs.transform.position; site.bushHotSpots[i].HidePos = new Vector3(0, -1000, 0);
 			}
 			site.spotLight = new GameObject[5]; site.spotLightStartPos = new Transform[5]; site.spotLightDestPos = new Transform[5];
 			for (int i = 0; i < 5; i++)
@@ -436,9 +436,9 @@ public class MiniGame3Tests : MiniGameTest3
 				site.spotLightStartPos[i] = Make("From" + i, site.spotLight[i].transform.position).transform;
 				site.spotLightDestPos[i] = Make("To" + i, new Vector3(i * 40 - 80, 60, 0)).transform;
 			}
-			wall = Box("Wall", Vector3.zero); wall.tag = "wall";
-			scissors = Box("Scissors", Vector3.zero); scissors.tag = "scissors";
-			hole = Box("Hole", Vector3.zero); hole.tag = "holeInTheGround";
+			wall = Box("Wall", Vector3.zero, 10); wall.tag = "wall";
+			scissors = Box("Scissors", new Vector3(0, -150, 0)); scissors.tag = "scissors";
+			hole = Box("Hole", new Vector3(50, -150, 0)); hole.tag = "holeInTheGround";
 			site.sewerHatches = new[] { Panel("HatchOpen"), Panel("HatchShut") };
 			site.scissorHotSpot = Panel("ScissorSpot"); site.giveScissors = Panel("GiveScissors");
 			site.loadSewer = Panel("LoadSewer"); site.sewerHole = Panel("SewerHole"); site.blackScreen = Panel("Black"); site.failScreen = Panel("Fail");
@@ -452,15 +452,13 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.Equal(1, site.bushNum[0]);
 		Engine.Run(1);
 		Tap(new Vector3(100, 20, 0));
-		Engine.Run(0.7f);
-		Touch(nick, wall);
-		Engine.Run(0.8f);
-		Assert.True(site.nickAnim.playing && nick.transform.position.x > -60);
+		Engine.Run(0.5f);
+		Assert.True(site.nickAnim.playing && nick.transform.position.x > -60 && nick.transform.position.x < 0);
 		Engine.Run(1.5f);
 		Assert.True(nick.transform.position == site.bushes[1].position);
 		Assert.False(site.nickAnim.playing);
 
-		Touch(site.spotLight[2], nick);
+		MoveOnto(site.spotLight[2], nick);
 		Engine.Run(1.2f);
 		Assert.True(site.spotLight[2].transform.position == nick.transform.position);
 		Assert.True(site.failScreen.Visible);
@@ -468,10 +466,10 @@ public class MiniGame3Tests : MiniGameTest3
 		site.SendMessage("ResetNick");
 		Assert.True(nick.transform.position == site.bushes[0].position && site.spotLight[2].collider.enabled);
 
-		Touch(nick, scissors);
+		MoveOnto(scissors, nick);
 		Assert.True(site.giveScissors.Visible);
 		Engine.Run(1.1f);
-		Touch(nick, hole);
+		MoveOnto(hole, nick);
 		Engine.Run(2.3f);
 		Assert.Equal(1, GameSave.GetChapterInt("constructionSite"));
 		Assert.True(site.blackScreen.Visible && site.sewerHatches[0].Visible && site.loadSewer.Visible);
