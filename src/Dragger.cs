@@ -353,7 +353,7 @@ public class Dragger : MonoBehaviour {
 				if (m_lastHit == null)
 				{
 					//only do something on initial hit
-					if (FindScreenInvObjects && (hit.GetComponent<HotSpot>().HotSpotName.Name != null))
+					if (FindScreenInvObjects && MagnifyText != null && (hit.GetComponent<HotSpot>().HotSpotName.Name != null))
 					{
 						MagnifyText.Text = hit.GetComponent<HotSpot>().HotSpotName.Name;
 						if ((MagnifyText.Text != string.Empty) && (SpinSpin != null))
@@ -374,7 +374,7 @@ public class Dragger : MonoBehaviour {
 			}
 			else if (m_lastHit)
 			{
-				if (FindScreenInvObjects)
+				if (FindScreenInvObjects && MagnifyText != null)
 				{
 					MagnifyText.Text = string.Empty;
 					if (SpinSpin != null)

@@ -38,7 +38,7 @@ public abstract class InventoryTest : GameTest
 		var defs = Make("InventoryItems", new Vector3(100, 20, 0));
 		foreach (var it in items)
 		{
-			var d = Make(it.ToString(), defs.transform.position, typeof(MeshRenderer), typeof(InventoryItem)).GetComponent<InventoryItem>();
+			var d = Make(it.ToString(), defs.transform.position, typeof(MeshRenderer), typeof(BoxCollider), typeof(InventoryItem)).GetComponent<InventoryItem>();
 			d.Item = it; d.Name = new ItemName { Name = it.ToString() };
 			d.transform.parent = defs.transform;
 		}
