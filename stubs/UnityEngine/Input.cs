@@ -20,7 +20,8 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => button == 0 && IsPointerDown(0);
 		public static bool GetMouseButtonDown(int button) => button == 0 && pointers.TryGetValue(0, out var p) && p.down && !p.wasDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && pointers.TryGetValue(0, out var p) && !p.down && p.wasDown;
-		public static int touchCount => pointers.Values.Count(p => p.down);
+		// As on a device, a touch still counts in the frame it ends (phase Ended).
+		public static int touchCount => pointers.Values.Count(p => p.down || p.wasDown);
 		public static bool GetKey(string name) => keys.TryGetValue(name.ToLowerInvariant(), out bool d) && d;
 		public static bool GetKeyDown(string name) => GetKey(name) && !(lastKeys.TryGetValue(name.ToLowerInvariant(), out bool d) && d);
 		public static bool GetKeyUp(string name) => !GetKey(name) && lastKeys.TryGetValue(name.ToLowerInvariant(), out bool d) && d;

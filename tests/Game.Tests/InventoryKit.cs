@@ -50,6 +50,10 @@ public abstract class InventoryTest : GameTest
 		Inv.InventorySlider = Make("Slider", Vector3.zero, typeof(UIScrollList)).GetComponent<UIScrollList>();
 		Inv.ItemLabel = Engine.CreatePrefab("Label", typeof(MeshRenderer), typeof(SpriteText));
 		Inv.inventoryParticle = Engine.CreatePrefab("Sparkle", typeof(MeshRenderer));
+		Inv.MagnifyingGlass = Make("Magnifier", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		Inv.cameraTopFade = Make("TopFade", Vector3.zero, typeof(MeshRenderer));
+		Inv.cameraBottomFade = Make("BottomFade", Vector3.zero, typeof(MeshRenderer));
+		sc.GameCamera = Cam;
 	}
 
 	// A scene item that flies into the bar when tapped (a HotSpot carries the pointer to ScreenToInventory).

@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+public class CameraTests : InventoryTest
+{
+	CameraControls Controls;
+
+	// The level camera at z -500 over a 1024 x 768 background (pixel units), so the widest view is ortho 384.
+	void Scene(params System.Type[] extra)
+	{
+		Engine.Build(() =>
+		{
+			Make("Background", Vector3.zero, typeof(BackgroundScript)).transform.localScale = new Vector3(1024, 768, 1);
+			Chapter();
+			Cam.transform.position = new Vector3(0, 0, -500);
+			Controls = Cam.gameObject.AddComponent<CameraControls>();
+			if (extra.Length > 0) Make("CamScript", Vector3.zero, extra);
+		});
+		Engine.Step();
+	}
+
+	static void Fingers(Vector3 a0, Vector3 b0, Vector3 a1, Vector3 b1)
+	{
+		Input.SetPointer(0, a0, true); Input.SetPointer(1, b0, true); Engine.Step();
+		for (int i = 1; i <= 4; i++) { Input.SetPointer(0, Vector3.Lerp(a0, a1, i / 4f), true); Input.SetPointer(1, Vector3.Lerp(b0, b1, i / 4f), true); Engine.Step(); }
+		Input.SetPointer(0, a1, false); Input.SetPointer(1, b1, false); Engine.Step(); Engine.Step();
+	}
+
+	[Fact]
+	public void J24_PinchZoomsPanFollowsFingerClampedToBackgroundTwoFingerTapShowsMagnifier()
+	{
+		Scene();
+		Assert.Equal(384f, Cam.orthographicSize, 2);
+		Fingers(new Vector3(412, 384), new Vector3(612, 384), new Vector3(312, 384), new Vector3(712, 384));
+		Assert.Equal(200f, Cam.orthographicSize, 2);
+		Assert.False(Inv.MagnifyingGlass.Visible);
+
+		Fingers(new Vector3(500, 400), new Vector3(600, 400), new Vector3(500, 400), new Vector3(600, 400));
+		Assert.True(Inv.MagnifyingGlass.Visible);
+
+		var before = Cam.transform.position;
+		Input.SetPointer(0, new Vector3(600, 400), true); Engine.Step();
+		for (int i = 1; i <= 3; i++) { Input.SetPointer(0, new Vector3(600 - 20 * i, 400 - 10 * i), true); Engine.Step(); }
+		Engine.Step();
+		var moved = Cam.transform.position - before;
+		Assert.Equal(31.25f, moved.x, 1f);
+		Assert.Equal(15.62f, moved.y, 1f);
+		for (int i = 1; i <= 5; i++) { Input.SetPointer(0, new Vector3(500 - 150 * i, 300 - 150 * i), true); Engine.Step(); }
+		Input.SetPointer(0, new Vector3(0, 0), false); Engine.Run(1f);
+		Assert.Equal(4f / 3 * 184, Cam.transform.position.x, 0.01f);
+		Assert.Equal(184f, Cam.transform.position.y, 0.01f);
+
+		Input.SetAxis("Mouse ScrollWheel", -100); Engine.Step();
+		Assert.Equal(384f, Cam.orthographicSize, 2);
+		Assert.Equal(new Vector3(0, 0, -500), Cam.transform.position);
+		Assert.Empty(Engine.Errors);
+	}
+}
