@@ -55,4 +55,63 @@ public class CameraTests : InventoryTest
 		Assert.Equal(new Vector3(0, 0, -500), Cam.transform.position);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// MoveCam by name: half a second later the player's camera control is off and the camera glides there while it zooms.
+	[Theory]
+	[InlineData(typeof(L02_Cam_Move), -36.05577f, -138.51f, 160f)]
+	[InlineData(typeof(L07_Cam_Move), -120f, -138.51f, 160f)]
+	[InlineData(typeof(L13_Cam_Move), 0f, -114.3f, 210f)]
+	public void ScriptedMoveGlidesAndZooms(System.Type script, float x, float y, float zoom)
+	{
+		Scene(script);
+		GameObject.Find("CamScript").SendMessage("MoveCam");
+		Engine.Run(7f);
+		Assert.True(Controls.bDisabled);
+		Assert.Equal(new Vector3(x, y, -500), Cam.transform.position);
+		Assert.Equal(zoom, Cam.orthographicSize, 2);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ComicCameraMovesToPanelAndParksUICamera()
+	{
+		Scene();
+		var comic = Cam.gameObject.AddComponent<comic_camera_work>();
+		comic.moveUICam = true;
+		Engine.Step();
+		comic.MoveCam(new Vector3(50, 60, 0), false);
+		Engine.Run(3f);
+		Assert.Equal(new Vector3(50, 60, -500), Cam.transform.position);
+		Assert.Equal(160f, Cam.orthographicSize, 2);
+		Assert.Equal(new Vector3(-6000, 0, -500), UICam.transform.position);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The glass case adds its own camera to EZ GUI: a hotspot seen only through it takes taps until FinalMove turns it off.
+	[Fact]
+	public void GlassCaseCameraTakesTapsUntilFinalMove()
+	{
+		Camera glass = null;
+		HotSpot h = null;
+		Engine.Build(() =>
+		{
+			Chapter();
+			glass = Make("GlassCam", new Vector3(500, 0, -10), typeof(Camera)).GetComponent<Camera>();
+			h = Box("case", new Vector3(500, 0, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
+			h.ActionsOnClick = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_03 } };
+			Controls = Cam.gameObject.AddComponent<CameraControls>();
+			Make("GlassCase", Vector3.zero, typeof(L02_GlassCase)).GetComponent<L02_GlassCase>().AdditionalCamera = glass;
+		});
+		Engine.Step();
+		Assert.True(Controls.bDisabled);
+		Input.SetPointer(0, new Vector3(512, 384), true); Engine.Step();
+		Input.SetPointer(0, new Vector3(512, 384), false); Engine.Step();
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_03));
+		GameObject.Find("GlassCase").SendMessage("FinalMove");
+		Engine.Run(0.5f);
+		Assert.False(glass.enabled);
+		Object.Destroy(GameObject.Find("GlassCase")); Engine.Step();
+		Assert.Equal(2, UIManager.instance.uiCameras.Length);
+		Assert.Empty(Engine.Errors);
+	}
 }
