@@ -143,7 +143,7 @@ namespace UnityEngine
 				defer++;
 				try { scenes[name](); }
 				catch (Exception e) { Debug.LogException(e); }
-				finally { if (--defer == 0) Flush(); }
+				finally { if (--defer == 0) { foreach (var c in pending) if (c is MonoBehaviour) FillNulls(c, 0); Flush(); } }
 				LoadedScenes.Add(name);
 				op.isDone = true;
 			}

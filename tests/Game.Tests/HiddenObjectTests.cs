@@ -9,41 +9,39 @@ public class HiddenObjectTests : InventoryTest
 
 	// A hidden-object level: four objects (the key grants the brush, the cup must be listed) of which three are listed,
 	// labels in the bar, the shadow hint box and a miss-catching backdrop that counts taps when missTaps >= 0.
-	void HOScene(int missTaps = -1, System.Action extra = null)
+	void HOScene(int missTaps = -1, System.Action extra = null) { Engine.Build(() => HOBuild(missTaps, extra)); Engine.Step(); }
+
+	void HOBuild(int missTaps = -1, System.Action extra = null)
 	{
-		Engine.Build(() =>
+		Chapter(Inventory_Items_t.Brush);
+		Cam.gameObject.AddComponent<CameraControls>();
+		Inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
+		Inv.SpamBlocker = Make("Spam", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		Make("HintBox", new Vector3(0, 3, 0), typeof(ShowHide));
+		var texts = Make("_TextObjects", Vector3.zero);
+		for (int i = 0; i < 3; i++) Box("label" + i, new Vector3(97 + 3 * i, -3, 0), 1f, typeof(SpriteText), typeof(HiddenObjectText)).transform.parent = texts.transform;
+		var set = Make("Set0", Vector3.zero);
+		set.transform.parent = Level.transform;
+		for (int i = 0; i < 4; i++)
 		{
-			Chapter(Inventory_Items_t.Brush);
-			Cam.gameObject.AddComponent<CameraControls>();
-			Inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
-			Inv.SpamBlocker = Make("Spam", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
-			Make("HintBox", new Vector3(0, 3, 0), typeof(ShowHide));
-			var texts = Make("_TextObjects", Vector3.zero);
-			for (int i = 0; i < 3; i++) Box("label" + i, new Vector3(97 + 3 * i, -3, 0), 1f, typeof(SpriteText), typeof(HiddenObjectText)).transform.parent = texts.transform;
-			var set = Make("Set0", Vector3.zero);
-			set.transform.parent = Level.transform;
-			for (int i = 0; i < 4; i++)
-			{
-				var h = Box(Names[i], new Vector3(-4.5f + 3 * i, 1, 0), 1f, typeof(HiddenObjects)).GetComponent<HiddenObjects>();
-				h.transform.parent = set.transform; h.objGUID = Names[i];
-				Make(Names[i] + "_U", h.transform.position, typeof(MeshRenderer));
-				h.hintObj = Make(Names[i] + "_shadow", Vector3.zero, typeof(MeshRenderer));
-				h.hintObj.renderer.material.color = Color.black;
-			}
-			GameObject.Find("key").GetComponent<HiddenObjects>().InvItem = Inventory_Items_t.Brush;
-			GameObject.Find("cup").GetComponent<HiddenObjects>().Required = true;
-			Game = Make("HOGame", Vector3.zero, typeof(HiddenObjectGame)).GetComponent<HiddenObjectGame>();
-			Game.transform.parent = Level.transform;
-			Game.StringsCSV = Csv("ho", "key,en", "cup,Teacup", "key,-", "pen,Pen", "hat,Top hat");
-			Game.SceneObjectController = new[] { set };
-			Game.ObjectCount = Game.NumberRemaining = 3;
-			Game.strikeThrough = Engine.CreatePrefab("Strike", typeof(MeshRenderer));
-			Game.ActionOnWin = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_04 } };
-			Game.MissedTapCount = missTaps;
-			Game.SpamController = Box("backdrop", new Vector3(0, 0, 5), 20f, typeof(HotSpot)).GetComponent<HotSpot>();
-			extra?.Invoke();
-		});
-		Engine.Step();
+			var h = Box(Names[i], new Vector3(-4.5f + 3 * i, 1, 0), 1f, typeof(HiddenObjects)).GetComponent<HiddenObjects>();
+			h.transform.parent = set.transform; h.objGUID = Names[i];
+			Make(Names[i] + "_U", h.transform.position, typeof(MeshRenderer));
+			h.hintObj = Make(Names[i] + "_shadow", Vector3.zero, typeof(MeshRenderer));
+			h.hintObj.renderer.material.color = Color.black;
+		}
+		GameObject.Find("key").GetComponent<HiddenObjects>().InvItem = Inventory_Items_t.Brush;
+		GameObject.Find("cup").GetComponent<HiddenObjects>().Required = true;
+		Game = Make("HOGame", Vector3.zero, typeof(HiddenObjectGame)).GetComponent<HiddenObjectGame>();
+		Game.transform.parent = Level.transform;
+		Game.StringsCSV = Csv("ho", "key,en", "cup,Teacup", "key,-", "pen,Pen", "hat,Top hat");
+		Game.SceneObjectController = new[] { set };
+		Game.ObjectCount = Game.NumberRemaining = 3;
+		Game.strikeThrough = Engine.CreatePrefab("Strike", typeof(MeshRenderer));
+		Game.ActionOnWin = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_04 } };
+		Game.MissedTapCount = missTaps;
+		Game.SpamController = Box("backdrop", new Vector3(0, 0, 5), 20f, typeof(HotSpot)).GetComponent<HotSpot>();
+		extra?.Invoke();
 	}
 
 	HiddenObjectItem Listed(int i) => Game.m_hiddenObjs[i];
@@ -72,6 +70,66 @@ public class HiddenObjectTests : InventoryTest
 		}
 		Assert.Equal(listed.Contains("key") ? 1 : 0, Inv.GetInventoryItemCount(Inventory_Items_t.Brush));
 		Assert.Equal(300, GameSave.GetChapterInt("chapterScore"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	static void TapUI(Camera cam, GameObject go)
+	{
+		var p = cam.WorldToScreenPoint(go.transform.position);
+		Input.SetPointer(0, p, true); Engine.Step();
+		Input.SetPointer(0, p, false); Engine.Step();
+	}
+
+	// A label tap shows the item's shadow in the hint box for two seconds; three missed taps within two seconds raise the
+	// spam blocker for one.
+	[Fact]
+	public void LabelTapShowsShadowAndMissesRaiseSpamBlocker()
+	{
+		HOScene(3);
+		var shadow = Listed(1).SceneObj.hintObj;
+		var hintBox = GameObject.Find("HintBox").GetComponent<ShowHide>();
+		TapUI(UICam, Listed(1).TextObj.gameObject);
+		Assert.True(hintBox.Visible);
+		Assert.Equal(hintBox.transform.position, shadow.transform.position);
+		Engine.Run(2f);
+		Assert.False(hintBox.Visible);
+		Assert.Equal(Vector3.zero, shadow.transform.localPosition);
+
+		var miss = new GameObject("miss"); miss.transform.position = new Vector3(0, -1.5f, 0);
+		TapUI(Cam, miss); TapUI(Cam, miss);
+		Assert.False(Inv.SpamBlocker.Visible);
+		TapUI(Cam, miss);
+		Assert.True(Inv.SpamBlocker.Visible);
+		Engine.Run(1.1f);
+		Assert.False(Inv.SpamBlocker.Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// Found items stay found when the level is loaded again; the map button shows how many are left.
+	[Fact]
+	public void SavedProgressRestoresFoundItemsAndMapCount()
+	{
+		System.Action map = () =>
+		{
+			SceneController.instance.MapBar = Inv.TextBar;
+			var button = Make("MAP_BUTTON_" + LevelName, Vector3.zero, typeof(HO_MapButton));
+			Make("badge", Vector3.zero, typeof(SpriteText)).transform.parent = button.transform;
+		};
+		HOScene(-1, map);
+		string first = Listed(0).name;
+		Tap(Listed(0).SceneObj.gameObject);
+		Engine.Run(1.5f);
+		Assert.Equal("2", GameObject.Find("badge").GetComponent<SpriteText>().Text);
+
+		Engine.RegisterScene("HOAgain", () => HOBuild(-1, map));
+		Application.LoadLevel("HOAgain");
+		Engine.Step(); Engine.Step();
+		Assert.Equal(first, Listed(0).name);
+		Assert.True(Listed(0).ObjFound);
+		Assert.False(Listed(0).SceneObj.renderer.enabled);
+		Assert.NotNull(Listed(0).strikeThrough);
+		Assert.False(Listed(1).ObjFound);
+		Assert.Equal(2, Game.NumberRemaining);
 		Assert.Empty(Engine.Errors);
 	}
 }
