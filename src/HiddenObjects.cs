@@ -54,8 +54,7 @@ public class HiddenObjects : HotSpot
 	protected  override bool ClickActionSubclass(ref POINTER_INFO ptr)
 	{
 		Debug.Log(ptr.camera);
-		// currentScore is only read in the else branch, so on the first scoring click it keeps its
-		// previous value when copied to the player score below.
+		// The chapter score is shared; each player's score counts only that player's finds.
 		if(GameSave.GetChapterInt("chapterScore") == 0)
 		{
 			GameSave.SetChapterInt("chapterScore", PointValue);
@@ -81,14 +80,14 @@ public class HiddenObjects : HotSpot
 			if(ptr.camera.name == "Main Camera02")
 			{
 				Debug.Log ("Adding to player 1");
-				theGame.Player1Score = currentScore;
-				InventoryController.instance.Score[0].Text = currentScore.ToString();
+				theGame.Player1Score += PointValue;
+				InventoryController.instance.Score[0].Text = theGame.Player1Score.ToString();
 			}
 			else if(ptr.camera.name == "Main Camera01")
 			{
 				Debug.Log ("Adding to player 2");
-				theGame.Player2Score = currentScore;
-				InventoryController.instance.Score[1].Text = currentScore.ToString();
+				theGame.Player2Score += PointValue;
+				InventoryController.instance.Score[1].Text = theGame.Player2Score.ToString();
 			}
 		}
 		return true;

@@ -73,6 +73,8 @@ public class HiddenObjectTests : InventoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	static GameObject Mesh(string name) { var g = Make(name, Vector3.zero, typeof(MeshRenderer)); g.renderer.material.color = Color.white; return g; }
+
 	static void TapUI(Camera cam, GameObject go)
 	{
 		var p = cam.WorldToScreenPoint(go.transform.position);
@@ -130,6 +132,41 @@ public class HiddenObjectTests : InventoryTest
 		Assert.NotNull(Listed(0).strikeThrough);
 		Assert.False(Listed(1).ObjFound);
 		Assert.Equal(2, Game.NumberRemaining);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// Two players share the scene, each tapping through a camera of their own; each find scores for the one who tapped
+	// it, and the results panel shows when all are found.
+	[Fact]
+	public void TwoPlayerFindsScoreForTheTapperAndShowResults()
+	{
+		Camera p2 = null;
+		HOScene(-1, () =>
+		{
+			SceneController.instance.Multiplayer = true;
+			Cam.name = "Main Camera02";
+			p2 = Make("Main Camera01", Cam.transform.position, typeof(Camera)).GetComponent<Camera>();
+			UIManager.instance.uiCameras = new[] { new EZCameraSettings { camera = UICam }, new EZCameraSettings { camera = Cam }, new EZCameraSettings { camera = p2 } };
+			Inv.MPResults = Make("Results", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			Inv.Score = new[] { Make("s1", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>(), Make("s2", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>() };
+			Inv.Backgrounds = new Texture[2]; Inv.Results = new Texture[6];
+			Inv.BackgroundMeshes = new[] { Mesh("b1"), Mesh("b2") };
+			Inv.ResultsMeshes = new[] { Mesh("r1"), Mesh("r2") };
+		});
+		Assert.DoesNotContain("cup", Enumerable.Range(0, 3).Select(i => Listed(i).name));
+		for (int i = 0; i < 3; i++)
+		{
+			var at = Cam.WorldToScreenPoint(Listed(i).SceneObj.transform.position);
+			Cam.enabled = i < 2;
+			Input.SetPointer(0, at, true); Engine.Step();
+			Input.SetPointer(0, at, false); Engine.Step();
+			Cam.enabled = true;
+			Engine.Run(1.5f);
+		}
+		Assert.Equal("200", Inv.Score[0].Text);
+		Assert.Equal("100", Inv.Score[1].Text);
+		Assert.True(Game.Player1Score > Game.Player2Score);
+		Assert.True(Inv.MPResults.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }
