@@ -1,0 +1,62 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HintTests : InventoryTest
+{
+	HintButton Gun;
+	Hint[] Hints;
+
+	// The revolver with six chambers and `bullets` loaded, the no-hint cover, the level's hint order (items 5, 6) with one
+	// Hint each (item 5 only once Comic_01 is set), and the managers a hint reports to.
+	void HintScene(int bullets, System.Action extra = null)
+	{
+		Engine.Build(() =>
+		{
+			Chapter();
+			Cam.gameObject.AddComponent<CameraControls>();
+			var fx = Engine.CreatePrefab("HintFx", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			fx.loop = false; fx.duration = fx.startLifetime = 1f;
+			Inv.HintParticle = fx;
+			Make("VersionManager", Vector3.zero, typeof(VersionManager)).GetComponent<VersionManager>().PlatformCSV = Csv("platform", "key");
+			Make("Achievements", Vector3.zero, typeof(AchievementManager));
+			Gun = Box("HintButton", new Vector3(104, 3, 0), 1f, typeof(HintButton)).GetComponent<HintButton>();
+			Gun.NumberOfHints = bullets;
+			Gun.Bullets = Enumerable.Range(0, 6).Select(i => Make("bullet" + i, Vector3.zero, typeof(MeshRenderer))).ToArray();
+			var cover = Make("NoHint", Vector3.zero, typeof(NoHint), typeof(noHintCaller)).GetComponent<NoHint>();
+			cover.noHintCover = Make("Cover", Vector3.zero).transform;
+			cover.blockWhileReloading = Make("Blocker", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			Level.AddComponent<LevelHints>().HintItemOrder = new[] { (Scene_Items_t)5, (Scene_Items_t)6 };
+			Hints = new[] { 5, 6 }.Select(i => Make("hint" + i, new Vector3(i - 8, 2, 0), typeof(Hint)).GetComponent<Hint>()).ToArray();
+			foreach (var h in Hints) { h.transform.parent = Level.transform; h.SceneItem = (Scene_Items_t)(int)h.transform.position.x + 8; }
+			Hints[0].ActiveWhen = new ConditionHelper { Preconditions = new[] { new Precondition { State = new StatePrecondition { State = States_t.Comic_01 } } } };
+			extra?.Invoke();
+		});
+		Engine.Step();
+	}
+
+	[Fact]
+	public void J26_GunSpendsBulletAndMarksNextActiveHint()
+	{
+		HintScene(2);
+		Gun.SendMessage("checkHintState");
+		var fx = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Single();
+		Assert.Equal(new Vector3(-2, 2, -100), fx.transform.position);
+		Assert.Equal(1, Gun.NumberOfHints);
+		Assert.Equal(1, GameSave.GetChapterInt("numberofhints"));
+		Assert.Equal(new[] { true, false }, Gun.Bullets.Take(2).Select(b => b.renderer.enabled));
+		Assert.False(Gun.collider.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("_Default_hintused"));
+		Engine.Run(3f);
+		Assert.True(Gun.collider.enabled);
+		Assert.Equal(Cam.GetComponent<CameraControls>().CamMaxOrtho, Cam.orthographicSize);
+
+		ChapterData.instance.AddState(States_t.Comic_01);
+		Gun.SendMessage("checkHintState");
+		Assert.Equal(0, Gun.NumberOfHints);
+		Assert.Equal(-3f, UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Last().transform.position.x);
+		Gun.SendMessage("checkHintState");
+		Assert.Equal(0, Gun.NumberOfHints);
+		Assert.Empty(Engine.Errors);
+	}
+}
