@@ -66,8 +66,8 @@ public class HintButton : MonoBehaviour
     }
 	public void AddHint()
 	{
-		// Allows a seventh hint, and then Bullets needs 7 entries or UpdateBulletGraphics throws.
-		if (NumberOfHints<=6)
+		// At most six hints, one per chamber, as HintBullet stops at 6.
+		if (NumberOfHints<6)
 		{
 			SceneController.instance.sfxAudioSource.PlayOneShot(HintPickup);
 			NumberOfHints+=1;

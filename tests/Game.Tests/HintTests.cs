@@ -59,4 +59,35 @@ public class HintTests : InventoryTest
 		Assert.Equal(0, Gun.NumberOfHints);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// A bullet tapped in the scene swings the cover open and flies to the gun, loading one more (once per save); the
+	// bonus three stop at the sixth chamber; a locked cover stays shut.
+	[Fact]
+	public void BulletsLoadTheGunUpToSixAndTheCoverLocks()
+	{
+		HintBullet bullet = null;
+		HintScene(4, () => { bullet = Box("shell", new Vector3(2, -2, 0), 1f, typeof(HintBullet)).GetComponent<HintBullet>(); bullet.objGUID = "b1"; });
+		Tap(bullet.gameObject);
+		Assert.True(GameObject.Find("Blocker").GetComponent<ShowHide>().Visible);
+		Engine.Run(1.5f);
+		Assert.Equal(5, Gun.NumberOfHints);
+		Assert.False(bullet.renderer.enabled);
+		Assert.Equal(1, GameSave.GetChapterInt("shellb1_bulletfound"));
+		Engine.Run(2f);
+		Assert.False(GameObject.Find("Blocker").GetComponent<ShowHide>().Visible);
+
+		Gun.gameObject.AddComponent<add_3_bullets>();
+		Engine.Step();
+		Assert.Equal(6, Gun.NumberOfHints);
+		Assert.Equal(1, GameSave.GetChapterInt("add3bullets"));
+		Assert.True(Gun.Bullets.All(b => b.renderer.enabled));
+
+		GameObject.Find("NoHint").SendMessage("ChangeNoHint", 1);
+		Engine.Run(1f);
+		Assert.Equal(1, GameSave.GetChapterInt("noHint"));
+		Assert.Equal(270f, GameObject.Find("Cover").transform.eulerAngles.z, 0.1f);
+		NoHint.instance.ManualOpen();
+		Assert.False(GameObject.Find("Blocker").GetComponent<ShowHide>().Visible);
+		Assert.Empty(Engine.Errors);
+	}
 }
