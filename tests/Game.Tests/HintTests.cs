@@ -90,4 +90,45 @@ public class HintTests : InventoryTest
 		Assert.False(GameObject.Find("Blocker").GetComponent<ShowHide>().Visible);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// In an open close-up its own hints come first, with the hint text; a match-two puzzle marks the first unmatched
+	// pair; the glow and the input blocker are switched by name.
+	[Fact]
+	public void CloseUpHintsMatchPairHintGlowAndBlocker()
+	{
+		MatchTwoGame match = null;
+		HintScene(2, () =>
+		{
+			var closeUp = Make("CloseUp", Vector3.zero, typeof(ShowHide), typeof(FocusHints));
+			closeUp.transform.parent = Level.transform;
+			closeUp.GetComponent<ShowHide>().Visible = true; closeUp.GetComponent<ShowHide>().Positional = false;
+			closeUp.GetComponent<FocusHints>().HintItemOrder = new[] { (Scene_Items_t)5 };
+			var h = Make("closeHint", new Vector3(1, 1, 0), typeof(Hint)).GetComponent<Hint>();
+			h.SceneItem = (Scene_Items_t)5; h.transform.parent = closeUp.transform;
+			Gun.glow = Make("Glow", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+			Make("Helpers", Vector3.zero, typeof(showGlow), typeof(InputBlocker));
+			Inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
+			match = Make("Match", Vector3.zero, typeof(MatchTwoGame)).GetComponent<MatchTwoGame>();
+			match.ObjectSetA = new[] { 0, 1 }.Select(i => Box("a" + i, new Vector3(-3, i, 0), 1f, typeof(MatchTwoObject)).GetComponent<MatchTwoObject>()).ToArray();
+			match.ObjectSetB = new[] { 0, 1 }.Select(i => Box("b" + i, new Vector3(3, i, 0), 1f, typeof(MatchTwoObject)).GetComponent<MatchTwoObject>()).ToArray();
+		});
+		Gun.SendMessage("checkHintState");
+		var fx = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().ToArray();
+		Assert.Equal(new Vector3(1, 1, -30), fx.Single().transform.position);
+		Assert.Equal("Look closer", Heads.Text);
+
+		match.ObjectSetA[0].collider.enabled = false;
+		match.SendMessage("Match2Hint");
+		var marks = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Except(fx).Select(p => p.transform.position);
+		Assert.Equal(new[] { new Vector3(-3, 1, 0), new Vector3(3, 1, 0) }, marks);
+
+		var helpers = GameObject.Find("Helpers");
+		helpers.SendMessage("ShowGlow");
+		helpers.SendMessage("BlockAllInput");
+		Assert.True(Gun.glow.Visible);
+		Assert.True(UIManager.instance.blockInput);
+		helpers.SendMessage("AllowAllInput");
+		Assert.False(UIManager.instance.blockInput);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -19,7 +19,7 @@ public abstract class InventoryTest : GameTest
 		Engine.RegisterScene(LevelName, () => { });
 		Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>().ChapterName = "Ch1";
 		Make("ChapterData", Vector3.zero, typeof(ChapterData)).GetComponent<ChapterData>().ChapterStringsCSV =
-			Csv("strings", "key,id,look,pickup,look1", "a,5,It is a brush,Got the brush,Brush used");
+			Csv("strings", "key,id,look,pickup,look1,hint", "a,5,It is a brush,Got the brush,Brush used,Look closer");
 		var sc = Make("_SceneController", Vector3.zero, typeof(AudioSource), typeof(GroupFader), typeof(ShowHide), typeof(SceneController)).GetComponent<SceneController>();
 		sc.currentLevel = LevelName;
 		sc.sfxAudioSource = sc.audio;
