@@ -165,9 +165,8 @@ public class HiddenObjectGame : MonoBehaviour {
 		if(MultiObjectGame)
 		{
 			Debug.Log("In a multi object game setup");
-			// A stored _objcontrol of 0 is treated as "not chosen yet", so index 0 is
-			// re-randomized on every load until a nonzero index has been saved.
-			if(GameSave.GetChapterInt(objGUID+"_objcontrol", 0) == 0)
+			// No stored _objcontrol means "not chosen yet"; once saved, the chosen set (0 too) is kept.
+			if(GameSave.GetChapterInt(objGUID+"_objcontrol", -1) == -1)
 			{
 				// Seeding from Time.time in milliseconds; early in a scene this value is small, so
 				// the same pick can repeat across runs.

@@ -33,7 +33,7 @@ public class HiddenObjectTests : InventoryTest
 		GameObject.Find("key").GetComponent<HiddenObjects>().InvItem = Inventory_Items_t.Brush;
 		GameObject.Find("cup").GetComponent<HiddenObjects>().Required = true;
 		Game = Make("HOGame", Vector3.zero, typeof(HiddenObjectGame)).GetComponent<HiddenObjectGame>();
-		Game.transform.parent = Level.transform;
+		Game.transform.parent = Level.transform; Game.objGUID = "hog";
 		Game.StringsCSV = Csv("ho", "key,en", "cup,Teacup", "key,-", "pen,Pen", "hat,Top hat");
 		Game.SceneObjectController = new[] { set };
 		Game.ObjectCount = Game.NumberRemaining = 3;
@@ -167,6 +167,31 @@ public class HiddenObjectTests : InventoryTest
 		Assert.Equal("100", Inv.Score[1].Text);
 		Assert.True(Game.Player1Score > Game.Player2Score);
 		Assert.True(Inv.MPResults.Visible);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// A two-set game keeps the set it first chose, the first one too, on later loads.
+	[Fact]
+	public void TwoSetGameKeepsTheSetFirstChosen()
+	{
+		System.Action two = () =>
+		{
+			var set = Make("Set1", Vector3.zero); set.transform.parent = Level.transform;
+			for (int i = 0; i < 7; i++)
+			{
+				if (i < 3) Box("mug" + i, new Vector3(i, -2, 0), 1f, typeof(HiddenObjects)).transform.parent = set.transform;
+				if (i > 2) Box("label" + i, new Vector3(97 + 3 * i, -3, 0), 1f, typeof(SpriteText), typeof(HiddenObjectText)).transform.parent = GameObject.Find("_TextObjects").transform;
+			}
+			Game.SceneObjectController = new[] { Game.SceneObjectController[0], set };
+			Game.MultiObjectGame = true;
+		};
+		Engine.Run(0.5f);
+		HOScene(-1, two);
+		Assert.Equal(0, Game.randomLevelNum);
+		Engine.RegisterScene("HOAgain", () => HOBuild(-1, two));
+		Engine.Run(0.37f);
+		Application.LoadLevel("HOAgain"); Engine.Step(); Engine.Step();
+		Assert.Equal(0, Game.randomLevelNum);
 		Assert.Empty(Engine.Errors);
 	}
 }
