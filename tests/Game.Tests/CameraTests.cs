@@ -114,4 +114,24 @@ public class CameraTests : InventoryTest
 		Assert.Equal(2, UIManager.instance.uiCameras.Length);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// The L01 opening: four hops to x 0 while zooming to 235, then the blur shows (before the gate lands).
+	[Fact]
+	public void L01OpeningPansAndZooms()
+	{
+		Scene();
+		L01_Cam_Fancy_Footwork f = null;
+		Engine.Build(() =>
+		{
+			f = Make("FF", Vector3.zero, typeof(L01_Cam_Fancy_Footwork)).GetComponent<L01_Cam_Fancy_Footwork>();
+			f.gatePuzzle = Make("Gate", Vector3.zero, typeof(L01_Gate_Puzzle)).GetComponent<L01_Gate_Puzzle>();
+			f.gatePuzzle.gate = new GameObject("gate");
+			f.blurOut = Make("blur", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		});
+		Engine.Run(3.2f);
+		Assert.Equal(new Vector3(0, 0, -500), Cam.transform.position);
+		Assert.Equal(235f, Cam.orthographicSize);
+		Assert.True(f.blurOut.Visible);
+		Assert.Empty(Engine.Errors);
+	}
 }

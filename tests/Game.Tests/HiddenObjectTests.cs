@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,7 +53,7 @@ public class HiddenObjectTests : InventoryTest
 		HOScene();
 		var listed = Enumerable.Range(0, 3).Select(i => Listed(i).name).ToArray();
 		Assert.Contains("cup", listed);
-		var shown = new System.Collections.Generic.Dictionary<string, string> { { "cup", "Teacup" }, { "key", "key" }, { "pen", "Pen" }, { "hat", "Top hat" } };
+		var shown = new Dictionary<string, string> { { "cup", "Teacup" }, { "key", "key" }, { "pen", "Pen" }, { "hat", "Top hat" } };
 		for (int i = 0; i < 3; i++) Assert.Equal(shown[listed[i]], Listed(i).TextObj.GetComponent<SpriteText>().Text);
 		Assert.Equal(listed, GameSave.instance.GetChapterStringList(LevelName + "_list").Take(3));
 		for (int i = 0; i < 3; i++)

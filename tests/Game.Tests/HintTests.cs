@@ -6,6 +6,7 @@ public class HintTests : InventoryTest
 {
 	HintButton Gun;
 	Hint[] Hints;
+	static ParticleSystem[] Fx() => Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().ToArray();
 
 	// The revolver with six chambers and `bullets` loaded, the no-hint cover, the level's hint order (items 5, 6) with one
 	// Hint each (item 5 only once Comic_01 is set), and the managers a hint reports to.
@@ -40,7 +41,7 @@ public class HintTests : InventoryTest
 	{
 		HintScene(2);
 		Gun.SendMessage("checkHintState");
-		var fx = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Single();
+		var fx = Fx().Single();
 		Assert.Equal(new Vector3(-2, 2, -100), fx.transform.position);
 		Assert.Equal(1, Gun.NumberOfHints);
 		Assert.Equal(1, GameSave.GetChapterInt("numberofhints"));
@@ -54,7 +55,7 @@ public class HintTests : InventoryTest
 		ChapterData.instance.AddState(States_t.Comic_01);
 		Gun.SendMessage("checkHintState");
 		Assert.Equal(0, Gun.NumberOfHints);
-		Assert.Equal(-3f, UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Last().transform.position.x);
+		Assert.Equal(-3f, Fx().Last().transform.position.x);
 		Gun.SendMessage("checkHintState");
 		Assert.Equal(0, Gun.NumberOfHints);
 		Assert.Empty(Engine.Errors);
@@ -113,13 +114,13 @@ public class HintTests : InventoryTest
 			match.ObjectSetB = new[] { 0, 1 }.Select(i => Box("b" + i, new Vector3(3, i, 0), 1f, typeof(MatchTwoObject)).GetComponent<MatchTwoObject>()).ToArray();
 		});
 		Gun.SendMessage("checkHintState");
-		var fx = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().ToArray();
+		var fx = Fx();
 		Assert.Equal(new Vector3(1, 1, -30), fx.Single().transform.position);
 		Assert.Equal("Look closer", Heads.Text);
 
 		match.ObjectSetA[0].collider.enabled = false;
 		match.SendMessage("Match2Hint");
-		var marks = UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Except(fx).Select(p => p.transform.position);
+		var marks = Fx().Except(fx).Select(p => p.transform.position);
 		Assert.Equal(new[] { new Vector3(-3, 1, 0), new Vector3(3, 1, 0) }, marks);
 
 		var helpers = GameObject.Find("Helpers");
