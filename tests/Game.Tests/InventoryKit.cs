@@ -19,7 +19,7 @@ public abstract class InventoryTest : GameTest
 		Engine.RegisterScene(LevelName, () => { });
 		Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>().ChapterName = "Ch1";
 		Make("ChapterData", Vector3.zero, typeof(ChapterData)).GetComponent<ChapterData>().ChapterStringsCSV =
-			Csv("strings", "key,id,look,pickup,look1", "a,5,It is a brush,Got the brush,Brush used");
+			Csv("strings", "key,id,look,pickup,look1,hint", "a,5,It is a brush,Got the brush,Brush used,Look closer");
 		var sc = Make("_SceneController", Vector3.zero, typeof(AudioSource), typeof(GroupFader), typeof(ShowHide), typeof(SceneController)).GetComponent<SceneController>();
 		sc.currentLevel = LevelName;
 		sc.sfxAudioSource = sc.audio;
@@ -38,7 +38,7 @@ public abstract class InventoryTest : GameTest
 		var defs = Make("InventoryItems", new Vector3(100, 20, 0));
 		foreach (var it in items)
 		{
-			var d = Make(it.ToString(), defs.transform.position, typeof(MeshRenderer), typeof(InventoryItem)).GetComponent<InventoryItem>();
+			var d = Make(it.ToString(), defs.transform.position, typeof(MeshRenderer), typeof(BoxCollider), typeof(InventoryItem)).GetComponent<InventoryItem>();
 			d.Item = it; d.Name = new ItemName { Name = it.ToString() };
 			d.transform.parent = defs.transform;
 		}
@@ -50,6 +50,10 @@ public abstract class InventoryTest : GameTest
 		Inv.InventorySlider = Make("Slider", Vector3.zero, typeof(UIScrollList)).GetComponent<UIScrollList>();
 		Inv.ItemLabel = Engine.CreatePrefab("Label", typeof(MeshRenderer), typeof(SpriteText));
 		Inv.inventoryParticle = Engine.CreatePrefab("Sparkle", typeof(MeshRenderer));
+		Inv.MagnifyingGlass = Make("Magnifier", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
+		Inv.cameraTopFade = Make("TopFade", Vector3.zero, typeof(MeshRenderer));
+		Inv.cameraBottomFade = Make("BottomFade", Vector3.zero, typeof(MeshRenderer));
+		sc.GameCamera = Cam;
 	}
 
 	// A scene item that flies into the bar when tapped (a HotSpot carries the pointer to ScreenToInventory).
