@@ -23,26 +23,29 @@ public class MiniGames2bTests : MiniGameTest2
 				var pn = node.gameObject.AddComponent<PenNode>(); pn.mainMiniGame = sg; pn.stepNum = i + 1;
 				typeof(L06_Signature).GetField("nodesStep" + (i + 1)).SetValue(sg, new[] { node });
 			}
-			pen = Box("Pen", new Vector3(0, -3, 0), 1f, typeof(HotSpot), typeof(Dragger), typeof(L06_DraggerSwipingThing));
+			pen = Box("Pen", new Vector3(0, -3, 0), 0.5f, typeof(HotSpot), typeof(Dragger), typeof(L06_DraggerSwipingThing));
+			pen.GetComponent<Dragger>().FixedZ = true;
 			pen.GetComponent<HotSpot>().Type = POINTER_INFO.INPUT_EVENT.DRAG;
 			pen.GetComponent<HotSpot>().ActionsOnClick = new ActionOnHelper { reflectTo = pen.GetComponent<Dragger>(), methodName = "StartDrag" };
 			pen.GetComponent<Dragger>().ActionOnDrop = new ActionOnHelper { reflectTo = sg, methodName = "CheckNodeCount" };
 		});
 		sg.SendMessage("StartGame");
 		Assert.True(sg.puzzleSteps[0].Visible && !sg.puzzleSteps[1].Visible);
-		// A stroke: press the pen, the physics trigger of each node it crosses, lift.
+		// A stroke: press the pen, draw it over the node (the pen is drawn the inventory's offset above the finger), lift.
 		void Stroke(int node)
 		{
 			Input.SetPointer(0, ScreenOf(pen.transform.position), true); Engine.Step();
-			pen.SendMessage("OnTriggerEnter", GameObject.Find("Node" + node).collider);
-			Input.SetPointer(0, ScreenOf(pen.transform.position), false); Engine.Step();
+			var to = ScreenOf(GameObject.Find("Node" + node).transform.position) - new Vector3(0, InventoryController.instance.GetXOffset(), 0);
+			Input.SetPointer(0, to + new Vector3(0, 40, 0), true); Engine.Step();
+			Input.SetPointer(0, to, true); Engine.Step();
+			Input.SetPointer(0, to, false); Engine.Step();
 			Engine.Run(0.8f);
 		}
 		if (skip) Skip();
 		else
 		{
 			Input.SetPointer(0, ScreenOf(pen.transform.position), true); Engine.Step();
-			Input.SetPointer(0, ScreenOf(pen.transform.position), false); Engine.Step(); Engine.Step();
+			Input.SetPointer(0, ScreenOf(pen.transform.position), false); Engine.Run(0.1f);
 			Assert.True(sg.redLetters[0].transform.position.y < 3 && sg.currentPuzzleStep == 1);
 			Engine.Run(0.8f);
 			for (int i = 0; i < 8; i++) Stroke(i);
