@@ -10,7 +10,7 @@ public class AmbientAndButtonTests : GameTest
 	[Fact]
 	public void S1_AmbientEffectsChangeWhatIsSeenOverFrames()
 	{
-		GameObject blink = null, spin = null, scroll = null, sprite = null, particle = null, clang = null, ring = null;
+		GameObject blink = null, spin = null, scroll = null, sprite = null, particle = null, clang = null, ring = null, queued = null;
 		Texture last = new Texture2D(1, 1);
 		ShowHide clangPanel = null;
 		Engine.Build(() =>
@@ -33,7 +33,15 @@ public class AmbientAndButtonTests : GameTest
 			clang = Box("Clang", Vector3.zero, 1, typeof(L01_Clang));
 			clang.GetComponent<L01_Clang>().clang = clangPanel;
 			ring = Box("Ring", Vector3.zero, 1, typeof(BrinngBrinng));
+			var radio = Make("Radio", Vector3.zero, typeof(AudioSource), typeof(AudioRandomizer));
+			radio.GetComponent<AudioRandomizer>().AudioFiles = new[] { new AudioClip(), new AudioClip() };
+			queued = Box("Glass", Vector3.zero, 1, typeof(SetRenderQueue));
+			queued.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			queued.GetComponent<SetRenderQueue>().queue = 3000;
+			queued.GetComponent<SetRenderQueue>().queues = new[] { 3100 };
 		});
+		var radioSource = GameObject.Find("Radio").audio;
+		Assert.True(radioSource.loop && System.Array.IndexOf(radioSource.gameObject.GetComponent<AudioRandomizer>().AudioFiles, radioSource.clip) >= 0);
 		Engine.Step();
 		sprite.GetComponent<StupidSprite>().Play();
 		particle.GetComponent<ShowParticle>().Show(0);
@@ -48,6 +56,7 @@ public class AmbientAndButtonTests : GameTest
 		Assert.Equal(1f, blinkSeen);
 		Assert.Equal(1f, ringSeen);
 		Assert.True(ringScale > 600f);
+		Assert.Equal(3100, queued.renderer.sharedMaterial.renderQueue);
 		Assert.InRange(spin.transform.eulerAngles.z, Time.time * 10 - 1, Time.time * 10 + 1);
 		Assert.InRange(scroll.renderer.materials[0].GetTextureOffset("_MainTex").x, Time.time - 0.1f, Time.time + 0.1f);
 		Assert.Same(last, sprite.renderer.material.mainTexture);
