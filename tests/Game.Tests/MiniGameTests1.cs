@@ -54,18 +54,223 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
+	// Started by name (StartGame) when the player reaches it.
+	static L01_Gate_Puzzle Gate(out ShowHide won)
+	{
+		var game = Game<L01_Gate_Puzzle>(out won, (g, win) => { g.ActionsOnWin = win; g.gate = Make("Gate", Vector3.zero); g.puzzleSquares = Squares(g, 5, 4); });
+		game.SendMessage("StartGame");
+		return game;
+	}
+
+	[Fact]
+	public void M13_GateRotator_StartedByName_WinWhenFiveSquaresAtStepFour()
+	{
+		var game = Gate(out var won);
+		foreach (var r in game.puzzleSquares.Skip(1)) Turn(r, 4);
+		Turn(game.puzzleSquares[0], 3);
+		Assert.False(won.Visible);
+		Turn(game.puzzleSquares[0], 1);
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// One handle: its trigger turns picture pairs (0,1), (1,2), (2,0) by ItemStep; the handle's step must reach WinValues.
+	static PrincessPuzzle Princess(out ShowHide won) => Game<PrincessPuzzle>(out won, (g, win) =>
+	{
+		g.ActionOnWin = win; g.WinValues = new[] { 2 };
+		var h = Make("Handle", Vector3.zero, typeof(PrincessPuzzleHandles), typeof(Rotator)).GetComponent<PrincessPuzzleHandles>();
+		h.GetComponent<Rotator>().NumSteps = 1; h.GetComponent<Rotator>().duration = 0.1f;
+		h.GameController = g; h.ButtonSteps = 3;
+		h.Pictures = Squares(g, 3, 4);
+		foreach (var p in h.Pictures) { p.ActionsAfter = new ActionOnHelper(); p.GetComponent<Collider>().enabled = false; }
+		h.RotateTrigger = Box("Trigger", new Vector3(0, -3, 0), 2f, typeof(HotSpot)).GetComponent<HotSpot>();
+		h.RotateTrigger.ActionsOnClick = Calls(h, "HandleRotation");
+		g.GameHandles = new[] { h };
+	});
+
+	[Fact]
+	public void M6_PrincessRotators_TriggerTurnsPicturePairs_WinAtHandleStep()
+	{
+		var game = Princess(out var won);
+		var h = game.GameHandles[0];
+		Tap(h.RotateTrigger.gameObject); Engine.Run(0.3f);
+		Assert.Equal(new[] { 1, 1, 0 }, h.Pictures.Select(p => p.currentStep));
+		Assert.False(won.Visible);
+		Tap(h.RotateTrigger.gameObject); Engine.Run(0.3f);
+		Assert.Equal(new[] { 1, 2, 1 }, h.Pictures.Select(p => p.currentStep));
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// 2x2 tiles A B / C _ ; the solution is A B / _ C.
+	static SliderGame Slider(out ShowHide won) => Game<SliderGame>(out won, (g, win) =>
+	{
+		g.ActionOnWin = win; g.nRows = 2; g.nColumns = 2;
+		var c = new SliderChit[3];
+		for (int i = 0; i < 3; i++)
+		{
+			c[i] = Box("Chit" + i, new Vector3(i % 2 * 2, -(i / 2) * 2, 0), 1.8f, typeof(SliderChit)).GetComponent<SliderChit>();
+			c[i].Game = g; c[i].Position = new ChitPosition(i / 2, i % 2);
+			c[i].transform.parent = g.transform;
+		}
+		g.Chits = new[] { c[0], c[1], c[2], null };
+		g.Solution = new[] { c[0], c[1], null, c[2] };
+	});
+
+	[Fact]
+	public void M7_SlidingTiles_OnlyANeighbourOfTheGapSlides_WinOnSolution()
+	{
+		var game = Slider(out var won);
+		Tap(game.Chits[0].gameObject); Engine.Run(0.5f);
+		Assert.Equal(Vector3.zero, game.Chits[0].transform.position);
+		var c = game.Chits[2];
+		Tap(c.gameObject); Engine.Run(0.5f);
+		Assert.Equal(new Vector3(2, -2, 0), c.transform.position);
+		Assert.Same(c, game.Chits[3]);
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// Five spring buttons (PressSpring by name with their index), a pick and springs that move out and back.
+	static LockPickGame LockPick(out ShowHide won) => Game<LockPickGame>(out won, (g, win) =>
+	{
+		g.ActionOnWin = win;
+		g.LockPick = Make("Pick", Vector3.zero, typeof(Mover)).GetComponent<Mover>();
+		g.LockPick.position = new Vector3(0, 1, 0); g.LockPick.Toggle = true; g.LockPick.duration = 0.2f;
+		g.Springs = new Mover[5];
+		for (int i = 0; i < 5; i++)
+		{
+			var b = Box("Spring" + i, new Vector3(-4 + 2 * i, -2, 0), 1f, typeof(HotSpot), typeof(Mover));
+			b.GetComponent<HotSpot>().ActionsOnClick = Calls(g, "PressSpring", i.ToString());
+			g.Springs[i] = b.GetComponent<Mover>();
+			g.Springs[i].Toggle = true; g.Springs[i].position = b.transform.position + Vector3.up;
+		}
+	});
+	static void Press(LockPickGame g, int i) { Tap(new Vector3(-4 + 2 * i, -2, 0)); Engine.Run(0.4f); }
+
+	[Fact]
+	public void M4_LockPicking_FourthWrongPressResetsSprings_Then241Wins()
+	{
+		var game = LockPick(out var won);
+		foreach (int i in new[] { 0, 1, 3 }) Press(game, i);
+		Assert.True(game.Springs[3].bMoved);
+		Press(game, 2);
+		Assert.All(game.Springs, s => Assert.False(s.bMoved));
+		Assert.False(won.Visible);
+		foreach (int i in new[] { 2, 4, 1 }) Press(game, i);
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// 5x5 flippers under FlipperPuzzle_Minigame; the win needs pieces 6, 11, 12, 13 and 18 flipped.
+	static FlipperPuzzleGame Flipper(out ShowHide won)
+	{
+		var game = Game<FlipperPuzzleGame>(out won, (g, win) =>
+		{
+			g.name = "FlipperPuzzle_Minigame"; g.ActionOnWin = win;
+			g.GameOver = Make("GameOver", Vector3.zero, typeof(Mover)).GetComponent<Mover>();
+			g.GameOver.position = Vector3.up; g.GameOver.Toggle = true;
+			g.WinConditions = new int[25];
+			foreach (int i in new[] { 6, 11, 12, 13, 18 }) g.WinConditions[i] = 1;
+			g.FlipperPieces = Enumerable.Range(0, 25).Select(i =>
+			{
+				var p = Box("Flip" + i, FlipAt(i), 0.9f, typeof(FlipperPuzzlePiece), typeof(PackedSprite));
+				p.GetComponent<PackedSprite>().textureAnimations = new[] { new UVAnimation { name = "flip" }, new UVAnimation { name = "back" } };
+				return p.GetComponent<FlipperPuzzlePiece>();
+			}).ToArray();
+		});
+		return game;
+	}
+	static Vector3 FlipAt(int i) => new Vector3(-4 + (i % 5), 2 - i / 5, 0);
+
+	[Fact]
+	public void M5_Flipper_FifthFailedFlipBlocksTheBoard_ResetRestores_ThenWins()
+	{
+		var game = Flipper(out var won);
+		foreach (int i in new[] { 0, 1, 2, 3, 4 }) Tap(FlipAt(i));
+		Assert.Equal(Vector3.zero, game.FlipperPieces[0].GetComponent<BoxCollider>().size);
+		Assert.True(game.GameOver.bMoved);
+		Tap(FlipAt(6));
+		Assert.Equal(0, game.FlipperPieces[6].CurrentAnim);
+		game.SendMessage("Reset");
+		Assert.True(game.FlipperPieces.All(p => p.CurrentAnim == 0 && p.GetComponent<BoxCollider>().size.x == 0.9f));
+		foreach (int i in new[] { 6, 11, 12, 13, 18 }) Tap(FlipAt(i));
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// Row 2 of the coin board: king (2,1), gap (2,2), queen (2,3); the win swaps them round the empty centre.
+	static CoinPuzzleGame Coins(out ShowHide won) => Game<CoinPuzzleGame>(out won, (g, win) =>
+	{
+		g.ActionOnWin = win; g.ParentForPieces = g.gameObject;
+		g.King = Engine.CreatePrefab("King"); g.Queen = Engine.CreatePrefab("Queen");
+		g.GameOver = Make("GameOver", Vector3.zero, typeof(Mover)).GetComponent<Mover>();
+		g.GameOver.position = Vector3.up; g.GameOver.Toggle = true;
+		var digits = Enumerable.Range(0, 10).Select(d => Engine.CreatePrefab("Digit" + d)).ToArray();
+		CoinPuzzleCounter Counter(int v) { var c = Make("Counter", Vector3.zero, typeof(CoinPuzzleCounter)).GetComponent<CoinPuzzleCounter>(); c._0to9 = (GameObject[])digits.Clone(); c.val = v; return c; }
+		g.HundredsCounter = Counter(1); g.TensCounter = Counter(0); g.OnesCounter = Counter(1);
+		var states = new[] { CoinPuzzlePieceState.king, CoinPuzzlePieceState.empty, CoinPuzzlePieceState.queen };
+		g.PuzzlePieces = Enumerable.Range(1, 3).Select(c =>
+		{
+			var p = Box("Coin" + c, CoinAt(c), 1f, typeof(CoinPuzzlePiece)).GetComponent<CoinPuzzlePiece>();
+			p.State = states[c - 1]; p.Pos = new CoinPosition { row = 2, column = c };
+			return p;
+		}).ToArray();
+	});
+	static Vector3 CoinAt(int column) => new Vector3(-4 + 2 * column, 0, 0);
+	static int Moves(CoinPuzzleGame g) => g.HundredsCounter.Value * 100 + g.TensCounter.Value * 10 + g.OnesCounter.Value;
+
+	[Fact]
+	public void M3_CoinPuzzle_SlideAndJump_Win()
+	{
+		var game = Coins(out var won);
+		Tap(CoinAt(1)); Tap(CoinAt(3)); Tap(CoinAt(2));
+		Assert.Equal(new[] { CoinPuzzlePieceState.queen, CoinPuzzlePieceState.empty, CoinPuzzlePieceState.king }, game.PuzzlePieces.Select(p => p.State));
+		Assert.Equal(98, Moves(game));
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	[Fact]
+	public void M3_CoinPuzzle_OutOfMoves_ShowsGameOverThenResets()
+	{
+		var game = Coins(out var won);
+		for (int i = 0; i < 101; i++) Tap(CoinAt(1 + i % 2));
+		Assert.Equal(0, Moves(game));
+		Assert.True(game.GameOver.bMoved);
+		Engine.Run(3.1f);
+		Assert.False(game.GameOver.bMoved);
+		Assert.Equal(CoinPuzzlePieceState.king, game.PuzzlePieces[0].State);
+		Assert.Equal(101, Moves(game));
+		Assert.False(won.Visible);
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("M14")]
+	[InlineData("M13")]
+	[InlineData("M6")]
+	[InlineData("M7")]
+	[InlineData("M4")]
+	[InlineData("M5")]
+	[InlineData("M3")]
 	public void Skip_TappedGlobalSkipButton_WinsTheShownGame(string job)
 	{
 		ShowHide won = null;
 		MiniGame game = job switch
 		{
 			"M14" => Flashback(out won),
+			"M13" => Gate(out won),
+			"M6" => Princess(out won),
+			"M7" => Slider(out won),
+			"M4" => LockPick(out won),
+			"M5" => Flipper(out won),
+			"M3" => Coins(out won),
 			_ => null
 		};
 		TapSkip();
 		Assert.True(won.Visible && game.WinGame_HasWon);
+		if (game is L01_Gate_Puzzle gate) { Engine.Run(1.2f); Assert.Equal(gate.gateUp, gate.gate.transform.position); }
 		NoErrors();
 	}
 }
