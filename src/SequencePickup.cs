@@ -140,7 +140,7 @@ public class SequencePickup : MonoBehaviour
 		if (Ordered)
 		{
 			// lastIndex 0 means the final item, and winning here takes the win path directly
-			// without going through CheckSequenceWin.
+			// without going through CheckSequenceWin, so it clears the text and unlocks the hints itself.
 			if (lastIndex-1==- 1)
 			{
 				HideSeqObj(OrderedItems[lastIndex]);
@@ -149,6 +149,8 @@ public class SequencePickup : MonoBehaviour
 				Debug.Log("setting up the initial game state as won and saving "+objGUID + "seqgame to 2");
 				GameSave.SetChapterInt(objGUID + this.name + "seqgame",2);
 				GameWon=true;
+				InventoryController.instance.ObjectiveText.Text=string.Empty;
+				NoHint.instance.NoHintsAllowed(0);
 			}
 			else
 			{

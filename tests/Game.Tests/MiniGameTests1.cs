@@ -247,6 +247,39 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void M1_SequencePickup_StartedByName_ThreeItemsFound_WinUnlocksHints(bool ordered)
+	{
+		SequencePickup seq = null; ShowHide won = null;
+		Engine.Build(() =>
+		{
+			Frame();
+			seq = Make("Sequence", Vector3.zero, typeof(SequencePickup)).GetComponent<SequencePickup>();
+			seq.Ordered = ordered; seq.ActionsOnWin = Shows(won = Hidden("Won"));
+			seq.OrderedItems = Enumerable.Range(0, 3).Select(i =>
+			{
+				var item = Box("Item" + i, new Vector3(-3 + 3 * i, 0, 0), 1f, typeof(SequencePickupObject), typeof(ShowHide));
+				item.GetComponent<ShowHide>().Visible = true; item.GetComponent<ShowHide>().Positional = false;
+				return item;
+			}).ToArray();
+		});
+		Engine.Step();
+		seq.SendMessage("InitSceneItems");
+		Assert.Equal(1, GameSave.GetChapterInt("noHint"));
+		var text = InventoryController.instance.ObjectiveText;
+		Tap(seq.OrderedItems[2]); Engine.Run(1f);
+		Assert.Equal("1 of 3 items found", text.Text);
+		Assert.False(seq.OrderedItems[2].GetComponent<ShowHide>().Visible);
+		Tap(seq.OrderedItems[1]); Tap(seq.OrderedItems[0]);
+		Assert.True(won.Visible && seq.GameWon);
+		Assert.Equal(2, GameSave.GetChapterInt(seq.objGUID + "Sequenceseqgame"));
+		Assert.Equal(0, GameSave.GetChapterInt("noHint"));
+		Assert.Equal("", text.Text);
+		NoErrors();
+	}
+
+	[Theory]
 	[InlineData("M14")]
 	[InlineData("M13")]
 	[InlineData("M6")]
