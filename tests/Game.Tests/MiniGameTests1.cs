@@ -279,6 +279,130 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
+	[Fact]
+	public void M2_MatchTwo_WrongPartnerKeepsSelection_PairsMatched_Win()
+	{
+		MatchTwoGame game = null; ShowHide won = null;
+		Engine.Build(() =>
+		{
+			Frame();
+			game = Make("MatchTwo", Vector3.zero, typeof(MatchTwoGame)).GetComponent<MatchTwoGame>();
+			game.ActionsOnWin = Shows(won = Hidden("Won"));
+			MatchTwoObject Obj(string n, float x, float y) => Box(n, new Vector3(x, y, 0), 1f, typeof(MatchTwoObject)).GetComponent<MatchTwoObject>();
+			game.ObjectSetA = new[] { Obj("A0", -3, 2), Obj("A1", -3, -2) };
+			game.ObjectSetB = new[] { Obj("B0", 3, 2), Obj("B1", 3, -2) };
+		});
+		Engine.Step();
+		var text = InventoryController.instance.ObjectiveText;
+		Assert.Equal("2 Related pairs to find", text.Text);
+		Tap(game.ObjectSetA[0].gameObject); Tap(game.ObjectSetB[1].gameObject);
+		Assert.Same(game.ObjectSetB[0], game.LookingFor);
+		Tap(game.ObjectSetB[0].gameObject); Engine.Run(1.5f);
+		Assert.Equal("1 Related pairs to find", text.Text);
+		Assert.False(game.ObjectSetA[0].gameObject.active || game.ObjectSetB[0].gameObject.active);
+		Tap(game.ObjectSetB[1].gameObject); Tap(game.ObjectSetA[1].gameObject); Engine.Run(1.5f);
+		Assert.True(won.Visible);
+		Assert.Equal("", text.Text);
+		Assert.Equal(0, GameSave.GetChapterInt(game.objGUID + "Match2Score", -1));
+		NoErrors();
+	}
+
+	// The 10x8 road grid, stored column-major (index x*8+y), and road pieces tagged with their street type.
+	static HotSpot[] Grid(MonoBehaviour game) => Enumerable.Range(0, 80).Select(i =>
+	{
+		var h = Box("Space" + i, Cell(i), 0.9f, typeof(HotSpot)).GetComponent<HotSpot>();
+		h.transform.parent = game.transform;
+		return h;
+	}).ToArray();
+	static Vector3 Cell(int i) => new Vector3(-4.5f + i / 8, 3.5f - i % 8, 0);
+	static GameObject Road(string tag = "StreetHorizontal", Vector3? at = null)
+	{
+		var go = at == null ? Engine.CreatePrefab("Road") : Make("Queued", at.Value);
+		go.tag = tag;
+		return go;
+	}
+	static GameObject[] Blocks() => new[] { Road("Block"), Road("Block"), Road("Block") };
+
+	// Player's road (0,3)-(1,3) heading right, the enemy's car on (3,4)-(4,4); two straight pieces queued.
+	static ChaseMiniGame Chase(out ShowHide won, out ShowHide wrong)
+	{
+		ShowHide w = null;
+		var game = Game<ChaseMiniGame>(out won, (g, win) =>
+		{
+			g.m_winCondition = win; g.m_incorrectRoadAction = Shows(w = Hidden("Wrong"));
+			g.m_gridSpaces = Grid(g); g.m_roadPieces = new[] { Road(), Road("StreetVertical") }; g.m_blockPieces = Blocks();
+			g.m_destroyButton = Box("Destroy", new Vector3(5.5f, -4, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
+			g.m_startingRoadPiece = Road();
+			g.m_startingRoadPlaces = new[] { 3, 11, 28, 36 }.Select(i => g.m_gridSpaces[i].gameObject).ToArray();
+			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[70].gameObject };
+			g.initPieces = new[] { Road(at: new Vector3(5.5f, 3, 0)), Road(at: new Vector3(5.5f, 2, 0)) };
+			g.car = Make("Car", Vector3.zero); g.badcar = Make("BadCar", Vector3.zero);
+		});
+		wrong = w;
+		return game;
+	}
+
+	[Fact]
+	public void M8_Chase_RoadMustJoinTheCurrentTile_WinOnReachingTheEnemy()
+	{
+		var game = Chase(out var won, out var wrong);
+		Tap(Cell(27));
+		Assert.True(wrong.Visible);
+		Tap(Cell(19));
+		Assert.False(game.m_gridSpaces[19].collider.enabled);
+		Assert.True(game.m_gridSpaces[3].collider.enabled);
+		Assert.False(won.Visible);
+		Tap(Cell(27)); Engine.Run(1f);
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		Assert.Equal((Cell(19) + Cell(27)) / 2 - Vector3.forward * 10, game.car.transform.position);
+		NoErrors();
+	}
+
+	// The road runs from (0,0) along row 0 to the exit at (9,0); four straight pieces queued.
+	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost)
+	{
+		ShowHide l = null;
+		var game = Game<DrivingMiniGame>(out won, (g, win) =>
+		{
+			g.m_winCondition = win; g.m_loseCondition = Shows(l = Hidden("Lost"));
+			g.m_gridSpaces = Grid(g); g.m_roadPieces = new[] { Road() }; g.m_blockPieces = Blocks();
+			g.m_destroyButton = Box("Destroy", new Vector3(5.5f, -4, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
+			g.m_startingRoadPiece = Road();
+			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[70].gameObject };
+			g.initPieces = Enumerable.Range(0, 4).Select(i => Road(at: new Vector3(5.5f, 3 - i, 0))).ToArray();
+			g.car = Make("Car", Vector3.zero); g.m_entrance = Make("Entrance", Vector3.zero); g.m_exit = Make("Exit", Vector3.zero);
+			g.timerObj = Make("Timer", Vector3.zero);
+		});
+		lost = l;
+		return game;
+	}
+
+	[Fact]
+	public void M9_Driving_RoadToTheExit_CarDrivesThrough_Win()
+	{
+		var game = Driving(out var won, out var lost);
+		for (int x = 0; x < 10; x++) Tap(Cell(x * 8));
+		Assert.False(won.Visible);
+		Engine.Run(10.5f);
+		Assert.Equal(game.m_exit.transform.position, game.car.transform.position);
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		Assert.False(lost.Visible);
+		NoErrors();
+	}
+
+	[Fact]
+	public void M9_Driving_TimeRunsOut_Lose()
+	{
+		var game = Driving(out var won, out var lost);
+		Tap(Cell(0));
+		Engine.Run(29f);
+		Assert.False(lost.Visible);
+		Engine.Run(1.5f);
+		Assert.True(lost.Visible);
+		Assert.Equal(-138f, game.timerObj.transform.eulerAngles.z - 360, 2);
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("M14")]
 	[InlineData("M13")]
@@ -287,6 +411,8 @@ public class MiniGameTests1 : MiniGameTest1
 	[InlineData("M4")]
 	[InlineData("M5")]
 	[InlineData("M3")]
+	[InlineData("M8")]
+	[InlineData("M9")]
 	public void Skip_TappedGlobalSkipButton_WinsTheShownGame(string job)
 	{
 		ShowHide won = null;
@@ -299,6 +425,8 @@ public class MiniGameTests1 : MiniGameTest1
 			"M4" => LockPick(out won),
 			"M5" => Flipper(out won),
 			"M3" => Coins(out won),
+			"M8" => Chase(out won, out _),
+			"M9" => Driving(out won, out _),
 			_ => null
 		};
 		TapSkip();
