@@ -7,7 +7,7 @@ public abstract class MiniGameTest1 : GameTest
 	protected static GameObject SkipButtonGo;
 
 	// Camera with CameraControls, UIManager, GameSave, ChapterData, NoHint, VersionManager, SceneController
-	// (its inventory and level scenes registered empty), an idle InventoryController, and the GlobalSkipButton.
+	// (its inventory and level scenes registered empty), an idle InventoryController (no drag lift), and the GlobalSkipButton.
 	// Call inside Engine.Build.
 	protected static void Frame()
 	{
@@ -24,7 +24,7 @@ public abstract class MiniGameTest1 : GameTest
 		sc.sfxAudioSource = sc.GetComponent<AudioSource>();
 		sc.currentLevel = "L00_Test";
 		var inv = Make("InventoryController", Vector3.zero, typeof(InventoryController)).GetComponent<InventoryController>();
-		inv.enabled = false;
+		inv.enabled = false; inv.DragXOffset = 0;
 		inv.InventoryBar = Hidden("InventoryBar"); inv.TextBar = Hidden("TextBar"); inv.MagnifyingGlass = Hidden("Magnifier");
 		inv.cameraTopFade = Make("TopFade", Vector3.zero, typeof(MeshRenderer)); inv.cameraBottomFade = Make("BottomFade", Vector3.zero, typeof(MeshRenderer));
 		inv.ObjectiveText = Make("ObjectiveText", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>();
@@ -62,6 +62,8 @@ public abstract class MiniGameTest1 : GameTest
 
 	// The player taps the GlobalSkipButton.
 	protected static void TapSkip() => Tap(SkipButtonGo);
+
+	protected static void Near(Vector3 expected, Vector3 actual) => Xunit.Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
 
 	protected static void NoErrors() => Xunit.Assert.Empty(Engine.Errors);
 }

@@ -403,6 +403,48 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
+	// A draggable piece (HotSpot pressed -> StartDrag on its Dragger) with a child trigger spot at its local x.
+	static GameObject Piece(string name, Vector3 at, float spotX, out AttachingTriggerSpot spot)
+	{
+		var piece = Box(name, at, 1f, typeof(HotSpot), typeof(Dragger));
+		var h = piece.GetComponent<HotSpot>();
+		h.Type = POINTER_INFO.INPUT_EVENT.DRAG; h.ActionsOnClick = Calls(piece.GetComponent<Dragger>(), "StartDrag");
+		var s = Box(name + "Spot", at + new Vector3(spotX, 0, 0), 0.4f, typeof(AttachingTriggerSpot));
+		s.transform.parent = piece.transform;
+		spot = s.GetComponent<AttachingTriggerSpot>();
+		return piece;
+	}
+
+	// Two card halves; the game is started by name (StartCardGame) and installs itself 0.1 s later.
+	static BusinessCardPickup Card(out ShowHide won)
+	{
+		var game = Game<BusinessCardPickup>(out won, (g, win) =>
+		{
+			g.m_winCondition = win;
+			Piece("Left", new Vector3(-3, 0, 0), 0.5f, out var a).transform.parent = g.transform;
+			Piece("Right", new Vector3(2, 0, 0), -0.5f, out var b).transform.parent = g.transform;
+			a.target = b; b.target = a;
+		});
+		game.SendMessage("StartCardGame"); Engine.Run(0.2f);
+		return game;
+	}
+
+	[Fact]
+	public void M10_BusinessCard_DragHalfOntoItsPartner_Attaches_Win()
+	{
+		var game = Card(out var won);
+		Drag(new Vector3(-3, 0, 0), new Vector3(-1, 1, 0));
+		Assert.False(won.Visible);
+		Near(new Vector3(-1, 1, 0), GameObject.Find("Left").transform.position);
+		Drag(new Vector3(-1, 1, 0), new Vector3(0.9f, 0.1f, 0));
+		Near(new Vector3(1, 0, 0), GameObject.Find("Left").transform.position);
+		Assert.Same(GameObject.Find("Left").transform.parent, GameObject.Find("Right").transform.parent);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(AttachingTriggerSpot)));
+		Assert.True(won.Visible && game.WinGame_HasWon);
+		Assert.Equal(1, GameSave.GetChapterInt(game.objGUID + "cardPuzzleFinished"));
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("M14")]
 	[InlineData("M13")]
@@ -413,6 +455,7 @@ public class MiniGameTests1 : MiniGameTest1
 	[InlineData("M3")]
 	[InlineData("M8")]
 	[InlineData("M9")]
+	[InlineData("M10")]
 	public void Skip_TappedGlobalSkipButton_WinsTheShownGame(string job)
 	{
 		ShowHide won = null;
@@ -427,6 +470,7 @@ public class MiniGameTests1 : MiniGameTest1
 			"M3" => Coins(out won),
 			"M8" => Chase(out won, out _),
 			"M9" => Driving(out won, out _),
+			"M10" => Card(out won),
 			_ => null
 		};
 		TapSkip();
