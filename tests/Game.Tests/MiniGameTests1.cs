@@ -445,6 +445,76 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
+	// Two tickets, each with its slot (SnappingHotSpot) whose drop asks the game CheckTicketGame by name.
+	static TicketGame Tickets(out ShowHide won) => Game<TicketGame>(out won, (g, win) =>
+	{
+		g.ActionOnWin = win; g.Game = g.gameObject.AddComponent<MiniGame>(); g.TicketGroup = Hidden("Tickets");
+		g.Tickets = new Dragger[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var t = Piece("Ticket" + i, new Vector3(-4, 2 - 3 * i, 0), 0, out var spot);
+			UnityEngine.Object.DestroyImmediate(spot.gameObject);
+			var slot = Box("Slot" + i, new Vector3(3, 2 - 3 * i, 0), 1.5f, typeof(SnappingHotSpot));
+			slot.GetComponent<SnappingHotSpot>().SnapTo = slot;
+			slot.GetComponent<SnappingHotSpot>().ActionOnDrop = Calls(g, "CheckTicketGame");
+			g.Tickets[i] = t.GetComponent<Dragger>();
+			g.Tickets[i].HotSpots = new[] { slot };
+		}
+	});
+
+	[Fact]
+	public void M11_Tickets_MissedDropFliesBack_EachSnappedAndLocked_Win()
+	{
+		var game = Tickets(out var won);
+		Drag(new Vector3(-4, 2, 0), new Vector3(0, 0, 0)); Engine.Run(1f);
+		Near(new Vector3(-4, 2, 0), game.Tickets[0].transform.position);
+		Drag(new Vector3(-4, 2, 0), new Vector3(3.3f, 2.3f, 0)); Engine.Step();
+		Near(new Vector3(3, 2, 0), game.Tickets[0].transform.position);
+		Assert.True(game.Tickets[0].Locked);
+		Assert.False(won.Visible);
+		Drag(new Vector3(3, 2, 0), new Vector3(0, 2, 0));
+		Near(new Vector3(3, 2, 0), game.Tickets[0].transform.position);
+		Drag(new Vector3(-4, -1, 0), new Vector3(3, -1, 0)); Engine.Step();
+		Assert.True(won.Visible && game.Game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// The tank brush wipes nine pieces of scum; the engine's physics sends the brush OnTriggerEnter for each piece it
+	// meets (the stand-in has no trigger physics, so the test sends it). The fish food is fed and killed by name.
+	[Fact]
+	public void M12_TankCleaning_NineScumWipedAddsState_OnePerQuarterSecond_FishFed()
+	{
+		L00_DraggerSwipingThing brush = null; Collider[] scum = null; L00_FishFood food = null;
+		Engine.Build(() =>
+		{
+			Frame();
+			brush = Make("Brush", Vector3.zero, typeof(L00_DraggerSwipingThing)).GetComponent<L00_DraggerSwipingThing>();
+			brush.stateName = States_t.Comic_01;
+			scum = Enumerable.Range(0, 9).Select(i =>
+			{
+				var go = Box("Scum" + i, new Vector3(i - 4, 0, 0), 1f, typeof(HotSpot), typeof(ShowHide));
+				go.tag = "scum"; go.GetComponent<ShowHide>().Visible = true; go.GetComponent<ShowHide>().Positional = false;
+				return go.collider;
+			}).ToArray();
+			food = Make("Food", Vector3.zero, typeof(L00_FishFood), typeof(ParticleSystem)).GetComponent<L00_FishFood>();
+			food.fishFood = food.GetComponent<ParticleSystem>();
+		});
+		Engine.Step();
+		brush.SendMessage("OnTriggerEnter", scum[0]); brush.SendMessage("OnTriggerEnter", scum[1]);
+		Assert.False(scum[0].GetComponent<ShowHide>().Visible);
+		Assert.True(scum[1].GetComponent<ShowHide>().Visible);
+		Assert.Equal(8, GameSave.GetChapterInt("scumCount"));
+		foreach (var c in scum.Skip(1)) { Engine.Run(0.3f); Assert.False(ChapterData.instance.HasState(States_t.Comic_01)); brush.SendMessage("OnTriggerEnter", c); }
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_01));
+		Assert.Equal(0, brush.scumCount);
+		Assert.False(food.fishFood.isPlaying);
+		food.SendMessage("FeedFish");
+		Assert.True(food.fishFood.isPlaying);
+		food.SendMessage("KillFood");
+		Assert.False(food.fishFood.IsAlive());
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("M14")]
 	[InlineData("M13")]
@@ -456,6 +526,7 @@ public class MiniGameTests1 : MiniGameTest1
 	[InlineData("M8")]
 	[InlineData("M9")]
 	[InlineData("M10")]
+	[InlineData("M11")]
 	public void Skip_TappedGlobalSkipButton_WinsTheShownGame(string job)
 	{
 		ShowHide won = null;
@@ -471,9 +542,10 @@ public class MiniGameTests1 : MiniGameTest1
 			"M8" => Chase(out won, out _),
 			"M9" => Driving(out won, out _),
 			"M10" => Card(out won),
+			"M11" => Tickets(out won).Game,
 			_ => null
 		};
-		TapSkip();
+		TapSkip(); Engine.Step();
 		Assert.True(won.Visible && game.WinGame_HasWon);
 		if (game is L01_Gate_Puzzle gate) { Engine.Run(1.2f); Assert.Equal(gate.gateUp, gate.gate.transform.position); }
 		NoErrors();
