@@ -435,6 +435,8 @@ public class DrivingMiniGame : MiniGame {
 							AchievementManager.instance.SubmitAchievement(10);
 						}
 
+						// The clock stops once the road is done, so it cannot run out while the car drives.
+						m_autoGameStart = false;
 						StartCoroutine(SendCarToPath(roadPath));
 						print("WIN CONDITION!");
 					}

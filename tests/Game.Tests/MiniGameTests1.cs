@@ -378,9 +378,10 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	[Fact]
-	public void M9_Driving_RoadToTheExit_CarDrivesThrough_Win()
+	public void M9_Driving_RoadDoneWithFourSecondsLeft_CarDrivesThrough_WinNotLose()
 	{
 		var game = Driving(out var won, out var lost);
+		Engine.Run(25f);
 		for (int x = 0; x < 10; x++) Tap(Cell(x * 8));
 		Assert.False(won.Visible);
 		Engine.Run(10.5f);
