@@ -323,7 +323,7 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 	static GameObject[] Blocks() => new[] { Road("Block"), Road("Block"), Road("Block") };
 
-	// Player's road (0,3)-(1,3) heading right, the enemy's car on (3,4)-(4,4); two straight pieces queued.
+	// Player's road (0,3)-(1,3) heading right, the enemy's car on (3,4)-(4,4); three straight pieces queued.
 	static ChaseMiniGame Chase(out ShowHide won, out ShowHide wrong)
 	{
 		ShowHide w = null;
@@ -335,7 +335,7 @@ public class MiniGameTests1 : MiniGameTest1
 			g.m_startingRoadPiece = Road();
 			g.m_startingRoadPlaces = new[] { 3, 11, 28, 36 }.Select(i => g.m_gridSpaces[i].gameObject).ToArray();
 			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[70].gameObject };
-			g.initPieces = new[] { Road(at: new Vector3(5.5f, 3, 0)), Road(at: new Vector3(5.5f, 2, 0)) };
+			g.initPieces = Enumerable.Range(0, 3).Select(i => Road(at: new Vector3(5.5f, 3 - i, 0))).ToArray();
 			g.car = Make("Car", Vector3.zero); g.badcar = Make("BadCar", Vector3.zero);
 		});
 		wrong = w;
@@ -359,7 +359,7 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	// The road runs from (0,0) along row 0 to the exit at (9,0); four straight pieces queued.
-	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost)
+	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost, int block = 70)
 	{
 		ShowHide l = null;
 		var game = Game<DrivingMiniGame>(out won, (g, win) =>
@@ -368,7 +368,7 @@ public class MiniGameTests1 : MiniGameTest1
 			g.m_gridSpaces = Grid(g); g.m_roadPieces = new[] { Road() }; g.m_blockPieces = Blocks();
 			g.m_destroyButton = Box("Destroy", new Vector3(5.5f, -4, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
 			g.m_startingRoadPiece = Road();
-			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[70].gameObject };
+			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[block].gameObject };
 			g.initPieces = Enumerable.Range(0, 4).Select(i => Road(at: new Vector3(5.5f, 3 - i, 0))).ToArray();
 			g.car = Make("Car", Vector3.zero); g.m_entrance = Make("Entrance", Vector3.zero); g.m_exit = Make("Exit", Vector3.zero);
 			g.timerObj = Make("Timer", Vector3.zero);
@@ -513,6 +513,36 @@ public class MiniGameTests1 : MiniGameTest1
 		Assert.True(food.fishFood.isPlaying);
 		food.SendMessage("KillFood");
 		Assert.False(food.fishFood.IsAlive());
+		NoErrors();
+	}
+
+	[Fact]
+	public void M9_Driving_RoadRunsIntoABlock_Lose()
+	{
+		Driving(out var won, out var lost, 16);
+		Tap(Cell(0));
+		Assert.False(lost.Visible);
+		Tap(Cell(8));
+		Assert.True(lost.Visible);
+		Assert.False(won.Visible);
+	}
+
+	// Discarding the queue hides the destroy button for a second; an empty queue gives the enemy its three moves
+	// and three new pieces.
+	[Fact]
+	public void M8_Chase_DiscardedQueue_EnemyMovesThenQueueRefills()
+	{
+		var game = Chase(out _, out _);
+		UnityEngine.Random.seed = 7;
+		Tap(game.m_destroyButton.gameObject);
+		Assert.False(game.m_destroyButton.gameObject.active);
+		Engine.Run(1.1f);
+		Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f);
+		var enemyAt = game.badcar.transform.position;
+		Tap(game.m_destroyButton.gameObject); Engine.Run(2f);
+		Assert.NotEqual(enemyAt, game.badcar.transform.position);
+		Assert.Equal(3, GameObject.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Road(Clone)" && ((Transform)t).position.x == 5.5f));
+		Assert.Equal(5, game.m_gridSpaces.Count(h => !h.collider.enabled));
 		NoErrors();
 	}
 
