@@ -31,7 +31,7 @@ public abstract class MiniGameTest1 : GameTest
 		SkipButtonGo = Box("GlobalSkipButton", new Vector3(4, -3, 0), 1f, typeof(HotSpot), typeof(SkipButton), typeof(Rotator));
 		var skip = SkipButtonGo.GetComponent<SkipButton>();
 		skip.SkipDialog = Make("SkipDialog", Vector3.zero, typeof(SkipDialogManager)).GetComponent<SkipDialogManager>();
-		skip.SkipSlider = Make("SkipSlider", Vector3.zero);
+		skip.SkipSlider = Make("SkipSlider", Vector3.zero); skip.skipReady = Hidden("SkipReady");
 		SkipButtonGo.GetComponent<Rotator>().NumSteps = 1;
 	}
 
@@ -60,8 +60,12 @@ public abstract class MiniGameTest1 : GameTest
 	protected static ActionOnHelper Calls(MonoBehaviour target, string methodName, string arg = "") =>
 		new ActionOnHelper { reflectTo = target, methodName = methodName, arg = arg, isInt = arg != "" };
 
-	// The player taps the GlobalSkipButton.
-	protected static void TapSkip() => Tap(SkipButtonGo);
+	// The player waits for the skip slider to fill (30 s), then taps the GlobalSkipButton.
+	protected static void TapSkip()
+	{
+		Xunit.Assert.True(Engine.RunUntil(() => SkipButtonGo.GetComponent<SkipButton>().skipReady.Visible, 35f));
+		Tap(SkipButtonGo);
+	}
 
 	protected static void Near(Vector3 expected, Vector3 actual) => Xunit.Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
 

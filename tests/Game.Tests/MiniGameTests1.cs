@@ -578,6 +578,7 @@ public class MiniGameTests1 : MiniGameTest1
 		};
 		TapSkip(); Engine.Step();
 		Assert.True(won.Visible && game.WinGame_HasWon);
+		if (game is SliderGame slider) Near(new Vector3(2, -2, 0), slider.Chits[3].transform.position);
 		if (game is L01_Gate_Puzzle gate) { Engine.Run(1.2f); Assert.Equal(gate.gateUp, gate.gate.transform.position); }
 		NoErrors();
 	}
