@@ -73,9 +73,12 @@ public class MatchTwoGame : MonoBehaviour
 	/// <summary>
 	/// The first click picks the active object and its partner at the same index in the other set;
 	/// later clicks count only when they hit that partner, and a wrong click keeps the selection.
+	/// Clicks while a found pair is still fading are ignored, since FadeIsDone retires the selection.
 	/// </summary>
 	public void Click(MatchTwoObject obj,int MatchIndex,string ArrayRef,ref POINTER_INFO ptr)
 	{
+		if (!MatchActive && ActiveSelection!=null)
+			return;
 		if (!MatchActive)
 		{
 			if (ArrayRef=="ObjectSetA")

@@ -280,7 +280,7 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	[Fact]
-	public void M2_MatchTwo_WrongPartnerKeepsSelection_PairsMatched_Win()
+	public void M2_MatchTwo_WrongPartnerKeepsSelection_TapDuringFadeIgnored_PairsMatched_Win()
 	{
 		MatchTwoGame game = null; ShowHide won = null;
 		Engine.Build(() =>
@@ -297,8 +297,9 @@ public class MiniGameTests1 : MiniGameTest1
 		Assert.Equal("2 Related pairs to find", text.Text);
 		Tap(game.ObjectSetA[0].gameObject); Tap(game.ObjectSetB[1].gameObject);
 		Assert.Same(game.ObjectSetB[0], game.LookingFor);
-		Tap(game.ObjectSetB[0].gameObject); Engine.Run(1.5f);
+		Tap(game.ObjectSetB[0].gameObject); Tap(game.ObjectSetA[1].gameObject); Engine.Run(1.5f);
 		Assert.Equal("1 Related pairs to find", text.Text);
+		Assert.True(game.ObjectSetA[1].gameObject.active && game.ActiveSelection == null);
 		Assert.False(game.ObjectSetA[0].gameObject.active || game.ObjectSetB[0].gameObject.active);
 		Tap(game.ObjectSetB[1].gameObject); Tap(game.ObjectSetA[1].gameObject); Engine.Run(1.5f);
 		Assert.True(won.Visible);
