@@ -318,7 +318,7 @@ public class MiniGameTests1 : MiniGameTest1
 	static Vector3 Cell(int i) => new Vector3(-4.5f + i / 8, 3.5f - i % 8, 0);
 	static GameObject Road(string tag = "StreetHorizontal", Vector3? at = null)
 	{
-		var go = at == null ? Engine.CreatePrefab("Road") : Make("Queued", at.Value);
+		var go = at == null ? Engine.CreatePrefab("Road", typeof(MeshRenderer)) : Make("Queued", at.Value, typeof(MeshRenderer));
 		go.tag = tag;
 		return go;
 	}
@@ -360,13 +360,13 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	// The road runs from (0,0) along row 0 to the exit at (9,0); four straight pieces queued.
-	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost, int block = 70)
+	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost, int block = 70, string[] types = null)
 	{
 		ShowHide l = null;
 		var game = Game<DrivingMiniGame>(out won, (g, win) =>
 		{
 			g.m_winCondition = win; g.m_loseCondition = Shows(l = Hidden("Lost"));
-			g.m_gridSpaces = Grid(g); g.m_roadPieces = new[] { Road() }; g.m_blockPieces = Blocks();
+			g.m_gridSpaces = Grid(g); g.m_roadPieces = (types ?? new[] { "StreetHorizontal" }).Select(t => Road(t)).ToArray(); g.m_blockPieces = Blocks();
 			g.m_destroyButton = Box("Destroy", new Vector3(5.5f, -4, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
 			g.m_startingRoadPiece = Road();
 			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[block].gameObject };
@@ -544,6 +544,33 @@ public class MiniGameTests1 : MiniGameTest1
 		Assert.NotEqual(enemyAt, game.badcar.transform.position);
 		Assert.Equal(3, GameObject.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Road(Clone)" && ((Transform)t).position.x == 5.5f));
 		Assert.Equal(5, game.m_gridSpaces.Count(h => !h.collider.enabled));
+		NoErrors();
+	}
+
+	// A winding road of twenty pieces earns achievement 10 (Amazon build); the player discards queued pieces until the
+	// one needed is in front.
+	[Fact]
+	public void M9_Driving_LongRoad_Achievement10()
+	{
+		const string H = "StreetHorizontal", V = "StreetVertical", LB = "StreetCornerLB", TR = "StreetCornerTR", LT = "StreetCornerLT", BR = "StreetCornerBR";
+		Engine.Build(() =>
+		{
+			var am = Make("AchievementManager", Vector3.zero, typeof(AchievementManager)).GetComponent<AchievementManager>();
+			am.GameCircleAchievements = Enumerable.Range(0, 11).Select(i => "a" + i).ToArray(); am.GameCircleMgr = Engine.CreatePrefab("GC");
+		});
+		var game = Driving(out var won, out _, types: new[] { H, V, TR, LT, LB, BR });
+		VersionManager.instance.CurrentPlatform = Platform_t.Amazon_Full;
+		game.gameTimer = 600; UnityEngine.Random.seed = 3;
+		var road = new (int x, int y, string tag)[] { (0, 0, H), (1, 0, LB), (1, 1, V), (1, 2, V), (1, 3, V), (1, 4, V), (1, 5, TR), (2, 5, H), (3, 5, LT),
+			(3, 4, V), (3, 3, V), (3, 2, V), (3, 1, V), (3, 0, BR), (4, 0, H), (5, 0, H), (6, 0, H), (7, 0, H), (8, 0, H), (9, 0, H) };
+		foreach (var (x, y, tag) in road)
+		{
+			for (int n = 0; n < 20 && GameObject.FindGameObjectsWithTag(tag).All(g => (g.transform.position - new Vector3(5.5f, 3, 0)).magnitude > 0.01f); n++) { Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f); }
+			Tap(Cell(x * 8 + y)); Engine.Run(0.6f);
+		}
+		Engine.Run(10.5f);
+		Assert.True(won.Visible);
+		Assert.Equal(100f, GameCircle.AchievementProgress["a10"]);
 		NoErrors();
 	}
 
