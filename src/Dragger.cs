@@ -45,7 +45,7 @@ public class Dragger : MonoBehaviour {
 	//------------------------------------------------------------------------
 	void Start()
 	{
-		// Restores the position saved by SaveDragger, as a local position, before the first drag.
+		// Restores the local position and the lock saved by SaveDragger, before the first drag.
 		if (Persist)
 		{
 			Vector3 newPosition = new Vector3();
@@ -53,6 +53,7 @@ public class Dragger : MonoBehaviour {
 			{
 				gameObject.transform.localPosition = newPosition;
 			}
+			Locked = (GameSave.GetChapterInt(objGUID + "lock", Locked ? 1 : 0) != 0);
 		}
 	}
 	public void SetDropBackLocation(Vector3 _origPos)
@@ -438,10 +439,8 @@ public class Dragger : MonoBehaviour {
 		if (Persist)
 		{
 			GameSave.instance.WriteVector3(objGUID, gameObject.transform.localPosition);
-			// Reads the chapter lock flag, using the current Locked value as the default, and
-			// copies it back into Locked.
-			int locked = GameSave.GetChapterInt(objGUID + "lock", Locked ? 1 : 0);
-			Locked = (locked != 0);
+			// Saves the chapter lock flag beside the position; Start reads it back.
+			GameSave.SetChapterInt(objGUID + "lock", Locked ? 1 : 0);
 		}
 	}
 }

@@ -448,7 +448,7 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	// Two tickets, each with its slot (SnappingHotSpot) whose drop asks the game CheckTicketGame by name.
-	static TicketGame Tickets(out ShowHide won) => Game<TicketGame>(out won, (g, win) =>
+	static TicketGame Tickets(out ShowHide won, bool persist = false) => Game<TicketGame>(out won, (g, win) =>
 	{
 		g.ActionOnWin = win; g.Game = g.gameObject.AddComponent<MiniGame>(); g.TicketGroup = Hidden("Tickets");
 		g.Tickets = new Dragger[2];
@@ -460,7 +460,7 @@ public class MiniGameTests1 : MiniGameTest1
 			slot.GetComponent<SnappingHotSpot>().SnapTo = slot;
 			slot.GetComponent<SnappingHotSpot>().ActionOnDrop = Calls(g, "CheckTicketGame");
 			g.Tickets[i] = t.GetComponent<Dragger>();
-			g.Tickets[i].HotSpots = new[] { slot };
+			g.Tickets[i].HotSpots = new[] { slot }; g.Tickets[i].Persist = persist; g.Tickets[i].objGUID = t.name;
 		}
 	});
 
@@ -478,6 +478,22 @@ public class MiniGameTests1 : MiniGameTest1
 		Near(new Vector3(3, 2, 0), game.Tickets[0].transform.position);
 		Drag(new Vector3(-4, -1, 0), new Vector3(3, -1, 0)); Engine.Step();
 		Assert.True(won.Visible && game.Game.WinGame_HasWon);
+		NoErrors();
+	}
+
+	// A chapter reload (every object destroyed and built again) keeps a snapped ticket in its slot, locked.
+	[Fact]
+	public void M11_Tickets_SnappedTicketStaysLockedAfterReload()
+	{
+		Tickets(out _, true);
+		Drag(new Vector3(-4, 2, 0), new Vector3(3, 2, 0)); Engine.Step();
+		foreach (var t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null).ToArray()) UnityEngine.Object.DestroyImmediate(t.gameObject);
+		Engine.Errors.Clear();
+		var game = Tickets(out var won, true);
+		Near(new Vector3(3, 2, 0), game.Tickets[0].transform.position);
+		Assert.True(game.Tickets[0].Locked);
+		Drag(new Vector3(-4, -1, 0), new Vector3(3, -1, 0)); Engine.Step();
+		Assert.True(won.Visible);
 		NoErrors();
 	}
 
