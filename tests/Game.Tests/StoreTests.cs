@@ -163,6 +163,10 @@ public class StoreTests : GameTest
 			Managers(p);
 			var nh = Make("NoHint", Vector3.zero, typeof(NoHint)).GetComponent<NoHint>();
 			nh.noHintCover = Make("Cover", Vector3.zero).transform;
+			var inv = Make("InventoryController", Vector3.zero, typeof(InventoryController)).GetComponent<InventoryController>();
+			inv.enabled = false;
+			inv.InventoryBar = Panel("InvBar", true); inv.TextBar = Panel("TextBar", false);
+			inv.ObjectiveText = Make("Objective", Vector3.zero, typeof(MeshRenderer), typeof(SpriteText)).GetComponent<SpriteText>();
 			c.item = Box("Item", new Vector3(-3, 0, 0), 1f, typeof(SequencePickupObject), typeof(ShowHide));
 			var sh = c.item.GetComponent<ShowHide>();
 			sh.Visible = true; sh.ShowPos = new Vector3(-3, 0, 0); sh.HidePos = new Vector3(100, 0, 0);
