@@ -497,8 +497,8 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
-	// The tank brush wipes nine pieces of scum; the engine's physics sends the brush OnTriggerEnter for each piece it
-	// meets (the stand-in has no trigger physics, so the test sends it). The fish food is fed and killed by name.
+	// The tank brush (a trigger) wipes nine pieces of scum, one per contact and at most one per 0.25 s, when the player
+	// moves it away and onto a piece. The fish food is fed and killed by name.
 	[Fact]
 	public void M12_TankCleaning_NineScumWipedAddsState_OnePerQuarterSecond_FishFed()
 	{
@@ -506,7 +506,8 @@ public class MiniGameTests1 : MiniGameTest1
 		Engine.Build(() =>
 		{
 			Frame();
-			brush = Make("Brush", Vector3.zero, typeof(L00_DraggerSwipingThing)).GetComponent<L00_DraggerSwipingThing>();
+			brush = Box("Brush", new Vector3(0, -3, 0), 0.5f, typeof(L00_DraggerSwipingThing)).GetComponent<L00_DraggerSwipingThing>();
+			brush.collider.isTrigger = true;
 			brush.stateName = States_t.Comic_01;
 			scum = Enumerable.Range(0, 9).Select(i =>
 			{
@@ -518,11 +519,12 @@ public class MiniGameTests1 : MiniGameTest1
 			food.fishFood = food.GetComponent<ParticleSystem>();
 		});
 		Engine.Step();
-		brush.SendMessage("OnTriggerEnter", scum[0]); brush.SendMessage("OnTriggerEnter", scum[1]);
+		void Wipe(Vector3 at) { brush.transform.position = new Vector3(0, -3, 0); Engine.Step(); brush.transform.position = at; Engine.Step(); }
+		Wipe(new Vector3(-3.5f, 0, 0));
 		Assert.False(scum[0].GetComponent<ShowHide>().Visible);
 		Assert.True(scum[1].GetComponent<ShowHide>().Visible);
 		Assert.Equal(8, GameSave.GetChapterInt("scumCount"));
-		foreach (var c in scum.Skip(1)) { Engine.Run(0.3f); Assert.False(ChapterData.instance.HasState(States_t.Comic_01)); brush.SendMessage("OnTriggerEnter", c); }
+		foreach (var c in scum.Skip(1)) { Engine.Run(0.3f); Assert.False(ChapterData.instance.HasState(States_t.Comic_01)); Wipe(c.transform.position); }
 		Assert.True(ChapterData.instance.HasState(States_t.Comic_01));
 		Assert.Equal(0, brush.scumCount);
 		Assert.False(food.fishFood.isPlaying);
