@@ -86,8 +86,8 @@ public class MiniGame3Tests : MiniGameTest3
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact]
-	public void M36_ElevatorBoardPlaysItsThreeRoundsToTheWin()
+	[Theory, InlineData(false), InlineData(true)]
+	public void M36_ElevatorBoardPlaysItsThreeRoundsToTheWin(bool skip)
 	{
 		L16_Elevator game = null; ShowHide lift = null; SpriteText task = null;
 		Engine.Build(() =>
@@ -115,6 +115,12 @@ public class MiniGame3Tests : MiniGameTest3
 		Owner.Show(false);
 		Engine.Run(1.5f);
 		Assert.Equal("Cover the board", task.Text);
+		if (skip)
+		{
+			TapSkip();
+			Assert.True(lift.Visible && Won(game));
+			return;
+		}
 		Tap(game.buttons[1]); Tap(game.buttons[3]);
 		Assert.Equal(1, game.round);
 		Assert.Equal(game.buttons[3].transform.position - Vector3.forward * 10, game.kingPieces[2].transform.position);
