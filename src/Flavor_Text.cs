@@ -61,12 +61,13 @@ public class Flavor_Text : MonoBehaviour
         // hide all the flavor text when one is selected
         foreach(Flavor_Text flavorText in Flavor_Text.instances)
         {
-            // This hides this object's own current bubble once for every other instance, not the
-            // other instances' bubbles.
-            if(flavorText != this)
+            if(flavorText != this && flavorText != null)
             {
                 SceneController.instance.sfxAudioSource.Stop();
-                theTalkBubble[currentBubble].Hide(true, true);
+                if(flavorText.currentBubble < flavorText.theTalkBubble.Length)
+                {
+                    flavorText.theTalkBubble[flavorText.currentBubble].Hide(true, true);
+                }
             }
         }
        

@@ -64,14 +64,16 @@ public class DialogueTests : StoryTest
 	}
 
 	// Each tap on the flavour hotspot shows the next bubble for its delay, with the hotspots hidden; taps within 2 s are ignored.
+	// Another spot's line hides the one still showing.
 	[Fact]
 	public void FlavourTextShowsEachBubbleInTurn()
 	{
-		ShowHide x = null, y = null, spot = null; Flavor_Text f = null;
+		ShowHide x = null, y = null, z = null, spot = null; Flavor_Text f = null, phone = null;
 		Chapter(() =>
 		{
-			x = Bubble("X", "Nice hat", 1); y = Bubble("Y", "Hmm", 1); spot = SH("Spot", true);
+			x = Bubble("X", "Nice hat", 1); y = Bubble("Y", "Hmm", 1); z = Bubble("Z", "Ring", 1); spot = SH("Spot", true);
 			f = Add<Flavor_Text>("Flavor", t => { t.theTalkBubble = new[] { x, y }; t.flavorTextHotSpots = new[] { spot }; });
+			phone = Add<Flavor_Text>("Phone", t => { t.theTalkBubble = new[] { z }; t.flavorTextHotSpots = new ShowHide[0]; });
 		});
 		f.SendMessage("FlavorText");
 		Engine.Run(0.1f);
@@ -83,6 +85,9 @@ public class DialogueTests : StoryTest
 		f.SendMessage("FlavorText");
 		Engine.Run(0.1f);
 		Assert.True(y.Visible);
+		phone.SendMessage("FlavorText");
+		Engine.Run(0.1f);
+		Assert.True(z.Visible && !y.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }
