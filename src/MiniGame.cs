@@ -93,7 +93,8 @@ public class MiniGame : MonoBehaviour
 
     private void OnDisable()
     {
-        Camera.main.GetComponent<CameraControls>().EnableMagnifyingGlass();
+        if (Camera.main != null)
+            Camera.main.GetComponent<CameraControls>().EnableMagnifyingGlass();
         if (GameOwner != null && GameOwner.GetComponent<Level>())
         {
             HideMiniGame();

@@ -111,6 +111,13 @@ public class SkipButton : Button {
 			skipReady.Hide(true, true);
 		}
 		
+		if(SkipSlider != null)
+		{
+			Vector3 skipScale = SkipSlider.transform.localScale;
+			skipScale.x = 0;
+			SkipSlider.transform.localScale = skipScale;
+		}
+		
 		bskipReady = false;
 
 		return 0;

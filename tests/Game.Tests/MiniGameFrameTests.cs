@@ -53,8 +53,12 @@ public class MiniGameFrameTests : StoryTest
 		Assert.Equal(0, GameSave.GetChapterInt("noHint"));
 		Engine.Run(0.6f);
 		Assert.Equal(new Vector3(0, 9, 0), skip.SkipDialog.transform.position);
+		Assert.False(skip.skipReady.Visible);
 		owner.Hide(true, true);
 		Assert.Null(ChapterData.instance.m_CurrentMiniGame);
+		Engine.RegisterScene("Main_Menu", () => { });
+		Application.LoadLevel("Main_Menu");
+		Engine.Step();
 		Assert.Empty(Engine.Errors);
 	}
 
