@@ -21,10 +21,7 @@ public class MatchTwoGame : MonoBehaviour
 
 	void Start()
 	{
-		// A saved 0 is read as "never started", so a finished puzzle restarts its count at
-		// ObjectSetA.Length on reload, while the matched objects stay disabled by their own saved
-		// flags.
-		if (GameSave.GetChapterInt(objGUID + "Match2Score",0)==0)
+		if (GameSave.GetChapterInt(objGUID + "Match2Score",-1)==-1)
 		{
 			Remaining=ObjectSetA.Length;
 			GameSave.SetChapterInt(objGUID + "Match2Score",Remaining);
@@ -49,7 +46,7 @@ public class MatchTwoGame : MonoBehaviour
 			ObjectSetB[i].ArrayName="ObjectSetB";
 			ObjectSetB[i].theGame=this;
 		}
-		if (InventoryController.instance!=null)
+		if (InventoryController.instance!=null && Remaining!=0)
 		{
 			InventoryController.instance.ObjectiveText.Text=Remaining+MatchDesc;
 			InventoryController.instance.ShowObjectives();

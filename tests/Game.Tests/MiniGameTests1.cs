@@ -305,6 +305,10 @@ public class MiniGameTests1 : MiniGameTest1
 		Assert.True(won.Visible);
 		Assert.Equal("", text.Text);
 		Assert.Equal(0, GameSave.GetChapterInt(game.objGUID + "Match2Score", -1));
+		var again = Make("Reloaded", Vector3.zero, typeof(MatchTwoGame)).GetComponent<MatchTwoGame>();
+		again.objGUID = game.objGUID; again.ObjectSetA = game.ObjectSetA; again.ObjectSetB = game.ObjectSetB;
+		Engine.Step();
+		Assert.True(again.Remaining == 0 && text.Text == "" && InventoryController.instance.InventoryBar.Visible);
 		NoErrors();
 	}
 
