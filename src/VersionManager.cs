@@ -184,12 +184,15 @@ public class VersionManager : MonoBehaviour
         Debug.Log("Submitting event named " + flurryEventName);
     }
 
-    void OnPause()
+    void OnApplicationPause(bool pause)
     {
-        FlurryAndroid.onEndSession();
+        if (pause)
+        {
+            FlurryAndroid.onEndSession();
+        }
     }
 
-    void OnQuit()
+    void OnApplicationQuit()
     {
         FlurryAndroid.onEndSession();
         HasOffers.trackStop();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application as the game calls it: scene loads through Engine's registered builders, URLs and Quit recorded.
+// Stand-in for UnityEngine.Application as the game calls it: scene loads through Engine's registered builders, URLs recorded, Quit recorded and sent as OnApplicationQuit.
 namespace UnityEngine
 {
 	public static class Application
@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) => Engine.RequestLoad(name, true);
 
 		public static void OpenURL(string url) => Engine.OpenedUrls.Add(url);
-		public static void Quit() { Engine.QuitCalled = true; PlayerPrefs.Save(); }
+		public static void Quit() { Engine.QuitCalled = true; Engine.AppMessage("OnApplicationQuit", null); PlayerPrefs.Save(); }
 
 		internal static void Reset()
 		{

@@ -119,6 +119,20 @@ namespace UnityEngine
 			return cond();
 		}
 
+		// The host sends the application to the background (true) or brings it back (false).
+		public static void Pause(bool paused) => AppMessage("OnApplicationPause", paused);
+
+		// OnApplicationPause(bool) or OnApplicationQuit to every script on an active object.
+		internal static void AppMessage(string name, object value)
+		{
+			foreach (var c in Snapshot())
+			{
+				if (!(c is MonoBehaviour) || !Live(c)) continue;
+				var m = Pick(c.GetType(), name, value, out _);
+				if (m != null) Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value }, false);
+			}
+		}
+
 		// ---- Scenes ----
 
 		internal static bool Loading => loads.Count > 0;

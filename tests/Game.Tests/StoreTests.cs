@@ -94,6 +94,10 @@ public class StoreTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("GAMEUNLOCKED", 0));
 		Assert.False(tm.LORVOZAButtons.UpgradeButton.Visible);
 		Assert.Empty(IABAndroid.InitKeys);
+		Engine.Pause(true);
+		Assert.False(FlurryAndroid.SessionActive);
+		Application.Quit();
+		Assert.Equal(1, HasOffers.StopCount);
 		Assert.Empty(Engine.Errors);
 	}
 
