@@ -18,7 +18,8 @@ public class ActionOnStateChange : MonoBehaviour
     }
     void OnDestroy()
     {
-        ChapterData.instance.UnregisterStateListener(this);
+        if (ChapterData.instance != null)
+            ChapterData.instance.UnregisterStateListener(this);
     }
 
     // a hack to let the yield/co-routine happen

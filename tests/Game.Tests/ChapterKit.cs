@@ -48,8 +48,7 @@ public abstract class ChapterTest : GameTest
 			sc.sfxAudioSource = C<AudioSource>("sfx");
 			sc.envAudioSource = C<AudioSource>("env");
 			sc.musicAudioSource = C<AudioSource>("music");
-			sc.LoadImage = Make("LoadImage", Vector3.zero, typeof(MeshRenderer));
-			sc.LoadImageBackground = Make("LoadImageBg", Vector3.zero, typeof(MeshRenderer));
+			LoadingPicture(sc);
 			var sh = sc.GetComponent<ShowHide>(); sh.Visible = true; sh.Positional = false; sh.Persist = false;
 			var gf = sc.GetComponent<GroupFader>(); gf.Duration = 0.5f;
 			gf.FadeInCompletionMethod = "SceneController_FadeInCompletion"; gf.FadeOutCompletionMethod = "SceneController_FadeOutCompletion";

@@ -41,7 +41,6 @@ public class ChapterTests : ChapterTest
 	{
 		Chapter();
 		GameSave.instance.WriteLevel("L01_Gate_Puzzle");
-		Engine.RegisterResource("LoadingImages/L01_BW", new Texture2D(1, 1));
 		var sc = Controller("L03_Lab_Scene");
 		Managers();
 		var music = new AudioClip { length = 60 };
@@ -68,6 +67,7 @@ public class ChapterTests : ChapterTest
 		Tap(new Vector3(2, 0, 0));
 		Assert.True(Engine.RunUntil(() => GameObject.Find("/L03_Lab_Scene") != null, 5));
 		Assert.Null(GameObject.Find("/L01_Gate_Puzzle"));
+		Assert.Equal("L03_BW", sc.LoadImage.renderer.material.mainTexture.name);
 		Engine.Run(1);
 		Assert.Equal("L03_Lab_Scene", GameSave.instance.ReadLevel(""));
 		Assert.Equal("L03_Lab_Scene", SceneController.LevelIndex);
@@ -162,6 +162,7 @@ public class ChapterTests : ChapterTest
 				fountain.EnabledWhen = new ConditionHelper { Preconditions = new[] { new Precondition {
 					State = new StatePrecondition { State = States_t.Comic_01, StringAction = StringAction_t.look } } } };
 				fountain.ActionsOnClick = new ActionOnHelper { GoToChapter = "Chapter_01" };
+				C<ActionOnStateChange>("Listener");
 			});
 		};
 		Engine.RegisterScene("Chapter_01", scene);
@@ -303,7 +304,7 @@ public class ChapterTests : ChapterTest
 		};
 		Engine.RegisterScene("Chapter_01", scene);
 		scene();
-		Engine.Run(1);
+		Engine.Run(3);
 		Tap(Vector3.zero);
 		Assert.True(Engine.RunUntil(() => GameObject.Find("/L01_Comic") != null, 3));
 		Assert.Equal(new[] { "InventoryControllerAndroid", "L00_Opening_Scene", "Chapter_01", "InventoryControllerAndroid", "L01_Comic" }, Engine.LoadedScenes);

@@ -22,6 +22,7 @@ public abstract class InventoryTest : GameTest
 			Csv("strings", "key,id,look,pickup,look1,hint", "a,5,It is a brush,Got the brush,Brush used,Look closer");
 		var sc = Make("_SceneController", Vector3.zero, typeof(AudioSource), typeof(GroupFader), typeof(ShowHide), typeof(SceneController)).GetComponent<SceneController>();
 		sc.currentLevel = LevelName;
+		LoadingPicture(sc);
 		sc.sfxAudioSource = sc.audio;
 		Level = Make(LevelName, Vector3.zero);
 		Cam = MainCamera();

@@ -132,6 +132,7 @@ public abstract class MenuTest : GameTest
 			Make("GameSave", Vector3.zero, typeof(GameSave)).GetComponent<GameSave>().ChapterName = "Chapter_01";
 			c.Scene = Make("_SceneController", Vector3.zero, typeof(GroupFader), typeof(ShowHide), typeof(SceneController)).GetComponent<SceneController>();
 			c.Scene.currentLevel = level;
+			LoadingPicture(c.Scene);
 			c.Scene.GameCamera = cam;
 		});
 		Application.LoadLevel("Chapter_01");

@@ -23,6 +23,7 @@ public abstract class MiniGameTest1 : GameTest
 		var sc = Make("SceneController", Vector3.zero, typeof(SceneController), typeof(GroupFader), typeof(ShowHide), typeof(AudioSource)).GetComponent<SceneController>();
 		sc.sfxAudioSource = sc.GetComponent<AudioSource>();
 		sc.currentLevel = "L00_Test";
+		LoadingPicture(sc);
 		var inv = Make("InventoryController", Vector3.zero, typeof(InventoryController)).GetComponent<InventoryController>();
 		inv.enabled = false; inv.DragXOffset = 0;
 		inv.InventoryBar = Hidden("InventoryBar"); inv.TextBar = Hidden("TextBar"); inv.MagnifyingGlass = Hidden("Magnifier");

@@ -36,6 +36,7 @@ public abstract class StoryTest : GameTest
 			var sc = Make("_SceneController", Vector3.zero, typeof(GroupFader), typeof(ShowHide), typeof(AudioSource)).AddComponent<SceneController>();
 			sc.sfxAudioSource = sc.GetComponent<AudioSource>();
 			sc.currentLevel = level;
+			LoadingPicture(sc);
 			sc.Fader = Make("Fader", Vector3.zero, typeof(MeshRenderer));
 			var inv = new GameObject("Inventory");
 			Make("ItemCountText", Vector3.zero, typeof(MeshRenderer)).transform.parent = inv.transform;

@@ -41,6 +41,13 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 
+	// The loading picture and its backdrop that the chapter's _SceneController holds.
+	protected static void LoadingPicture(SceneController sc)
+	{
+		sc.LoadImage = Make("LoadImage", Vector3.zero, typeof(MeshRenderer));
+		sc.LoadImageBackground = Make("LoadImageBg", Vector3.zero, typeof(MeshRenderer));
+	}
+
 	protected static Vector3 ScreenOf(Vector3 world) => Camera.main.WorldToScreenPoint(world);
 
 	// Press and release pointer 0 on a world point: PRESS then TAP through UIManager (two frames).
