@@ -122,16 +122,8 @@ namespace UnityEngine
 		// The host sends the application to the background (true) or brings it back (false).
 		public static void Pause(bool paused) => AppMessage("OnApplicationPause", paused);
 
-		// OnApplicationPause(bool) or OnApplicationQuit to every script on an active object.
-		internal static void AppMessage(string name, object value)
-		{
-			foreach (var c in Snapshot())
-			{
-				if (!(c is MonoBehaviour) || !Live(c)) continue;
-				var m = Pick(c.GetType(), name, value, out _);
-				if (m != null) Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value }, false);
-			}
-		}
+		// OnApplicationPause(bool) or OnApplicationQuit, sent as SendMessage to every active object.
+		internal static void AppMessage(string name, object value) { foreach (var g in objects.ToArray()) Send(g, name, value); }
 
 		// ---- Scenes ----
 
