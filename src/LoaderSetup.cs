@@ -177,7 +177,7 @@ public class LoaderSetup : MonoBehaviour
 		{
             // Checks for the streamed package the downloader fetches (same url and version) in the
             // cache; otherwise the downloader scene is loaded.
-            if(Caching.IsVersionCached("http://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d",3))
+            if(Caching.IsVersionCached("https://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d",3))
                 Application.LoadLevel(AndroidMainMenu);
             else
 		        Application.LoadLevel(packageDownloader);

@@ -14,7 +14,7 @@ public class sideLoader : MonoBehaviour
 
     void Start()
     {
-        download = WWW.LoadFromCacheOrDownload("http://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d", 3);
+        download = WWW.LoadFromCacheOrDownload("https://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d", 3);
 
         DriveInfo[] allDrives = DriveInfo.GetDrives();
 
@@ -24,7 +24,9 @@ public class sideLoader : MonoBehaviour
 
             string str = ((d.AvailableFreeSpace / 1024 / 1024)).ToString();
 
-            availableSpace.Text = str;
+            // The label shows the drive that holds the game's data, where the download is cached.
+            if (Application.persistentDataPath.StartsWith(d.RootDirectory.FullName))
+                availableSpace.Text = str;
         }
 
     }
@@ -44,6 +46,11 @@ public class sideLoader : MonoBehaviour
 
                 progressPercentage.Text = i.ToString();
 
+            }else if (!string.IsNullOrEmpty(download.error)){
+
+                // A failed download stops and shows the info box again; proceeding downloads anew.
+                bDownloading = false;
+                infoBox.Show(true, true);
             }else{
 
                 Application.LoadLevel(TitleScreen.name);
@@ -57,6 +64,8 @@ public class sideLoader : MonoBehaviour
 
     void proccedToDownload()
     {
+        if (!string.IsNullOrEmpty(download.error))
+            Start();
         bDownloading = true;
     }
 }

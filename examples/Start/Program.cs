@@ -13,7 +13,7 @@ static class Program
 		string caption = "", percent = "";
 		int scenes = 0;
 		float menuUp = -1;
-		bool tapped = false;
+		int downloaderFrames = 0;
 		while (Time.time < 120)
 		{
 			Engine.Step();
@@ -23,12 +23,11 @@ static class Program
 				Console.WriteLine("--- {0,5:0.0}s caption: {1}", Time.time, caption);
 			if (StartScenes.Progress && StartScenes.Progress.Text != percent && ((percent = StartScenes.Progress.Text) == "0" || percent == "50"))
 				Console.WriteLine("--- {0,5:0.0}s download {1}%", Time.time, percent);
-			// The downloader waits for its button: the player taps it once the screen is up.
-			if (Application.loadedLevelName == StartScenes.Downloader && !tapped)
+			// The downloader waits for its button: the player taps it once the screen is up (its first frame has run).
+			if (Application.loadedLevelName == StartScenes.Downloader && ++downloaderFrames == 2)
 			{
 				Console.WriteLine("--- {0,5:0.0}s player taps the download button", Time.time);
 				GameObject.Find("SideLoader").SendMessage("proccedToDownload");
-				tapped = true;
 			}
 			if (Application.loadedLevelName == StartScenes.MainMenu && menuUp < 0) menuUp = Time.time;
 			if (menuUp >= 0 && Time.time > menuUp + 1)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW and Caching as the game calls them: a cached download that completes over frames, fetching nothing.
+// Stand-in for UnityEngine.WWW and Caching as the game calls them: a cached download that completes over frames, fetching nothing,
+// or that ends with the error a host or test set in WWW.nextError.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,19 +8,25 @@ namespace UnityEngine
 	{
 		// Frames a download takes from start to done.
 		public static int downloadFrames = 30;
+		// The error the next download ends with; null, it succeeds.
+		public static string nextError;
+		static WWW() { Engine.OnReset += () => nextError = null; }
 		readonly int startFrame, doneFrame;
+		readonly string failure;
 		public string url { get; }
 
-		WWW(string url, int frames) { this.url = url; startFrame = Time.frameCount; doneFrame = startFrame + frames; }
+		WWW(string url, int frames, string failure) { this.url = url; startFrame = Time.frameCount; doneFrame = startFrame + frames; this.failure = failure; }
 
 		public bool isDone => Time.frameCount >= doneFrame;
+		public string error => isDone ? failure : null;
 		public float progress => doneFrame <= startFrame ? 1f : Mathf.Clamp01((Time.frameCount - startFrame) / (float)(doneFrame - startFrame));
 
-		// Already cached: done at once. Otherwise downloads, and the url+version counts as cached once done.
+		// Already cached: done at once. Otherwise downloads, and the url+version counts as cached once done without an error.
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			var w = new WWW(url, Caching.IsVersionCached(url, version) ? 0 : downloadFrames);
-			Caching.Add(url, version, w.doneFrame);
+			bool cached = Caching.IsVersionCached(url, version);
+			var w = new WWW(url, cached ? 0 : downloadFrames, cached ? null : nextError);
+			if (w.failure == null) Caching.Add(url, version, w.doneFrame);
 			return w;
 		}
 	}

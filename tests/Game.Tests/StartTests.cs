@@ -6,7 +6,7 @@ using Xunit;
 // The start (J1 loader, J2 downloader) on the example's scene builders, and the text cut-scene player (J3).
 public class StartTests : GameTest
 {
-	const string Url = "http://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d";
+	const string Url = "https://acdn.gamestudio.example/downloads/mobile/android/NightmareAdventures_WP/NAWPDroid-Streamed-Levels.unity3d";
 
 	// Runs frames until the scene has loaded (or max seconds), collecting each new caption text shown.
 	static List<string> RunTo(string scene, float max = 60, List<string> seen = null)
@@ -82,9 +82,21 @@ public class StartTests : GameTest
 	public void J2_DownloaderShowsProgressThenTheTitle_TheNextLaunchSkipsIt()
 	{
 		StartScenes.Register();
+		WWW.nextError = "503 Service Unavailable";
 		Application.LoadLevel(StartScenes.Downloader);
-		Engine.Step();
+		Engine.Step(); Engine.Step();
 		var loader = (sideLoader)Object.FindObjectOfType(typeof(sideLoader));
+		// A failed download stays on the downloader with its info box; proceeding again downloads anew.
+		loader.infoBox.Hide(true, true);
+		loader.SendMessage("proccedToDownload");
+		Engine.Run(1.5f);
+		Assert.Equal(StartScenes.Downloader, Application.loadedLevelName);
+		Assert.True(loader.infoBox.Visible);
+		Assert.False(Caching.IsVersionCached(Url, 3));
+		// The label shows the free space of the drive that holds the game's data (the longest mount point above it).
+		var drive = System.IO.DriveInfo.GetDrives().Where(d => Application.persistentDataPath.StartsWith(d.RootDirectory.FullName)).OrderBy(d => d.RootDirectory.FullName.Length).Last();
+		Assert.InRange(long.Parse(loader.availableSpace.Text), drive.AvailableFreeSpace / 1048576 - 200, drive.AvailableFreeSpace / 1048576 + 200);
+		WWW.nextError = null;
 		loader.SendMessage("proccedToDownload");
 		Engine.Run(0.5f);
 		Assert.InRange(loader.progressBar.Value, 0.4f, 0.6f);
