@@ -11,8 +11,10 @@ public class BuildAndroid
         if (Application.platform != RuntimePlatform.Android)
             return;
 
-        var clazz = new AndroidJavaClass("android.os.Build");
-        MANUFACTURER = clazz.GetStatic<String>("MANUFACTURER");
-        MODEL = clazz.GetStatic<String>("MODEL");
+        using (var clazz = new AndroidJavaClass("android.os.Build"))
+        {
+            MANUFACTURER = clazz.GetStatic<String>("MANUFACTURER");
+            MODEL = clazz.GetStatic<String>("MODEL");
+        }
     }
 }

@@ -23,6 +23,9 @@ public class InvMenuButton : TexturedButton
             if (RateFocus != null)
                 RateFocus.GetComponent<ShowHide>().Hide(false, true);
 
+            // Comic levels open the menu at their position, as the escape key does.
+            if (SceneController.instance.currentLevel.Contains("_Comic"))
+                IngameMenu.GetComponent<ShowHide>().ShowPos = new Vector3(-6000f, 0, -450f);
 
             IngameMenu.GetComponent<ShowHide>().Show(true, true);
         }
@@ -30,9 +33,9 @@ public class InvMenuButton : TexturedButton
 
     void Update()
     {
-        // GetKey is true every frame the key is held, so the rate prompt is hidden and the menu
-        // shown again each frame, not once per press.
-        if (Input.GetKey("escape"))
+        // GetKeyDown is true only on the frame the key goes down, so the rate prompt is hidden and
+        // the menu shown once per press.
+        if (Input.GetKeyDown("escape"))
         {
             RateFocus = GameObject.Find("FOCUS_CTRL_RATE");
             if (RateFocus != null)

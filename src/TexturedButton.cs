@@ -132,6 +132,9 @@ public class TexturedButton : HotSpot {
 		{
 			bDisabled = true;
 			notebookUp = false;
+			// A pending tap revert would restore Default over Disabled, and tracking would outlast it.
+			pendingEndTrack = false;
+			bTracking = false;
 			renderer.sharedMaterial.mainTexture = Disabled;
 		}
 		else

@@ -318,7 +318,11 @@ public class TitleController : MonoBehaviour
 		}
 		
 		List<PlayerData> players = GameSave.instance.GetPlayers();
-		// Index must be below the player count or the list access throws.
+		// A slot at or past the player count holds nobody, so there is nothing to remove.
+		if (index >= players.Count)
+		{
+			return;
+		}
 		string guid = players[index].playerGUID;
 
 	    GameSave.instance.RemovePlayer(guid);

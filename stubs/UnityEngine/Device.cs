@@ -28,13 +28,14 @@ namespace UnityEngine
 		static iPhoneSettings() { Engine.OnReset += () => generation = iPhoneGeneration.Unknown; }
 	}
 
-	// No Java: static fields read default unless set (e.g. by the host, before the game reads them).
-	public class AndroidJavaClass
+	// No Java: static fields read default unless set (e.g. by the host, before the game reads them); Dispose releases nothing.
+	public class AndroidJavaClass : System.IDisposable
 	{
 		static readonly Dictionary<string, object> statics = new Dictionary<string, object>();
 		readonly string className;
 		public AndroidJavaClass(string className) { this.className = className; }
 		public T GetStatic<T>(string fieldName) => statics.TryGetValue(className + "." + fieldName, out object v) && v is T t ? t : default;
 		public void SetStatic<T>(string fieldName, T value) => statics[className + "." + fieldName] = value;
+		public void Dispose() { }
 	}
 }

@@ -124,17 +124,22 @@ public class AmbientAndButtonTests : GameTest
 		Tap(textured);
 		Engine.Run(0.3f);
 		Assert.Same(normal, textured.renderer.sharedMaterial.mainTexture);
+		Tap(textured);
 		textured.GetComponent<TexturedButton>().ButtonState(0);
+		Engine.Run(0.3f);
 		Tap(textured);
 		Assert.Null(textured.renderer.sharedMaterial.mainTexture);
+		textured.GetComponent<TexturedButton>().ButtonState(1);
+		Input.SetPointer(0, ScreenOf(textured.transform.position), true); Engine.Step();
+		Assert.Same(pressed, textured.renderer.sharedMaterial.mainTexture);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void S2_MenuButtonRunsItsActionOnAVerticalDragAndInvMenuButtonOpensTheMenu()
+	public void S2_MenuButtonRunsItsActionOnAVerticalDrag()
 	{
-		ShowHide menuShown = null, menu = null, rate = null;
-		GameObject item = null, invButton = null;
+		ShowHide menuShown = null;
+		GameObject item = null;
 		Engine.Build(() =>
 		{
 			UI(MainCamera());
@@ -143,18 +148,10 @@ public class AmbientAndButtonTests : GameTest
 			item.transform.parent = list.transform;
 			menuShown = Make("Chosen", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
 			item.GetComponent<MenuButton>().ActionOnClick = new ActionOnHelper { ShowObjects = new[] { menuShown } };
-			menu = Make("InGameMenu", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
-			rate = Make("FOCUS_CTRL_RATE", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
-			rate.Visible = true;
-			invButton = Box("MenuButton", new Vector3(4, 4, 0), 1, typeof(InvMenuButton));
-			invButton.renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
 		});
 		Engine.Step();
 		Drag(new Vector3(0, 0.8f, 0), new Vector3(0.1f, -0.8f, 0));
 		Assert.True(menuShown.Visible);
-		Tap(invButton);
-		Assert.True(menu.Visible);
-		Assert.False(rate.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -126,7 +126,10 @@ public class MenuTests : MenuTest
 		m.Profiles.SendMessage("slotRemove");
 		Assert.Equal("A,C,D,E,F,G", string.Join(",", GameDataSaver.ReadStringArray("Players")));
 		Assert.Equal("G", m.Profiles.CurrentPlayer.Text);
-		for (int i = 0; i < 6; i++) m.Profiles.SendMessage("slotRemove");
+		for (int i = 0; i < 2; i++) m.Profiles.SendMessage("slotRemove");
+		m.Profiles.SendMessage("slot05Remove");
+		Assert.Equal(4, m.Save.GetPlayers().Count);
+		for (int i = 0; i < 4; i++) m.Profiles.SendMessage("slotRemove");
 		Assert.Empty(m.Save.GetPlayers());
 		Assert.False(PlayerPrefs.HasKey("Players"));
 		Assert.Equal("Please create a profile", m.Profiles.CurrentPlayer.Text);
@@ -322,17 +325,20 @@ public class MenuTests : MenuTest
 		NoErrors();
 	}
 
-	// J12: the menu button opens the in-game menu; PauseGame stops time and the camera, ResumeGame restarts
-	// them; Escape opens it too; the close button resumes and hides it; ReturnToMain loads Main_Menu with
-	// time running.
+	// J12: the menu button hides the rate prompt and opens the in-game menu; PauseGame stops time and the
+	// camera, ResumeGame restarts them; Escape opens it too; the close button resumes and hides it;
+	// ReturnToMain loads Main_Menu with time running.
 	[Fact]
 	public void PauseMenu()
 	{
 		var c = ChapterScene();
 		var menu = c.Menu.GetComponent<ShowHide>();
 		var cam = c.Scene.GameCamera.GetComponent<CameraControls>();
+		ShowHide rate = null;
+		Engine.Build(() => { rate = Make("FOCUS_CTRL_RATE", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>(); rate.Visible = true; });
 		Tap(c.MenuButton);
 		Assert.True(menu.Visible);
+		Assert.False(rate.Visible);
 		c.Menu.SendMessage("PauseGame");
 		Assert.True(Time.timeScale == 0 && cam.bDisabled);
 		c.Menu.SendMessage("ResumeGame");
@@ -382,13 +388,19 @@ public class MenuTests : MenuTest
 		NoErrors();
 	}
 
-	// J12 rules: in a comic level Escape opens the menu at the comic's position.
+	// J12 rules: in a comic level the menu button and Escape open the menu at the comic's position; a held
+	// Escape opens it once.
 	[Fact]
 	public void PauseMenuInComic()
 	{
 		var c = ChapterScene("L01_Comic");
+		Tap(c.MenuButton);
+		Assert.Equal(new Vector3(-6000f, 0, -450f), c.Menu.transform.localPosition);
+		c.Menu.GetComponent<ShowHide>().Hide();
 		Input.SetKey("escape", true); Engine.Step();
 		Assert.Equal(new Vector3(-6000f, 0, -450f), c.Menu.transform.localPosition);
+		c.Menu.GetComponent<ShowHide>().Hide(); Engine.Step();
+		Assert.False(c.Menu.GetComponent<ShowHide>().Visible);
 		NoErrors();
 	}
 
