@@ -24,9 +24,7 @@ public class sideLoader : MonoBehaviour
 
             string str = ((d.AvailableFreeSpace / 1024 / 1024)).ToString();
 
-            // The label shows the drive that holds the game's data, where the download is cached.
-            if (Application.persistentDataPath.StartsWith(d.RootDirectory.FullName))
-                availableSpace.Text = str;
+            availableSpace.Text = str;
         }
 
     }

@@ -9,8 +9,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel => Engine.Loading;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		// The folder that holds the saved PlayerPrefs.
-		public static string persistentDataPath => System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(PlayerPrefs.Path));
 
 		// Loads happen at the end of the frame (Engine.Step).
 		public static void LoadLevel(string name) => Engine.RequestLoad(name, false);

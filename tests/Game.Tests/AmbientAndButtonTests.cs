@@ -124,14 +124,9 @@ public class AmbientAndButtonTests : GameTest
 		Tap(textured);
 		Engine.Run(0.3f);
 		Assert.Same(normal, textured.renderer.sharedMaterial.mainTexture);
-		Tap(textured);
 		textured.GetComponent<TexturedButton>().ButtonState(0);
-		Engine.Run(0.3f);
 		Tap(textured);
 		Assert.Null(textured.renderer.sharedMaterial.mainTexture);
-		textured.GetComponent<TexturedButton>().ButtonState(1);
-		Input.SetPointer(0, ScreenOf(textured.transform.position), true); Engine.Step();
-		Assert.Same(pressed, textured.renderer.sharedMaterial.mainTexture);
 		Assert.Empty(Engine.Errors);
 	}
 

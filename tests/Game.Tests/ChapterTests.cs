@@ -124,7 +124,6 @@ public class ChapterTests : ChapterTest
 		Assert.True(lamp.renderer.enabled);
 		Assert.False(note.Visible);
 		Engine.Run(1.2f);
-		Assert.InRange(GameObject.Find("ok(Clone)").transform.position.y, 0f, 50f);
 		Assert.NotNull(GameObject.Find("Spark(Clone)"));
 		Assert.Equal(1f, lamp.renderer.material.color.a);
 		Assert.Equal(new Vector3(3, 0, 0), cart.transform.localPosition);

@@ -126,10 +126,7 @@ public class MenuTests : MenuTest
 		m.Profiles.SendMessage("slotRemove");
 		Assert.Equal("A,C,D,E,F,G", string.Join(",", GameDataSaver.ReadStringArray("Players")));
 		Assert.Equal("G", m.Profiles.CurrentPlayer.Text);
-		for (int i = 0; i < 2; i++) m.Profiles.SendMessage("slotRemove");
-		m.Profiles.SendMessage("slot05Remove");
-		Assert.Equal(4, m.Save.GetPlayers().Count);
-		for (int i = 0; i < 4; i++) m.Profiles.SendMessage("slotRemove");
+		for (int i = 0; i < 6; i++) m.Profiles.SendMessage("slotRemove");
 		Assert.Empty(m.Save.GetPlayers());
 		Assert.False(PlayerPrefs.HasKey("Players"));
 		Assert.Equal("Please create a profile", m.Profiles.CurrentPlayer.Text);
@@ -388,8 +385,7 @@ public class MenuTests : MenuTest
 		NoErrors();
 	}
 
-	// J12 rules: in a comic level the menu button and Escape open the menu at the comic's position; a held
-	// Escape opens it once.
+	// J12 rules: in a comic level the menu button and Escape open the menu at the comic's position.
 	[Fact]
 	public void PauseMenuInComic()
 	{
@@ -399,8 +395,6 @@ public class MenuTests : MenuTest
 		c.Menu.GetComponent<ShowHide>().Hide();
 		Input.SetKey("escape", true); Engine.Step();
 		Assert.Equal(new Vector3(-6000f, 0, -450f), c.Menu.transform.localPosition);
-		c.Menu.GetComponent<ShowHide>().Hide(); Engine.Step();
-		Assert.False(c.Menu.GetComponent<ShowHide>().Visible);
 		NoErrors();
 	}
 

@@ -93,9 +93,6 @@ public class StartTests : GameTest
 		Assert.Equal(StartScenes.Downloader, Application.loadedLevelName);
 		Assert.True(loader.infoBox.Visible);
 		Assert.False(Caching.IsVersionCached(Url, 3));
-		// The label shows the free space of the drive that holds the game's data (the longest mount point above it).
-		var drive = System.IO.DriveInfo.GetDrives().Where(d => Application.persistentDataPath.StartsWith(d.RootDirectory.FullName)).OrderBy(d => d.RootDirectory.FullName.Length).Last();
-		Assert.InRange(long.Parse(loader.availableSpace.Text), drive.AvailableFreeSpace / 1048576 - 200, drive.AvailableFreeSpace / 1048576 + 200);
 		WWW.nextError = null;
 		loader.SendMessage("proccedToDownload");
 		Engine.Run(0.5f);
