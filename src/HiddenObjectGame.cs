@@ -591,15 +591,15 @@ public class HiddenObjectGame : MonoBehaviour {
 		else if (Player1Score > Player2Score) 
 		{
 			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[1];
-			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[3+1];
-			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[0];
+			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[3+1];
+			InventoryController.instance.BackgroundMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[0];
 			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[2+1];
 		}
 		else
 		{
 			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[0];
-			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[2];
-			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[1];
+			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[2];
+			InventoryController.instance.BackgroundMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[1];
 			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[5];
 		}
 		

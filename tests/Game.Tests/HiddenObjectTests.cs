@@ -137,9 +137,9 @@ public class HiddenObjectTests : InventoryTest
 	}
 
 	// Two players share the scene, each tapping through a camera of their own; each find scores for the one who tapped
-	// it, and the results panel shows when all are found.
-	[Fact]
-	public void TwoPlayerFindsScoreForTheTapperAndShowResults()
+	// it, and the results panel shows when all are found, with each player's background and result.
+	[Theory, InlineData(true), InlineData(false)]
+	public void TwoPlayerFindsScoreForTheTapperAndShowResults(bool oneAhead)
 	{
 		Camera p2 = null;
 		HOScene(-1, () =>
@@ -150,7 +150,8 @@ public class HiddenObjectTests : InventoryTest
 			UIManager.instance.uiCameras = new[] { new EZCameraSettings { camera = UICam }, new EZCameraSettings { camera = Cam }, new EZCameraSettings { camera = p2 } };
 			Inv.MPResults = Make("Results", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
 			Inv.Score = new[] { Make("s1", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>(), Make("s2", Vector3.zero, typeof(SpriteText)).GetComponent<SpriteText>() };
-			Inv.Backgrounds = new Texture[2]; Inv.Results = new Texture[6];
+			Inv.Backgrounds = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
+			Inv.Results = Enumerable.Range(0, 6).Select(i => (Texture)new Texture2D(1, 1)).ToArray();
 			Inv.BackgroundMeshes = new[] { Mesh("b1"), Mesh("b2") };
 			Inv.ResultsMeshes = new[] { Mesh("r1"), Mesh("r2") };
 		});
@@ -158,16 +159,22 @@ public class HiddenObjectTests : InventoryTest
 		for (int i = 0; i < 3; i++)
 		{
 			var at = Cam.WorldToScreenPoint(Listed(i).SceneObj.transform.position);
-			Cam.enabled = i < 2;
+			Cam.enabled = i < (oneAhead ? 2 : 1);
 			Input.SetPointer(0, at, true); Engine.Step();
 			Input.SetPointer(0, at, false); Engine.Step();
 			Cam.enabled = true;
 			Engine.Run(1.5f);
 		}
-		Assert.Equal("200", Inv.Score[0].Text);
-		Assert.Equal("100", Inv.Score[1].Text);
-		Assert.True(Game.Player1Score > Game.Player2Score);
+		Assert.Equal(oneAhead ? "200" : "100", Inv.Score[0].Text);
+		Assert.Equal(oneAhead ? "100" : "200", Inv.Score[1].Text);
+		Assert.Equal(oneAhead, Game.Player1Score > Game.Player2Score);
 		Assert.True(Inv.MPResults.Visible);
+		// The winner's background is Backgrounds[1]; player n's result is Results[2 + n] on a loss, Results[4 + n] on a win.
+		int w = oneAhead ? 0 : 1;
+		Assert.Same(Inv.Backgrounds[1], Inv.BackgroundMeshes[w].renderer.sharedMaterial.mainTexture);
+		Assert.Same(Inv.Backgrounds[0], Inv.BackgroundMeshes[1 - w].renderer.sharedMaterial.mainTexture);
+		Assert.Same(Inv.Results[4 + w], Inv.ResultsMeshes[w].renderer.sharedMaterial.mainTexture);
+		Assert.Same(Inv.Results[3 - w], Inv.ResultsMeshes[1 - w].renderer.sharedMaterial.mainTexture);
 		Assert.Empty(Engine.Errors);
 	}
 
