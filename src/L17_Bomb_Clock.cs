@@ -36,24 +36,28 @@ public class L17_Bomb_Clock : MiniGame {
 	
 	void CheckHands() {
 		
-		// Entries start at 0, so a hand touching no numeral counts as index 0.
+		// A hand touching no numeral keeps -1.
 		int[] handIs = new int[ hands.Length ];
 		
-		// These flags are shared across all hands. After the first hit in each set, no later hand
-		// records an index from that set.
+		// These flags are shared across all hands: some hand touched a numeral, some hand a roman
+		// numeral. Each hand records the first hit of each set it touches.
 		bool matches1 = false;
 		bool matches2 = false;
 		
 		//What hands are colliding and find out which place they're indicating
 		for( int h = 0; h < hands.Length; h++ ) {
 			
+			handIs[ h ] = -1;
+			bool handHit1 = false;
+			bool handHit2 = false;
+			
 			//For normal numbers
 			for( int n = 0; n < numerals.Length; n++ ) {
 				
 				if( numerals[ n ] != null) {
-					if( numerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !matches1 ) {
+					if( numerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handHit1 ) {
 						handIs[ h ] = n;
-						matches1 = true;
+						matches1 = handHit1 = true;
 					}
 				}
 			}
@@ -62,9 +66,9 @@ public class L17_Bomb_Clock : MiniGame {
 			for( int n = 0; n < romanNumerals.Length; n++ ) {
 				
 				if( romanNumerals[ n ] != null) {
-					if( romanNumerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !matches2 ) {
+					if( romanNumerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handHit2 ) {
 						handIs[ h ] = n;
-						matches2 = true;
+						matches2 = handHit2 = true;
 					}
 				}
 			}

@@ -58,8 +58,8 @@ public class MiniGame3Tests : MiniGameTest3
 			open = Make("Open", Vector3.zero, typeof(ShowHide)).GetComponent<ShowHide>();
 			game.winCondition = new ActionOnHelper { ShowObjects = new[] { open } };
 			game.glow = Box("Glow", new Vector3(0, 0, 5));
-			game.numerals = new GameObject[3]; game.romanNumerals = new GameObject[3];
-			for (int i = 0; i < 3; i++)
+			game.numerals = new GameObject[4]; game.romanNumerals = new GameObject[4];
+			for (int i = 0; i < 4; i++)
 			{
 				game.numerals[i] = Box("N" + i, new Vector3(i * 4, 2, 0));
 				game.romanNumerals[i] = Box("R" + i, new Vector3(i * 4, -2, 0));
@@ -70,6 +70,12 @@ public class MiniGame3Tests : MiniGameTest3
 		Engine.Step();
 		game.SendMessage("BeginGame");
 		Owner.Show(false);
+		// A hand long enough to cross both rings: on pair 0 alone, with the other hand on nothing, it completes nothing.
+		void Long(GameObject h, float x) { h.GetComponent<BoxCollider>().size = new Vector3(1, 4.5f, 1); h.transform.position = new Vector3(x, 0, 0); }
+		Long(hands[0], 0);
+		game.SendMessage("CheckHands");
+		Assert.False(game.numerals[0] == null);
+		hands[0].GetComponent<BoxCollider>().size = Vector3.one;
 		foreach (int n in new[] { 2, 0, 1 })
 		{
 			hands[0].transform.position = new Vector3(n * 4, 2, 0);
@@ -79,7 +85,10 @@ public class MiniGame3Tests : MiniGameTest3
 			hands[1].transform.position = new Vector3(n * 4, -2, 0);
 			game.SendMessage("CheckHands");
 		}
-		Assert.Equal(6, System.Array.FindAll(GameObject.FindObjectsOfType(typeof(Transform)), t => t.name == "Glow(Clone)").Length);
+		// Both long hands on pair 3 complete it.
+		Long(hands[0], 12); Long(hands[1], 12);
+		game.SendMessage("CheckHands");
+		Assert.Equal(8, System.Array.FindAll(GameObject.FindObjectsOfType(typeof(Transform)), t => t.name == "Glow(Clone)").Length);
 		Assert.True(game.numerals[2] == null);
 		Assert.True(open.Visible);
 		Assert.True(Won(game));
