@@ -892,7 +892,7 @@ public class L03_Lab_Puzzle : MiniGame
     /// </summary>
     private void CheckScreenPuzzleWin()
     {
-        if (rotatorSwitches[0].currentStep == 3 && rotatorSwitches[1].currentStep == 2 && rotatorSwitches[2].currentStep == 4)
+        if (!screenPuzzleDone && rotatorSwitches[0].currentStep == 3 && rotatorSwitches[1].currentStep == 2 && rotatorSwitches[2].currentStep == 4)
         {
             screenPuzzleDone = true;
             for (int i = 0; i < switchHotSpots.Length; i++)
@@ -906,8 +906,8 @@ public class L03_Lab_Puzzle : MiniGame
 
     /// <summary>
     /// Called after a dial turns. The win is checked before the lock so a solved puzzle does not
-    /// re-lock its hotspots. It is checked again after the redraw, and a second match restarts the
-    /// win coroutines.
+    /// re-lock its hotspots. It is checked again after the redraw, where a solved puzzle is not
+    /// won a second time.
     /// </summary>
     private void UpdateLights()
     {
@@ -1318,8 +1318,9 @@ public class L03_Lab_Puzzle : MiniGame
 
     /// <summary>
     /// s is a sprite index (even), so s / 2 gives the switch number compared with the sequences.
-    /// The press counter advances only while input is open. Each stage ends in a return so that a
-    /// stage that changes memoryStep does not fall through into the next stage's check.
+    /// A press counts only while input is open; one made while it is closed is ignored. Each stage
+    /// ends in a return so that a stage that changes memoryStep does not fall through into the
+    /// next stage's check.
     /// </summary>
     public void CheckSwitch(int s)
     {
@@ -1330,6 +1331,10 @@ public class L03_Lab_Puzzle : MiniGame
             memoryCanTakeInput = false;
             howManySwitchesHit++;
             StartCoroutine(SwitchOnOff(s));
+        }
+        else
+        {
+            return;
         }
 
         if (memoryStep == 0)

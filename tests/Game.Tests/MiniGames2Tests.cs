@@ -269,7 +269,14 @@ public class MiniGames2Tests : MiniGameTest2
 			foreach (int len in new[] { 3, 4, 5 })
 			{
 				Assert.True(Engine.RunUntil(() => lab.cheatBox.Text.StartsWith(len + " switch") && lab.memorySwitchHotSpots[0].Visible, 20));
-				foreach (var t in lab.cheatBox.Text.Split(':')[1].Trim().Split(' ')) { Tap(new Vector3(int.Parse(t) - 5, -1, 0)); Engine.Run(0.4f); }
+				var seq = lab.cheatBox.Text.Split(':')[1].Trim().Split(' ');
+				for (int k = 0; k < len; k++)
+				{
+					Tap(new Vector3(int.Parse(seq[k]) - 5, -1, 0));
+					// The next switch pressed while this one still lights (input closed) is ignored, not failed.
+					if (len == 3 && k == 0) { Tap(new Vector3(int.Parse(seq[1]) - 5, -1, 0)); Assert.False(lab.memoryLightFail.Visible); }
+					Engine.Run(0.4f);
+				}
 			}
 		}
 		Assert.True(Engine.RunUntil(() => lab.ValveHotSpot.Visible, 5));
