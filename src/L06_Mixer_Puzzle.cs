@@ -179,6 +179,7 @@ public class L06_Mixer_Puzzle : MiniGame {
 		GameSave.SetChapterFloat("bluePoolScale", blueBottlePercent[b]);
 		StartCoroutine(UpdateSections(0.0f));
 		blueBottlesGive[b].processGive();
+		GameSave.SetChapterInt("grabbedOneBlueBottle", 0);
 		CheckWin();
 	}
 	

@@ -71,6 +71,11 @@ public class MiniGames2bTests : MiniGameTest2
 			mx.redBottlePercent = new[] { 0.2f, 0.4f }; mx.blueBottlePercent = new[] { 0.3f, 0.6f }; mx.greenBottlePercent = new[] { 0.6f };
 			mx.redBottle = Shs("RedBottle", 2); mx.blueBottle = Shs("BlueBottle", 2); mx.greenBottle = Shs("GreenBottle", 1);
 			mx.blueBottlesGive = new[] { Make("GiveBlue0", Vector3.zero, typeof(GiveInventory)).GetComponent<GiveInventory>(), null };
+			// Blue bottle 0 is an inventory item (the brush stands in) with a slot to go to.
+			mx.blueBottlesGive[0].itemGive = new[] { Inventory_Items_t.Brush };
+			var def = Make("Brush", Vector3.zero, typeof(MeshRenderer), typeof(BoxCollider), typeof(InventoryItem));
+			def.GetComponent<InventoryItem>().Item = Inventory_Items_t.Brush; def.transform.parent = Make("InventoryItems", Vector3.zero).transform;
+			GameObject.Find("InventoryController").GetComponent<InventoryController>().InventoryPositions = new[] { Make("Slot0", Vector3.zero) };
 			mx.removeSingleBottles = new RemoveInventory[5];
 			mx.removeSingleBottles[4] = Make("RemoveLast", Vector3.zero, typeof(RemoveInventory)).GetComponent<RemoveInventory>();
 		});
@@ -78,7 +83,13 @@ public class MiniGames2bTests : MiniGameTest2
 		if (skip) Skip();
 		else
 		{
-			mx.SendMessage("AddBlueBottle", (object)0); mx.SendMessage("AddRedBottle", (object)0); mx.SendMessage("AddRedBottle", 1); mx.SendMessage("AddGreenBottle", (object)0);
+			// Bottle 0 placed and taken back is in the inventory again; placed once more (the drop takes it), it is not given back.
+			var inv = InventoryController.instance;
+			mx.SendMessage("AddBlueBottle", (object)0); mx.SendMessage("ReturnBlueBottle", (object)0);
+			Assert.Equal(1, inv.GetInventoryItemCount(Inventory_Items_t.Brush));
+			inv.RemoveFromInventory(Inventory_Items_t.Brush, false);
+			mx.SendMessage("AddBlueBottle", (object)0); mx.SendMessage("AddRedBottle", (object)0);
+			Assert.False(inv.HasInventoryItem(Inventory_Items_t.Brush)); mx.SendMessage("AddRedBottle", 1); mx.SendMessage("AddGreenBottle", (object)0);
 			Engine.Run(1f);
 			Assert.False(win.Visible);
 			Assert.Equal(0.66f, mx.redPool.transform.localScale.x, 3);
