@@ -195,8 +195,8 @@ public class L06_Signature : MiniGame
 	}
 	
 	/// <summary>
-	/// The checks run in order without else, so one call can advance through several strokes if
-	/// their counts are already zero.
+	/// Only the current stroke is checked, so a finished stroke does not run the next stroke's
+	/// check (and its reset) in the same call.
 	/// </summary>
 	public void CheckNodeCount()
 	{
@@ -228,7 +228,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 		
-		if(currentPuzzleStep == 2)
+		else if(currentPuzzleStep == 2)
 		{
 			if(nodeCount2 == 0)
 			{
@@ -247,7 +247,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 
-		if(currentPuzzleStep == 3)
+		else if(currentPuzzleStep == 3)
 		{
 			if(nodeCount3 == 0)
 			{
@@ -266,7 +266,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 
-		if(currentPuzzleStep == 4)
+		else if(currentPuzzleStep == 4)
 		{
 			if(nodeCount4 == 0)
 			{
@@ -285,7 +285,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 
-		if(currentPuzzleStep == 5)
+		else if(currentPuzzleStep == 5)
 		{
 			if(nodeCount5 == 0)
 			{
@@ -304,7 +304,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 
-		if(currentPuzzleStep == 6)
+		else if(currentPuzzleStep == 6)
 		{
 			if(nodeCount6 == 0)
 			{
@@ -323,7 +323,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 
-		if(currentPuzzleStep == 7)
+		else if(currentPuzzleStep == 7)
 		{
 			if(nodeCount7 == 0)
 			{
@@ -342,7 +342,7 @@ public class L06_Signature : MiniGame
 			}
 		}
 		
-		if(currentPuzzleStep == 8)
+		else if(currentPuzzleStep == 8)
 		{
 			if(nodeCount8 == 0)
 			{

@@ -133,9 +133,8 @@ public class L07_Flashback : MiniGame
     while (n > 1) 
 	{
         n--;
-		// Picks from 0 to 11 regardless of n, so this needs exactly 12 entries and the result is
-		// not a uniform shuffle.
-		int k = Random.Range(0, 12);
+		// Picks from 0 to n, the entries not yet placed, so any count gives a uniform shuffle.
+		int k = Random.Range(0, n + 1);
         int value = list[k];
         list[k] = list[n];
         list[n] = value;

@@ -77,7 +77,7 @@ public class LockPicker : HotSpot
 			widthPick = r.xMax - r.xMin;
 			
 			// Drag the LockPick		
-			xOffset = (r.xMax + r.xMin)/2 - pos.x;			
+			xOffset = r.xMin - pos.x;			
 			// The listener gets pointer events outside this collider until release, so the drag
 			// continues off the pick.
 			UIManager.instance.AddMouseTouchPostUIListener(1, new UIManager.PointerInfoDelegate(MouseListener));
