@@ -290,11 +290,12 @@ internal class GameSave : MonoBehaviour
 
     /// <summary>
     /// Names and GUIDs are saved as two parallel arrays; with no players both keys are deleted
-    /// rather than written empty.
+    /// rather than written empty. The cached game count is refreshed for the current player.
     /// </summary>
     private void WritePlayerInfo()
     {
         PlayerPrefs.SetString("CurrentPlayerGUID", CurrentPlayerGUID);
+        UpdatePlayerPrefix();
 
         if (Players.Count != 0)
         {
@@ -504,6 +505,7 @@ internal class GameSave : MonoBehaviour
             arr[idx] = list[idx];
         }
         GameDataSaver.WriteStringArray(instance.PrefKey + key, arr);
+        SaveKeyForPlayer(instance.PrefKey + key);
     }
 
     public List<string> GetChapterStringList(string key)

@@ -4,7 +4,8 @@ using Xunit;
 
 public class ChapterTests : ChapterTest
 {
-	// J18: states and chapter flags land under GUID+chapter+mode+count; another mode or player starts clean.
+	// J18: states and chapter flags land under GUID+chapter+mode+count; another mode or player starts clean, and
+	// switching players or starting a new game uses that player's game count.
 	[Fact]
 	public void J18_SaveStore_KeysPerPlayerModeAndChapter()
 	{
@@ -24,10 +25,18 @@ public class ChapterTests : ChapterTest
 		Assert.Equal(2, PlayerPrefs.GetInt(ann + "Chapter_01hard1click"));
 
 		GameSave.GamePlayMode = GameMode.Normal;
+		save.PlayerGameCount = 2;
 		save.AddPlayer("Bob", true);
+		string bob = save.PlayerGUID;
+		Assert.Equal(bob + "1", GameSave.PlayerKey);
 		Assert.Equal(0, GameSave.GetChapterInt("click"));
 		save.SetCurrentPlayer(ann);
+		Assert.Equal(ann + "2", GameSave.PlayerKey);
+		save.PlayerGameCount = 1;
 		Assert.Equal(1, GameSave.GetChapterInt("click"));
+		save.SetCurrentPlayer(bob); save.PlayerGameCount = 2;
+		save.NewGameForPlayer();
+		Assert.Equal(save.PlayerGUID + "1", GameSave.PlayerKey);
 		Assert.Equal(new[] { "Ann", "Bob" }, GameDataSaver.ReadStringArray("Players"));
 		Engine.Step();
 		Assert.Equal("Chapter_01", save.GetCurrentChapter());
@@ -262,9 +271,11 @@ public class ChapterTests : ChapterTest
 		GameSave.GamePlayMode = GameMode.TimeMode;
 		GameSave.SetChapterInt("click", 2);
 		data.AddState(States_t.InScene);
+		GameSave.instance.SetChapterStringList("found", new System.Collections.Generic.List<string> { "key" });
 		Assert.Equal(2, GameSave.GetChapterInt("click"));
 		GameSave.GamePlayMode = GameMode.TimeMode;
 		Assert.Equal(0, GameSave.GetChapterInt("click"));
+		Assert.Empty(GameSave.instance.GetChapterStringList("found"));
 		Assert.Null(GameSave.instance.ReadStates());
 		GameSave.GamePlayMode = GameMode.Normal;
 		Assert.Equal(1, GameSave.GetChapterInt("click"));
