@@ -358,9 +358,14 @@ public class SceneInventoryHotSpot :  HotSpotInvDrop
     {
         InventoryItem _d = parms.dragObject.GetComponent<InventoryItem>();
         // Only a drop on another SceneInventoryHotSpot moves the item; other targets leave this
-        // spot untouched except for ending the drag.
+        // spot untouched except for ending the drag. A spot that refuses the item fails the drop,
+        // so the item flies back here.
         SceneInventoryHotSpot siHotSpot = parms.droppedOn.GetComponent<SceneInventoryHotSpot>();
-        if (_d != null && siHotSpot != null)
+        if (_d != null && siHotSpot != null && !siHotSpot.HitTestWantsInventory(_d.Item))
+        {
+            parms.bSucceedDrop = false;
+        }
+        else if (_d != null && siHotSpot != null)
         {
             Debug.Log(name + " OnDraggerDrop " + _d.Item);
 

@@ -23,11 +23,17 @@ public class SocketTests : InventoryTest
 		Input.SetPointer(0, b, false); Engine.Step();
 	}
 
+	// A placed item moves to another socket that wants it; dropped on a socket that refuses it, or on nothing, it
+	// flies back and stays saved.
 	[Fact]
 	public void J23_ItemPlacedOnSocketMovesToAnotherAndBackOnMiss()
 	{
-		SceneInventoryHotSpot a = null, b = null;
-		Engine.Build(() => { Chapter(Brush); a = Socket("sockA", new Vector3(-3, 0, 0)); b = Socket("sockB", new Vector3(3, 0, 0)); });
+		SceneInventoryHotSpot a = null, b = null, c = null;
+		Engine.Build(() =>
+		{
+			Chapter(Brush); a = Socket("sockA", new Vector3(-3, 0, 0)); b = Socket("sockB", new Vector3(3, 0, 0));
+			c = Socket("sockC", new Vector3(0, -3, 0)); c.Inventory[0].Item = Inventory_Items_t.FishFood;
+		});
 		Engine.Step();
 		Inv.AddToInventory(Brush, 1);
 		DragSlot(0, a.transform.position);
@@ -42,10 +48,15 @@ public class SocketTests : InventoryTest
 		Assert.Equal(0, GameSave.GetChapterInt("sockA"));
 		Assert.Equal(1000, GameSave.GetChapterInt("sockB"));
 
-		DragItem(b.transform.position, new Vector3(0, 3, 0));
-		Engine.Run(1f);
-		Assert.Equal(new Vector3(3, 0, -1), b.cloneObj.transform.position);
-		Assert.True(b.ShowingInventory);
+		foreach (var to in new[] { c.transform.position, new Vector3(0, 3, 0) })
+		{
+			DragItem(b.transform.position, to);
+			Engine.Run(1f);
+			Assert.Equal(new Vector3(3, 0, -1), b.cloneObj.transform.position);
+			Assert.True(b.ShowingInventory);
+		}
+		Assert.Equal(Inventory_Items_t.NONE, c.CurrentItem);
+		Assert.Equal(1000, GameSave.GetChapterInt("sockB"));
 		Assert.Empty(Engine.Errors);
 	}
 
