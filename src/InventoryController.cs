@@ -237,8 +237,8 @@ public class InventoryController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Saved counts are replayed one unit at a time; a saved count of 3 makes three calls that add
-    /// 1 each.
+    /// Each saved item is added once with its saved count, so a saved count of 3 comes back as 3
+    /// with its counter even for an item whose definition needs one.
     /// </summary>
     public void LoadInventory()
     {
@@ -257,9 +257,7 @@ public class InventoryController : MonoBehaviour {
 		    // range.
 		    if( invCounts.Length > i ) 
 		    {
-			for(int cc = 0; cc < invCounts[i]; cc++ ) {
-			    AddToInventory(it.gameObject, it.item, it.count, 1); 
-			} 
+			AddToInventory(it.gameObject, it.item, it.count, invCounts[i]);
 		    }
 		} 
 		else 
@@ -589,8 +587,8 @@ public class InventoryController : MonoBehaviour {
 
 	// figure mutliplicity
 	InvItem inv = m_inventory[found];
-	// Units are left after this use: the swatch goes back to its slot's height and the count
-	// drops. Otherwise it fades out and is removed at the end of the fade.
+	// Units are left after this use: the swatch goes back to its slot's height and scale and the
+	// count drops. Otherwise it fades out and is removed at the end of the fade.
 	if( inv.Count > numToRemove ) {
 	    // if only one more item required, just put the object back in the slot
 	    // otherwise
@@ -598,6 +596,7 @@ public class InventoryController : MonoBehaviour {
 	    Vector3 position = dragger.StartVector;
 	    position.y = slot.y;
 	    inv.Swatch.transform.position = position;
+	    ApplyInventoryItemScale(inv.Swatch, inv.ID, true);
 	    inv.Count = inv.Count - numToRemove;
 	    ChapterData.instance.NotifyInventoryChanged(inv.ID);
 	} else {

@@ -178,10 +178,11 @@ public class StateMachineHotSpot : HotSpot
             WriteStateDone(_stateIdx);
 
             // StateIndex moves on only when the current state finishes; an Any state done out of
-            // order leaves the sequence where it is.
+            // order leaves the sequence where it is until it gets there, and is then stepped over.
             if (_stateIdx == StateIndex)
             {
-                ++StateIndex;
+                while (StateIndex < States.Length && States[StateIndex].Done)
+                    ++StateIndex;
                 // Save Game
                 GameSave.SetChapterInt(objGUID, StateIndex);
             }

@@ -30,27 +30,32 @@ public class InventoryTests : InventoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// A state machine spot wants two of a stack of three: two are used, one stays in the slot and in the save; a second
-	// drop with one left is refused and the item flies back to its slot.
+	// A state machine spot wants two of a stack of three: two are used, one stays in the slot and in the save; its Any
+	// state, done first out of order, is stepped over; a second drop with one left is refused and the item flies back.
 	[Fact]
 	public void StackedItemPartlyUsedOnStateMachineSpot()
 	{
 		ScreenToInventory item = null; StateMachineHotSpot spot = null;
 		Engine.Build(() =>
 		{
-			Chapter(Brush); item = Pickup(Brush, new Vector3(-2, 1, 0)); item.NumberOfItems = 3;
+			Chapter(Brush, Inventory_Items_t.FishFood); item = Pickup(Brush, new Vector3(-2, 1, 0)); item.NumberOfItems = 3;
 			spot = Box("machine", new Vector3(3, 0, 0), 1f, typeof(StateMachineHotSpot)).GetComponent<StateMachineHotSpot>();
 			spot.transform.parent = Level.transform;
 			spot.States = new[] { new EZSimpleState { Inventory = Brush, InventoryCount = 2, Postcondition = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_02 } } },
+				new EZSimpleState { Inventory = Inventory_Items_t.FishFood, Any = true, Postcondition = new ActionOnHelper() },
 				new EZSimpleState { Inventory = Brush, InventoryCount = 2 } };
 		});
 		Engine.Step();
 		Tap(item.gameObject);
 		Engine.Run(2.5f);
 		Assert.Equal("3", Inv.Inventory[0].Swatch.transform.parent.GetComponentsInChildren<TextMesh>()[0].text);
+		Inv.AddToInventory(Inventory_Items_t.FishFood, 1);
+		DragSlot(1, new Vector3(3, 0, 0));
+		Engine.Run(1f);
+		Assert.Equal(0, spot.StateIndex);
 		DragSlot(0, new Vector3(3, 0, 0));
 		Assert.True(ChapterData.instance.HasState(States_t.Comic_02));
-		Assert.Equal(1, spot.StateIndex);
+		Assert.Equal(2, spot.StateIndex);
 		Assert.Equal(1, Inv.GetInventoryItemCount(Brush));
 		Assert.Equal(new[] { 1 }, GameDataSaver.ReadIntArray("_DefaultCh11InvCount"));
 		DragSlot(0, new Vector3(3, 0, 0));
@@ -60,14 +65,15 @@ public class InventoryTests : InventoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The saved stack comes back, the chapter's starting items only on the first visit, GiveInventory once per SaveID;
-	// RemoveInventory and L06_Remove_Inv take items away, and L06 gives back those it took.
+	// The saved stacks come back (a single-unit item held three times too), the chapter's starting items only on the
+	// first visit, GiveInventory once per SaveID; RemoveInventory and L06_Remove_Inv take items away, and L06 gives back
+	// those it took.
 	[Fact]
 	public void SavedInventoryStartingItemsGiveAndRemove()
 	{
 		const Inventory_Items_t Fish = Inventory_Items_t.FishFood, Lab = Inventory_Items_t.lab_obj_00, Pen = Inventory_Items_t.inv_pen;
-		GameDataSaver.WriteIntArray("_DefaultCh11Inv", new[] { 1000 });
-		GameDataSaver.WriteIntArray("_DefaultCh11InvCount", new[] { 2 });
+		GameDataSaver.WriteIntArray("_DefaultCh11Inv", new[] { 1000, 999 });
+		GameDataSaver.WriteIntArray("_DefaultCh11InvCount", new[] { 2, 3 });
 		PlayerPrefs.SetInt("_DefaultCh11alreadySigned", 1);
 		GameObject helper = null;
 		Engine.Build(() =>
@@ -85,6 +91,8 @@ public class InventoryTests : InventoryTest
 		Engine.Step();
 		Assert.Equal(new[] { Brush, Fish, Pen, Lab }, Inv.Inventory.Select(i => i.ID));
 		Assert.Equal(2, Inv.GetInventoryItemCount(Brush));
+		Assert.Equal(3, Inv.GetInventoryItemCount(Fish));
+		Assert.Equal("3", Slots[1].GetComponentInChildren<TextMesh>().text);
 		Assert.Equal(Slots[3].transform.position, Inv.Inventory[3].Swatch.transform.position);
 		Assert.Equal(1, GameSave.GetChapterInt("levelled_played"));
 		helper.GetComponent<GiveInventory>().Start();
