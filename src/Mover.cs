@@ -62,12 +62,13 @@ public class Mover : MonoBehaviour
 		endTime = Time.time + duration;
 		if (Toggle && bMoved)
 		{
-			// Moving back starts from the target position, so the move may jump if the object was
-			// elsewhere.
+			// Moving back starts from the target position, or from the current one with
+			// UseCurrentPosAsStartPos, so without it the move may jump if the object was elsewhere.
 			startPos = position;
 			if (UseCurrentPosAsStartPos)
 			{
-				endPos = gameObject.transform.localPosition;
+				startPos = gameObject.transform.localPosition;
+				endPos = origPosition;
 			}
 			else 
 			{

@@ -54,10 +54,16 @@ public class MultiStateToggle : MonoBehaviour
 	
 	public void DisableToggle()
 	{
+		if (ImageIndex0Based != -1)
+		{
+			// The shown image goes back to its own place, as Toggle does.
+			theImageList[ImageIndex0Based].transform.localPosition = localPositions[ImageIndex0Based];
+		}
 		ImageIndex0Based = -1;
 		bDestroyed = 1;
 		if (Persist)
 		{
+			GameSave.SetChapterInt(objGUID, ImageIndex0Based);
 			GameSave.SetChapterInt(objGUID + "destroyed", bDestroyed);
 		}
 	}

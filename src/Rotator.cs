@@ -38,14 +38,15 @@ public class Rotator : MonoBehaviour {
         endTime = Time.time + RandomDuration;
 
         startRot = this.gameObject.transform.localEulerAngles;
-        // Picks 15 to 19 single steps, for example 17 with a 90 degree step gives z 1530.
+        // Picks 15 to 19 single steps past the original z, for example 17 with a 90 degree step
+        // from 0 gives z 1530.
         // currentStep becomes 17 % NumSteps so the logical step matches where it lands.
         float i = 1.0f / (float)NumSteps;
         endRot = origRotation + i * (Final - origRotation);
         float randomZ = endRot.z;
         int randomRotate = Rand.Next(15,20);
         currentStep = randomRotate % NumSteps;
-        randomZ *= randomRotate;
+        randomZ = origRotation.z + (randomZ - origRotation.z) * randomRotate;
         endRot.z = randomZ;
         bRotating = true;
     }

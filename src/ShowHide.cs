@@ -69,7 +69,7 @@ public class ShowHide : MonoBehaviour {
 
         // Applied without actions so the setup does not replay show or hide effects.
         if (! Visible)
-            HideInternal(false);
+            HideInternal(false, false);
         else
         {
             if (ShowPos != Vector3.zero)

@@ -84,7 +84,8 @@ public class ChapterTests : ChapterTest
 	}
 
 	// J20: a hotspot tap shows its text and runs its actions: state, SendMessage by name, show (fade) / hide /
-	// move / rotate, sound, particle, popup, kill; a state listener runs its own action after its delay.
+	// move / rotate, sound, particle, popup, kill; a state listener runs its own action after its delay; a persistent
+	// toggle, once disabled, shows no image after a reload.
 	[Fact]
 	public void J20_HotspotTap_RunsActions()
 	{
@@ -145,6 +146,14 @@ public class ChapterTests : ChapterTest
 		bool shown; GameSave.instance.ReadShowHideState(crate.objGUID, out shown); Assert.False(shown);
 		Assert.Equal(1, GameSave.GetChapterInt(gate.GetComponent<HotSpotIsDone>().objGUID + "hotspotkilled"));
 		Assert.Equal(1, GameSave.GetChapterInt("sign"));
+		sign.DisableToggle();
+		Engine.Build(() =>
+		{
+			var again = C<MultiStateToggle>("Sign2"); again.Persist = true; again.objGUID = "sign";
+			again.theImageList = new[] { Make("Pic0", new Vector3(5, 5, 1)), Make("Pic1", new Vector3(6, 6, 2)) };
+		});
+		Engine.Step();
+		Assert.Equal(new Vector3(6, 6, 2), GameObject.Find("Pic1(Clone)").transform.position);
 		NoErrors();
 	}
 
@@ -202,7 +211,8 @@ public class ChapterTests : ChapterTest
 		NoErrors();
 	}
 
-	// A float argument reaches the method named (ShowHide.HideWithDelay); an action after an animation runs once.
+	// A float argument reaches the method named (ShowHide.HideWithDelay); an action after an animation runs once; a
+	// random spin from a turned start lands on the angle of its step; an object loaded hidden runs no hide actions.
 	[Fact]
 	public void J20_ActionWiring_FloatArgAndAfterAnimation()
 	{
@@ -211,16 +221,21 @@ public class ChapterTests : ChapterTest
 		Engine.Build(() =>
 		{
 			door = C<ShowHide>("Door"); door.Visible = true;
+			C<ShowHide>("Shade").ActionsOnHide = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_03 } };
 			Spot<HotSpot>("Knob", Vector3.zero).ActionsOnClick = new ActionOnHelper { reflectTo = door, methodName = "HideWithDelay", arg = "0.5", isFloat = true };
-			wheel = C<Rotator>("Wheel"); wheel.NumSteps = 8; wheel.Final = new Vector3(0, 0, 360);
+			wheel = C<Rotator>("Wheel"); wheel.NumSteps = 8; wheel.Final = new Vector3(0, 0, 370); wheel.transform.localEulerAngles = new Vector3(0, 0, 10);
 			anim = Make("Anim", Vector3.zero, typeof(Animation), typeof(ActionAfterAnimation));
 			anim.animation.clip = new AnimationClip { length = 1 };
 			anim.GetComponent<ActionAfterAnimation>().AnimationComplete = new ActionOnHelper { RotateObjects = new[] { wheel } };
 		});
 		Tap(Vector3.zero);
 		Engine.Run(2);
+		Assert.False(ChapterData.instance.HasState(States_t.Comic_03));
 		Assert.False(door.Visible);
 		Assert.Equal(1, wheel.currentStep);
+		wheel.SendMessage("RandomRotate");
+		Engine.Run(4);
+		Assert.Equal((10 + 45 * wheel.currentStep) % 360f, wheel.transform.localEulerAngles.z, 1);
 		NoErrors();
 	}
 
@@ -322,31 +337,34 @@ public class ChapterTests : ChapterTest
 		NoErrors();
 	}
 
-	// A toggling Mover runs its after-actions going out and reverts them coming back; a row of toggles steps on
-	// each action and runs its completion at the last.
+	// A toggling Mover (also one starting from its current position) runs its after-actions going out and reverts them
+	// coming back; a row of toggles steps on each action and runs its completion at the last.
 	[Fact]
 	public void J20_MoverToggleAndToggleRow()
 	{
 		var data = Chapter(); Controller("L00_Opening_Scene");
-		Mover lid = null; ListOfMultiStateToggles row = null; HotSpot key = null;
+		Mover lid = null, flap = null; ListOfMultiStateToggles row = null; HotSpot key = null;
 		Engine.Build(() =>
 		{
 			lid = C<Mover>("Lid"); lid.Toggle = true; lid.position = new Vector3(0, 2, 0);
 			lid.ActionsAfter = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_02 } };
+			flap = C<Mover>("Flap"); flap.Toggle = flap.UseCurrentPosAsStartPos = true; flap.position = new Vector3(0, 3, 0);
+			flap.ActionsAfter = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_04 } };
 			row = C<ListOfMultiStateToggles>("Row");
 			row.Toggles = new[] { C<MultiStateToggle>("T0"), C<MultiStateToggle>("T1") };
 			foreach (var t in row.Toggles) t.theImageList = new[] { Make(t.name + "a", Vector3.one), Make(t.name + "b", Vector3.one) };
 			row.ActionOnComplete = new ActionOnHelper { AddState = new StatePrecondition { State = States_t.Comic_03 } };
 			key = Spot<HotSpot>("Key", Vector3.zero);
-			key.ActionsOnClick = new ActionOnHelper { MoveObjects = new[] { lid }, Toggle = row, TogleIndex = 1 };
+			key.ActionsOnClick = new ActionOnHelper { MoveObjects = new[] { lid, flap }, Toggle = row, TogleIndex = 1 };
 		});
 		Engine.Run(0.2f);
 		Tap(key.gameObject);
-		Assert.True(data.HasState(States_t.Comic_02));
+		Assert.True(data.HasState(States_t.Comic_02) && data.HasState(States_t.Comic_04));
 		Assert.Equal(new[] { 1, -1 }, row.Toggles.Select(t => t.TogglePosition));
 		Tap(key.gameObject);
-		Assert.False(data.HasState(States_t.Comic_02));
+		Assert.False(data.HasState(States_t.Comic_02) || data.HasState(States_t.Comic_04));
 		Assert.Equal(Vector3.zero, lid.transform.localPosition);
+		Assert.Equal(Vector3.zero, flap.transform.localPosition);
 		Assert.True(data.HasState(States_t.Comic_03));
 		NoErrors();
 	}
