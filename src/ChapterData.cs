@@ -535,8 +535,8 @@ public class SceneObjectStrings {
 	public List<string> Hints;
 	public string not_enough_to_drop = string.Empty;
 	public List<string> Look = new List<string>();
-	public List<string> Look1;
-	public List<string> Look2;
+	public List<string> Look1 = new List<string>();
+	public List<string> Look2 = new List<string>();
 	public int lookCount = 0;
 	public int look1Count = 0;
 	public int look2Count = 0;
@@ -588,7 +588,7 @@ public class SceneObjectStrings {
 		}
 	}
 	/// <summary>
-	/// Look1 stays null unless the CSV had a look1 or look2 column.
+	/// Look1 is empty, and shows nothing, unless the CSV had a look1 or look2 column.
 	/// </summary>
 	public void ShowLook1String( DialogBox theBox ) {
 		if (look1Count < Look1.Count) {

@@ -68,7 +68,8 @@ public class LevelHints : MonoBehaviour {
 			// Check if this Level has a custom 3D Hint in this level
 			Hint[] customHints = gameObject.GetComponentsInChildren<Hint> ();
 			Debug.Log (customHints.Length);
-			Debug.Log (customHints[0]);
+			if(customHints.Length > 0)
+				Debug.Log (customHints[0]);
 			
 			// Remove Hints that are a child of a FocusHint
 			for(int i = 0; i < customHints.Length; i++)
@@ -96,12 +97,12 @@ public class LevelHints : MonoBehaviour {
 						if(particle != null)
 						{
 							pClone = GameObject.Instantiate(particle) as ParticleSystem;
-						}
 						
-						// 3D
-						Vector3 particlePos = new Vector3(h.gameObject.transform.position.x, h.gameObject.transform.position.y, h.gameObject.transform.position.z-100);
-						pClone.transform.position = particlePos;
-						pClone.Play ();
+							// 3D
+							Vector3 particlePos = new Vector3(h.gameObject.transform.position.x, h.gameObject.transform.position.y, h.gameObject.transform.position.z-100);
+							pClone.transform.position = particlePos;
+							pClone.Play ();
+						}
 						if(hintButton != null)
 						{
 							hintButton.GetComponent<BoxCollider> ().enabled = false;

@@ -61,6 +61,17 @@ public class HintTests : InventoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// With no hint particle set, a hint is still given and spends a bullet.
+	[Fact]
+	public void HintWithoutParticleStillSpendsABullet()
+	{
+		HintScene(2, () => Inv.HintParticle = null);
+		Gun.SendMessage("checkHintState");
+		Assert.Equal(1, Gun.NumberOfHints);
+		Assert.Empty(Fx());
+		Assert.Empty(Engine.Errors);
+	}
+
 	// A bullet tapped in the scene swings the cover open and flies to the gun, loading one more (once per save); the
 	// bonus three stop at the sixth chamber; a locked cover stays shut.
 	[Fact]

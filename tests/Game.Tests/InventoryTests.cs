@@ -30,6 +30,22 @@ public class InventoryTests : InventoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// With a strings CSV that has no look1 column, a drop on a hotspot still runs its action.
+	[Fact]
+	public void DropWithoutLook1TextStillRunsItsAction()
+	{
+		Engine.Build(() =>
+		{
+			Chapter(Brush); DropSpot(Brush, States_t.Comic_01, new Vector3(3, 0, 0));
+			ChapterData.instance.ChapterStringsCSV = Csv("strings", "key,id,look", "a,5,It is a brush");
+		});
+		Engine.Step();
+		Inv.AddToInventory(Brush, 1);
+		DragSlot(0, new Vector3(3, 0, 0));
+		Assert.True(ChapterData.instance.HasState(States_t.Comic_01));
+		Assert.Empty(Engine.Errors);
+	}
+
 	// A state machine spot wants two of a stack of three: two are used, one stays in the slot and in the save; its Any
 	// state, done first out of order, is stepped over; a second drop with one left is refused and the item flies back.
 	[Fact]
