@@ -185,8 +185,8 @@ public class Dragger : MonoBehaviour {
 		{
 			Vector3 pos = ReturningHotSpot.transform.position;
 			Debug.Log("Moving back to the original position");
-			// Both branches end the drag without calling MouseUp, so the pointer listener is not
-			// removed here.
+			// Both branches end the drag without calling MouseUp, so the pointer listener is
+			// removed below.
 			m_fallbackAnim = new AnimateFromTo(gameObject, gameObject.transform.position, pos, 0.0f, InventoryController.instance.InvAnimTime , 0.0f);
 		}
 		else
@@ -195,6 +195,7 @@ public class Dragger : MonoBehaviour {
 			m_fallbackAnim = new AnimateFromTo(gameObject, gameObject.transform.position, ReturningLocation, 0.0f, InventoryController.instance.InvAnimTime , 0.0f);
 		}
 		
+		UIManager.instance.RemoveMouseTouchPostUIListener(InputPriority.DRAGGER, MouseListener);
 		m_bDragging = false;
 	}
 

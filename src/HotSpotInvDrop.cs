@@ -42,7 +42,7 @@ public class HotSpotInvDrop : HotSpot
 			{
 				// Keeps the last failed precondition to explain a refusal; a later failure
 				// overwrites an earlier one.
-				if (prec != null)
+				if (iter.Item == item && prec != null)
 				{
 					returnPrecAID.prec = prec;
 					returnPrecAID.precInventory = iter;

@@ -819,14 +819,16 @@ public class InventoryController : MonoBehaviour {
 	iTween.FadeTo(invAnim, 0.0f, 1.0f);
 	iTween.MoveTo(m_inventory[inv].Swatch, iTween.Hash( "path", path1, "delay", InvPickDelay, "time", 1.5f, "easeType", "easeOutCubic"));
 	// we wait until here so we dont see the inv swatch until after the drag from item in game
-	StartCoroutine(ItemToInventoryComplete(inv, InvPickDelay+1.5f));
+	StartCoroutine(ItemToInventoryComplete(m_inventory[inv].Swatch, InvPickDelay+1.5f));
     }
 
     // complete the item to inventory, making it visible again
-    IEnumerator ItemToInventoryComplete(int slotId, float InvAnimTime)
+    IEnumerator ItemToInventoryComplete(GameObject swatch, float InvAnimTime)
     {
 	yield return new WaitForSeconds(InvAnimTime);
-	m_inventory[slotId].Swatch.renderer.enabled = true;
+	if( swatch != null ) {
+	    swatch.renderer.enabled = true;
+	}
     }
 
     public void InventoryAnimationDone(AnimateToInventory _anim, GameObject obj, Inventory_Items_t invItem, int retToSlot)
