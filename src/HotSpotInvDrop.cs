@@ -40,8 +40,8 @@ public class HotSpotInvDrop : HotSpot
 			}
 			else
 			{
-				// Keeps the last failed precondition to explain a refusal; a later failure
-				// overwrites an earlier one.
+				// Keeps the last failed precondition of an entry for this item to explain a
+				// refusal; a later failure overwrites an earlier one.
 				if (iter.Item == item && prec != null)
 				{
 					returnPrecAID.prec = prec;
