@@ -237,8 +237,8 @@ public class InventoryController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Saved counts are replayed one unit at a time; a saved count of 3 makes three calls that add
-    /// 1 each.
+    /// Each saved item is added once with its saved count, so a saved count of 3 comes back as 3
+    /// with its counter even for an item whose definition needs one.
     /// </summary>
     public void LoadInventory()
     {
@@ -257,9 +257,7 @@ public class InventoryController : MonoBehaviour {
 		    // range.
 		    if( invCounts.Length > i ) 
 		    {
-			for(int cc = 0; cc < invCounts[i]; cc++ ) {
-			    AddToInventory(it.gameObject, it.item, it.count, 1); 
-			} 
+			AddToInventory(it.gameObject, it.item, it.count, invCounts[i]);
 		    }
 		} 
 		else 
@@ -589,8 +587,8 @@ public class InventoryController : MonoBehaviour {
 
 	// figure mutliplicity
 	InvItem inv = m_inventory[found];
-	// Units are left after this use: the swatch goes back to its slot's height and the count
-	// drops. Otherwise it fades out and is removed at the end of the fade.
+	// Units are left after this use: the swatch goes back to its slot's height and scale and the
+	// count drops. Otherwise it fades out and is removed at the end of the fade.
 	if( inv.Count > numToRemove ) {
 	    // if only one more item required, just put the object back in the slot
 	    // otherwise
@@ -598,6 +596,7 @@ public class InventoryController : MonoBehaviour {
 	    Vector3 position = dragger.StartVector;
 	    position.y = slot.y;
 	    inv.Swatch.transform.position = position;
+	    ApplyInventoryItemScale(inv.Swatch, inv.ID, true);
 	    inv.Count = inv.Count - numToRemove;
 	    ChapterData.instance.NotifyInventoryChanged(inv.ID);
 	} else {
@@ -820,14 +819,16 @@ public class InventoryController : MonoBehaviour {
 	iTween.FadeTo(invAnim, 0.0f, 1.0f);
 	iTween.MoveTo(m_inventory[inv].Swatch, iTween.Hash( "path", path1, "delay", InvPickDelay, "time", 1.5f, "easeType", "easeOutCubic"));
 	// we wait until here so we dont see the inv swatch until after the drag from item in game
-	StartCoroutine(ItemToInventoryComplete(inv, InvPickDelay+1.5f));
+	StartCoroutine(ItemToInventoryComplete(m_inventory[inv].Swatch, InvPickDelay+1.5f));
     }
 
     // complete the item to inventory, making it visible again
-    IEnumerator ItemToInventoryComplete(int slotId, float InvAnimTime)
+    IEnumerator ItemToInventoryComplete(GameObject swatch, float InvAnimTime)
     {
 	yield return new WaitForSeconds(InvAnimTime);
-	m_inventory[slotId].Swatch.renderer.enabled = true;
+	if( swatch != null ) {
+	    swatch.renderer.enabled = true;
+	}
     }
 
     public void InventoryAnimationDone(AnimateToInventory _anim, GameObject obj, Inventory_Items_t invItem, int retToSlot)
