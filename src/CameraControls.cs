@@ -150,7 +150,7 @@ public class CameraControls : MonoBehaviour
 			
 			// A press reusing a tracked id means a release was missed, so all tracking is cleared
 			// before the finger is counted again.
-			for(int i=0; i<idTracking.Length; i++)
+			for(int i=0; i<numTracking; i++)
 			{
 				if(ptr.id==idTracking[i])
 				{
@@ -398,8 +398,8 @@ public class CameraControls : MonoBehaviour
 				// name contains "comic".
 				camera.transform.localPosition = ClampCamPosition(camera.transform.localPosition + m_velocity);
 			}
-			// While one finger is down, velocity is zeroed here and the last four finger centres
-			// are kept for the release fling.
+			// While fingers are down, velocity is zeroed here; with one finger the last four finger
+			// centres are kept for the release fling.
 			if (numTracking==1) 
 			{
 				m_velocity = Vector3.zero;
@@ -412,6 +412,10 @@ public class CameraControls : MonoBehaviour
 			{
 				// Lerp toward zero each frame gives a frame-rate scaled exponential slowdown.
 				m_velocity = Vector3.Lerp(m_velocity, Vector3.zero, Time.deltaTime * m_friction );
+			}
+			else
+			{
+				m_velocity = Vector3.zero;
 			}
 			
 			if (cameraFades)

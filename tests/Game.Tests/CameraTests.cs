@@ -53,6 +53,13 @@ public class CameraTests : InventoryTest
 		Input.SetAxis("Mouse ScrollWheel", -100); Engine.Step();
 		Assert.Equal(384f, Cam.orthographicSize, 2);
 		Assert.Equal(new Vector3(0, 0, -500), Cam.transform.position);
+
+		// The second finger lifts and comes down again with the same id: the pinch goes on.
+		Input.SetAxis("Mouse ScrollWheel", 0);
+		Input.SetPointer(0, new Vector3(412, 384), true); Input.SetPointer(1, new Vector3(612, 384), true); Engine.Step();
+		Input.SetPointer(1, new Vector3(612, 384), false); Engine.Step();
+		Fingers(new Vector3(412, 384), new Vector3(612, 384), new Vector3(312, 384), new Vector3(712, 384));
+		Assert.Equal(200f, Cam.orthographicSize, 2);
 		Assert.Empty(Engine.Errors);
 	}
 
