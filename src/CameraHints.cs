@@ -40,17 +40,20 @@ public class CameraHints : MonoBehaviour
 
 	public void showCurrentPage()
 	{
-		// Reads the most recently added state and throws if no state exists yet.
+		// Reads the most recently added state; with no state yet there is no page to show.
 		int stateCount = ChapterData.instance.m_states.Count;
+		if (stateCount == 0)
+			return;
 		States_t numberOfStates = ChapterData.instance.m_states[stateCount - 1];
 		for (int i = 0; i < HintStates.Length; i++)
 		{
 			if (HintStates[i] == numberOfStates)
 			{
 				startCamera();
-				// Hides the default image first and then shows the page that matches the latest
-				// state.
-				CameraImages[0].Hide(false, true);
+				// Hides every page, so also the one startCamera opened, and then shows the page that
+				// matches the latest state.
+				for (int j = 0; j < CameraImages.Length; j++)
+					CameraImages[j].Hide(false, true);
 				CameraImages[i].Show(false, true);
 			}
 		}

@@ -83,7 +83,7 @@ public class ObjectiveTests : StoryTest
 
 	// The L10 count line reads "n of 3" while partly done, is kept in the chapter, and clears when all are found.
 	// Journal camera: the starting state unlocks the first page; pages follow the states held and wrap.
-	// Hard mode adds no starting state and runs no camera action.
+	// Hard mode adds no starting state and runs no camera action; the current page then shows nothing.
 	[Theory, InlineData(false), InlineData(true)]
 	public void JournalCameraPagesByState(bool hard)
 	{
@@ -101,7 +101,8 @@ public class ObjectiveTests : StoryTest
 		hints.SendMessage("moveCamera");
 		Assert.Equal(!hard, GameObject.Find("Flash").GetComponent<ShowHide>().Visible);
 		Assert.Equal(!hard, ChapterData.instance.HasState(States_t.Comic_01));
-		if (hard) return;
+		hints.SendMessage("showCurrentPage");
+		if (hard) { Assert.Empty(Engine.Errors); return; }
 		hints.SendMessage("startCamera");
 		Assert.True(hints.GetComponent<ShowHide>().Visible && pages[0].Visible);
 		ChapterData.instance.AddState(States_t.Comic_03);
@@ -113,6 +114,11 @@ public class ObjectiveTests : StoryTest
 		Assert.True(!pages[0].Visible && pages[2].Visible);
 		hints.SendMessage("showCurrentPage");
 		Assert.True(!pages[0].Visible && !pages[1].Visible && pages[2].Visible);
+		// The first page held is not page 0: the page startCamera opens is hidden again.
+		ChapterData.instance.RemoveState(States_t.Comic_01); ChapterData.instance.RemoveState(States_t.Comic_03);
+		ChapterData.instance.AddState(States_t.Comic_02); ChapterData.instance.AddState(States_t.Comic_03);
+		hints.SendMessage("showCurrentPage");
+		Assert.True(!pages[1].Visible && pages[2].Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }
