@@ -32,6 +32,10 @@ public class Comic_Camera : Comic_Cutscenes {
 		nextItem = true;
 		hangOn = false;
 		
+		if (moveUICam) {
+			cam_script.moveUICam = true;
+		}
+		
 		////////////////////
 		//delay calculator//
 		////////////////////

@@ -6,7 +6,7 @@ public class ComicTests : StoryTest
 	ShowHide[] panels;
 
 	// Three panels, 1 s each and 3 s for the first (Comic_Camera adds its caption's 2 s to it); the first and the
-	// last are "frame" panels the camera pans to. The last returns to the game.
+	// last are "frame" panels the camera pans to. The last returns to the game. The UI camera is moved aside.
 	void Comic(bool camera) => Chapter(() =>
 	{
 		Engine.RegisterScene("Chapter_01", () => { });
@@ -16,10 +16,10 @@ public class ComicTests : StoryTest
 		panels[0].ShowPos = new Vector3(100, 50, 0);
 		panels[2].ShowPos = new Vector3(-80, 20, 0);
 		panels[2].ActionsOnShow = new ActionOnHelper { LevelToLoad = Levels_t.L01_Gate_Puzzle, isComic = true };
-		if (!camera) { panels[0].CutSceneDelay = 3; Add<Comic_Cutscenes>("Comic", c => c.showComicPieces = panels); return; }
+		if (!camera) { panels[0].CutSceneDelay = 3; Add<Comic_Cutscenes>("Comic", c => { c.showComicPieces = panels; c.moveUICam = true; }); return; }
 		var caption = SH("Caption");
 		caption.CutSceneDelay = 2;
-		Add<Comic_Camera>("Comic", c => { c.showComicPieces = panels; c.pos1TotalTime = new[] { caption }; });
+		Add<Comic_Camera>("Comic", c => { c.showComicPieces = panels; c.pos1TotalTime = new[] { caption }; c.moveUICam = true; });
 	}, "L01_Comic");
 
 	[Theory, InlineData(true), InlineData(false)]
@@ -29,6 +29,7 @@ public class ComicTests : StoryTest
 		Engine.Run(0.2f);
 		Assert.True(panels[0].Visible && !panels[1].Visible);
 		Assert.Equal(3, panels[0].CutSceneDelay);
+		Assert.Equal(new Vector3(-6000, 0, -500), UIManager.instance.uiCameras[0].camera.transform.position);
 		Engine.Run(1.8f);
 		var cam = Camera.main;
 		Assert.Equal(new Vector3(100, 50, -500), cam.transform.position);
