@@ -86,7 +86,7 @@ public class CutSceneController : MonoBehaviour {
 					cs.theText[i] = new DisplayText();
 					cs.theText[i].theText = (string)tokens[textLine];
 					string sd = (string)tokens[durationLine];
-					cs.theText[i].duration = (float)System.Convert.ToDouble(sd);
+					cs.theText[i].duration = (float)System.Convert.ToDouble(sd, System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 			lineNumber++;

@@ -108,9 +108,9 @@ public class LoaderSetup : MonoBehaviour
 						controller.theText[j] = new DisplayTextLoader();
                         controller.theText[j].theText = (string)values[textIdx];
 						string timeDis = (string)values[timeDisIdx];
-						// The duration is parsed with the current culture; text that is not a
-						// number throws.
-						controller.theText[j].duration = (float)System.Convert.ToDouble(timeDis);
+						// The duration is parsed with the invariant culture (a point before the
+						// decimals); text that is not a number throws.
+						controller.theText[j].duration = (float)System.Convert.ToDouble(timeDis, System.Globalization.CultureInfo.InvariantCulture);
 						
 					}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,7 +47,7 @@ public class StartTests : GameTest
 			cc.buttonController = new GameObject("Buttons", typeof(ShowHide));
 			cc.loadScreen = StartScenes.FadeScreen("LoadScreen", cc, "fadeInCompletion");
 			cc.nextLevelLoad = "Chapter_01";
-			cc.CutSceneFile = Csv("cs", "Scene,Text,Seconds", "One,Hello there,2,Second page,2", "Two,Goodbye,2");
+			cc.CutSceneFile = Csv("cs", "Scene,Text,Seconds", "One,Hello there,2.0,Second page,2", "Two,Goodbye,2");
 			cc.Scenes = new GameObject[2];
 			for (int i = 0; i < 2; i++)
 			{
@@ -101,10 +102,20 @@ public class StartTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Durations are read with a decimal point on a German device as well.
 	[Fact]
 	public void J3_CutScenePagesOnNextThenLoadsTheNextLevel()
 	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { J3(); } finally { CultureInfo.CurrentCulture = culture; }
+	}
+
+	void J3()
+	{
 		var cc = CutScenes(out ShowHide done);
+		Engine.Step();
+		Assert.Equal(2f, cc.Scenes[0].GetComponent<CutScene>().theText[0].duration);
 		var seen = new List<string>();
 		for (int i = 0; i < 3; i++)
 		{
@@ -129,12 +140,16 @@ public class StartTests : GameTest
 		Assert.Equal(cells, string.Join("|", CSVParser.ParseLine(line).Cast<string>()));
 	}
 
+	// A duration with a decimal point reads the same on a German device.
 	[Fact]
 	public void CaptionRows_ShortOfAPair_DropTheDanglingCellAndStopAtAnEmptyOne()
 	{
-		var setup = Loader("Panel,Text,Seconds", "P1,Hello,2,Dangling", "P2,Short", "P3,One,2,,Two,2");
-		Engine.Step();
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		var setup = Loader("Panel,Text,Seconds", "P1,Hello,2.0,Dangling", "P2,Short", "P3,One,2,,Two,2");
+		try { Engine.Step(); } finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new[] { 1, 0, 1 }, setup.Scenes.Select(s => s.GetComponent<LoaderController>().theText.Length));
+		Assert.Equal(2f, setup.Scenes[0].GetComponent<LoaderController>().theText[0].duration);
 		Assert.Equal(new[] { "Hello", "One" }, RunTo(StartScenes.MainMenu));
 		Assert.Empty(Engine.Errors);
 	}
