@@ -14,7 +14,7 @@ public class Flavor_Text : MonoBehaviour
     
     /// <summary>
     /// Shared across all instances so one bubble can silence the others; entries are added in Awake
-    /// and never removed.
+    /// and removed in OnDestroy.
     /// </summary>
     public static List<Flavor_Text> instances;
     public bool stopBeingStupidScript;
@@ -35,6 +35,11 @@ public class Flavor_Text : MonoBehaviour
             instances = new List<Flavor_Text>();
         }
         instances.Add(this);
+    }
+    
+    void OnDestroy()
+    {
+        instances.Remove(this);
     }
     
     void Start ()
@@ -109,8 +114,8 @@ public class Flavor_Text : MonoBehaviour
     
     public void KillThis()
     {
-        // StopCoroutine by name only stops coroutines started with the string overload, and
-        // ShowTheText is started with an IEnumerator.
+        // StopCoroutine by name only stops coroutines started with the string overload, as
+        // ShowTheText is.
         StopCoroutine("ShowTheText");
         SceneController.instance.sfxAudioSource.Stop();
         
@@ -145,7 +150,7 @@ public class Flavor_Text : MonoBehaviour
             StartCoroutine(TesterProofing(2.0f));
             if(currentBubble < theTalkBubble.Length)
             {
-                StartCoroutine(ShowTheText(theTalkBubble[currentBubble].CutSceneDelay));
+                StartCoroutine("ShowTheText", theTalkBubble[currentBubble].CutSceneDelay);
             }
             else
             {

@@ -64,7 +64,7 @@ public class DialogueTests : StoryTest
 	}
 
 	// Each tap on the flavour hotspot shows the next bubble for its delay, with the hotspots hidden; taps within 2 s are ignored.
-	// Another spot's line hides the one still showing.
+	// Another spot's line hides the one still showing. KillThis ends a line: the next tap shows the next line.
 	[Fact]
 	public void FlavourTextShowsEachBubbleInTurn()
 	{
@@ -88,6 +88,11 @@ public class DialogueTests : StoryTest
 		phone.SendMessage("FlavorText");
 		Engine.Run(0.1f);
 		Assert.True(z.Visible && !y.Visible);
+		Engine.Run(2.5f); f.SendMessage("FlavorText"); Engine.Run(2.1f);
+		f.SendMessage("FlavorText"); Engine.Run(0.1f);
+		f.SendMessage("KillThis"); Engine.Run(2);
+		f.SendMessage("FlavorText"); Engine.Run(0.1f);
+		Assert.True(!x.Visible && y.Visible);
 		Assert.Empty(Engine.Errors);
 	}
 }
