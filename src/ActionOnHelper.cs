@@ -112,7 +112,7 @@ public class ActionOnHelper {
 			}
 			else if(isFloat)
 			{
-				float reflectToArg = Convert.ToSingle(arg);
+				float reflectToArg = Convert.ToSingle(arg, System.Globalization.CultureInfo.InvariantCulture);
 				reflectTo.SendMessage(methodName, reflectToArg);
 			}
 			else if(isInt)

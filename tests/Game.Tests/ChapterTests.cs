@@ -193,7 +193,7 @@ public class ChapterTests : ChapterTest
 		NoErrors();
 	}
 
-	// A float argument reaches the method named (ShowHide.HideWithDelay); an action after an animation runs once.
+	// A float argument reaches the method named (ShowHide.HideWithDelay), read alike on a German device; an action after an animation runs once.
 	[Fact]
 	public void J20_ActionWiring_FloatArgAndAfterAnimation()
 	{
@@ -208,7 +208,9 @@ public class ChapterTests : ChapterTest
 			anim.animation.clip = new AnimationClip { length = 1 };
 			anim.GetComponent<ActionAfterAnimation>().AnimationComplete = new ActionOnHelper { RotateObjects = new[] { wheel } };
 		});
-		Tap(Vector3.zero);
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Tap(Vector3.zero); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Engine.Run(2);
 		Assert.False(door.Visible);
 		Assert.Equal(1, wheel.currentStep);
