@@ -149,8 +149,9 @@ public class CameraControls : MonoBehaviour
 			}
 			
 			// A press reusing a tracked id means a release was missed, so all tracking is cleared
-			// before the finger is counted again.
-			for(int i=0; i<numTracking; i++)
+			// before the finger is counted again. With one finger down, slot 1 still holds a lifted
+			// finger's id and is not checked; with none down, clearing only drops old fling samples.
+			for(int i=0; i<(numTracking==0 ? idTracking.Length : numTracking); i++)
 			{
 				if(ptr.id==idTracking[i])
 				{
