@@ -149,8 +149,9 @@ public class CameraControls : MonoBehaviour
 			}
 			
 			// A press reusing a tracked id means a release was missed, so all tracking is cleared
-			// before the finger is counted again.
-			for(int i=0; i<idTracking.Length; i++)
+			// before the finger is counted again. With one finger down, slot 1 still holds a lifted
+			// finger's id and is not checked; with none down, clearing only drops old fling samples.
+			for(int i=0; i<(numTracking==0 ? idTracking.Length : numTracking); i++)
 			{
 				if(ptr.id==idTracking[i])
 				{
@@ -398,8 +399,8 @@ public class CameraControls : MonoBehaviour
 				// name contains "comic".
 				camera.transform.localPosition = ClampCamPosition(camera.transform.localPosition + m_velocity);
 			}
-			// While one finger is down, velocity is zeroed here and the last four finger centres
-			// are kept for the release fling.
+			// While fingers are down, velocity is zeroed here; with one finger the last four finger
+			// centres are kept for the release fling.
 			if (numTracking==1) 
 			{
 				m_velocity = Vector3.zero;
@@ -412,6 +413,10 @@ public class CameraControls : MonoBehaviour
 			{
 				// Lerp toward zero each frame gives a frame-rate scaled exponential slowdown.
 				m_velocity = Vector3.Lerp(m_velocity, Vector3.zero, Time.deltaTime * m_friction );
+			}
+			else
+			{
+				m_velocity = Vector3.zero;
 			}
 			
 			if (cameraFades)

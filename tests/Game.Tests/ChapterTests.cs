@@ -211,8 +211,9 @@ public class ChapterTests : ChapterTest
 		NoErrors();
 	}
 
-	// A float argument reaches the method named (ShowHide.HideWithDelay); an action after an animation runs once; a
-	// random spin from a turned start lands on the angle of its step; an object loaded hidden runs no hide actions.
+	// A float argument reaches the method named (ShowHide.HideWithDelay), read alike on a German device; an action
+	// after an animation runs once; a random spin from a turned start lands on the angle of its step; an object
+	// loaded hidden runs no hide actions.
 	[Fact]
 	public void J20_ActionWiring_FloatArgAndAfterAnimation()
 	{
@@ -228,7 +229,9 @@ public class ChapterTests : ChapterTest
 			anim.animation.clip = new AnimationClip { length = 1 };
 			anim.GetComponent<ActionAfterAnimation>().AnimationComplete = new ActionOnHelper { RotateObjects = new[] { wheel } };
 		});
-		Tap(Vector3.zero);
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Tap(Vector3.zero); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Engine.Run(2);
 		Assert.False(ChapterData.instance.HasState(States_t.Comic_03));
 		Assert.False(door.Visible);
