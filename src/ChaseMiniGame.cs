@@ -219,6 +219,11 @@ public class ChaseMiniGame : MiniGame {
 	//on clicking a point on the grid:
 	public void AddPuzzlePiece( int piece )
 	{
+		// The queue is empty while the enemy car moves, before the refill.
+		if( m_puzzlePieces.Count == 0 )
+		{
+			return;
+		}
 
 		// The player always places the front piece of the queue.
 		if( ValidateMove( piece, m_puzzlePieces[0] ) )
@@ -314,6 +319,10 @@ public class ChaseMiniGame : MiniGame {
   	//on clicking destroy button:
 	public void RemovePuzzlePiece()
 	{
+		if( m_puzzlePieces.Count == 0 )
+		{
+			return;
+		}
 		// This always throws the front piece away, and the button is then hidden for one second.
 		Destroy(m_puzzlePieces[0]);
 		m_puzzlePieces.RemoveAt(0);
@@ -464,9 +473,9 @@ public class ChaseMiniGame : MiniGame {
 		for(int i = 0; i < 4; ++i)
 		{
 			// The player wins when one of its four neighbours is either enemy tile, that is, when
-			// the cars touch.
+			// the cars touch; a row step must stay in the same column.
 			int possibleCarLocation = currPiece + ((i < 2) ? -1 : 1) * ((i % 2 == 0) ? 8 : 1);
-			if(possibleCarLocation == enemyCurrPiece || possibleCarLocation == enemyPrevPiece)
+			if((possibleCarLocation == enemyCurrPiece || possibleCarLocation == enemyPrevPiece) && (i % 2 == 0 || possibleCarLocation / 8 == currPiece / 8))
 			{
                 print("OMG YOU WON!");
                 MiniGame_Win();

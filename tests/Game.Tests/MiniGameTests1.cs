@@ -328,8 +328,9 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 	static GameObject[] Blocks() => new[] { Road("Block"), Road("Block"), Road("Block") };
 
-	// Player's road (0,3)-(1,3) heading right, the enemy's car on (3,4)-(4,4); three straight pieces queued.
-	static ChaseMiniGame Chase(out ShowHide won, out ShowHide wrong)
+	// Player's road (0,3)-(1,3) heading right, the enemy's car on (3,4)-(4,4) or the given cell and the one right of it;
+	// three straight pieces queued.
+	static ChaseMiniGame Chase(out ShowHide won, out ShowHide wrong, int enemy = 28)
 	{
 		ShowHide w = null;
 		var game = Game<ChaseMiniGame>(out won, (g, win) =>
@@ -338,7 +339,7 @@ public class MiniGameTests1 : MiniGameTest1
 			g.m_gridSpaces = Grid(g); g.m_roadPieces = new[] { Road(), Road("StreetVertical") }; g.m_blockPieces = Blocks();
 			g.m_destroyButton = Box("Destroy", new Vector3(5.5f, -4, 0), 1f, typeof(HotSpot)).GetComponent<HotSpot>();
 			g.m_startingRoadPiece = Road();
-			g.m_startingRoadPlaces = new[] { 3, 11, 28, 36 }.Select(i => g.m_gridSpaces[i].gameObject).ToArray();
+			g.m_startingRoadPlaces = new[] { 3, 11, enemy, enemy + 8 }.Select(i => g.m_gridSpaces[i].gameObject).ToArray();
 			g.m_startingBlockPlaces = new[] { g.m_gridSpaces[70].gameObject };
 			g.initPieces = Enumerable.Range(0, 3).Select(i => Road(at: new Vector3(5.5f, 3 - i, 0))).ToArray();
 			g.car = Make("Car", Vector3.zero); g.badcar = Make("BadCar", Vector3.zero);
@@ -551,18 +552,19 @@ public class MiniGameTests1 : MiniGameTest1
 	}
 
 	// Discarding the queue hides the destroy button for a second; an empty queue gives the enemy its three moves
-	// and three new pieces.
+	// and three new pieces. Taps on the destroy button or the grid while the enemy moves do nothing.
 	[Fact]
 	public void M8_Chase_DiscardedQueue_EnemyMovesThenQueueRefills()
 	{
-		var game = Chase(out _, out _);
-		UnityEngine.Random.seed = 7;
+		var game = Chase(out _, out _, 44);
+		UnityEngine.Random.seed = 4;
 		Tap(game.m_destroyButton.gameObject);
 		Assert.False(game.m_destroyButton.gameObject.active);
 		Engine.Run(1.1f);
 		Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f);
 		var enemyAt = game.badcar.transform.position;
-		Tap(game.m_destroyButton.gameObject); Engine.Run(2f);
+		Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f);
+		Tap(game.m_destroyButton.gameObject); Tap(Cell(19)); Engine.Run(0.9f);
 		Assert.NotEqual(enemyAt, game.badcar.transform.position);
 		Assert.Equal(3, GameObject.FindObjectsOfType(typeof(Transform)).Count(t => t.name == "Road(Clone)" && ((Transform)t).position.x == 5.5f));
 		Assert.Equal(5, game.m_gridSpaces.Count(h => !h.collider.enabled));
