@@ -110,15 +110,15 @@ public class DrivingMiniGame : MiniGame {
 				
 				m_startingRoadPlaces[i].collider.enabled = false;
 			}
-
-			// Diagonal step between neighbouring cells, used as the cell width when placing the
-			// entrance left of (0,0) and the exit right of column 9.
-			pieceOffset = GetGridPiece(1, 1).transform.position - GetGridPiece(0, 0).transform.position;
-			
-			m_entrance.transform.position = GetGridPiece(0, 0).transform.position - (Vector3.right * pieceOffset.x) - (Vector3.forward * 10);
-			
-			m_exit.transform.position = GetGridPiece(9, exitYPos).transform.position + (Vector3.right * pieceOffset.x) - (Vector3.forward * 10);
 		}
+
+		// Diagonal step between neighbouring cells, used as the cell width when placing the
+		// entrance left of (0,0) and the exit right of column 9.
+		pieceOffset = GetGridPiece(1, 1).transform.position - GetGridPiece(0, 0).transform.position;
+		
+		m_entrance.transform.position = GetGridPiece(0, 0).transform.position - (Vector3.right * pieceOffset.x) - (Vector3.forward * 10);
+		
+		m_exit.transform.position = GetGridPiece(9, exitYPos).transform.position + (Vector3.right * pieceOffset.x) - (Vector3.forward * 10);
 
 		gameTimer = gameTime;
 	}
@@ -144,7 +144,8 @@ public class DrivingMiniGame : MiniGame {
 					gameTimer = Mathf.Clamp (gameTimer - Time.deltaTime, 0, gameTimer);
 					timerObj.transform.eulerAngles = Vector3.forward * (-138f + (138 * (gameTimer / gameTime)));
 				} else {
-					// Fires every frame while the timer sits at zero, not just once.
+					// Fires once: the clock stops when time runs out.
+					m_autoGameStart = false;
 					m_loseCondition.RunAction (this.gameObject, null);
 				}
 
@@ -272,12 +273,12 @@ public class DrivingMiniGame : MiniGame {
 		
 		for (int i = 0; i < m_randomRoadPieceCount; i++)
 		{
-			// Starting road pieces may land on the same cell twice, and they are not recorded in
-			// m_roadSpaces.
+			// Starting road pieces may land on the same cell twice; each is recorded in m_roadSpaces
+			// so CheckWin can follow it.
 			Vector2 randEmptyPieceCoord = emptyCoords[Random.Range(0, emptyCoords.Count)];
 			HotSpot gridPiece = GetGridPiece((int)randEmptyPieceCoord.x, (int)randEmptyPieceCoord.y);
 			
-			Instantiate(m_startingRoadPiece, gridPiece.transform.position - (Vector3.forward * 10), m_startingRoadPiece.transform.rotation);
+			m_roadSpaces[((int)randEmptyPieceCoord.x * 8) + (int)randEmptyPieceCoord.y] = Instantiate(m_startingRoadPiece, gridPiece.transform.position - (Vector3.forward * 10), m_startingRoadPiece.transform.rotation) as GameObject;
 			gridPiece.collider.enabled = false;
 		}
 		
@@ -305,7 +306,7 @@ public class DrivingMiniGame : MiniGame {
 		
 		// Spawns the new piece one slot beyond the last, extrapolating the slot spacing so it
 		// slides in from off-screen.
-		Vector3 lastPuzzlePos = puzzlePiecePositions[m_puzzlePieces.Count] * 2 - puzzlePiecePositions[m_puzzlePieces.Count - 2];
+		Vector3 lastPuzzlePos = puzzlePiecePositions[m_puzzlePieces.Count] * 2 - puzzlePiecePositions[m_puzzlePieces.Count - 1];
 		
 		GameObject piecesInstance = Instantiate(m_roadPieces[puzzleIncrementor], lastPuzzlePos, m_roadPieces[puzzleIncrementor].transform.rotation) as GameObject;
 		
@@ -395,12 +396,13 @@ public class DrivingMiniGame : MiniGame {
 				endPath = true;
 			}
 			
-			if (nextPiece != null && nextPiece != previousPiece)
+			// A road that comes back to the start piece is a closed loop, so it ends there.
+			if (nextPiece != null && nextPiece != previousPiece && nextPiece != GetRoadPiece(0, 0))
 			{
 				x += dirArray[0];
 				y += dirArray[1];
 			}
-			else if (nextNextPiece != null && nextNextPiece != previousPiece)
+			else if (nextNextPiece != null && nextNextPiece != previousPiece && nextNextPiece != GetRoadPiece(0, 0))
 			{
 				x += dirArray[2];
 				y += dirArray[3];
@@ -427,7 +429,7 @@ public class DrivingMiniGame : MiniGame {
 						m_loseCondition.RunAction(this.gameObject, null);
 						print ("LOSE CONDITION.........");
 					}
-					else if (x == 9 && y == exitYPos)
+					else if (x == 9 && y == exitYPos && (dirArray[0] == 1 || dirArray[2] == 1))
 					{
 						// Paths of 20 or more positions earn the long-road achievement.
 						if (roadPath.Count >= 20)

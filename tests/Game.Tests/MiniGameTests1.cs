@@ -364,8 +364,9 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
-	// The road runs from (0,0) along row 0 to the exit at (9,0); four straight pieces queued.
-	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost, int block = 70, string[] types = null)
+	// The road runs from (0,0) along row 0 to the exit at (9,0); four straight pieces queued. A random layout carves
+	// its path and covers it with a thousand starting pieces.
+	static DrivingMiniGame Driving(out ShowHide won, out ShowHide lost, int block = 70, string[] types = null, bool random = false)
 	{
 		ShowHide l = null;
 		var game = Game<DrivingMiniGame>(out won, (g, win) =>
@@ -378,6 +379,7 @@ public class MiniGameTests1 : MiniGameTest1
 			g.initPieces = Enumerable.Range(0, 4).Select(i => Road(at: new Vector3(5.5f, 3 - i, 0))).ToArray();
 			g.car = Make("Car", Vector3.zero); g.m_entrance = Make("Entrance", Vector3.zero); g.m_exit = Make("Exit", Vector3.zero);
 			g.timerObj = Make("Timer", Vector3.zero);
+			g.m_randomize = random; g.m_randomRoadPieceCount = 1000; g.m_randomBlockPieceCount = 0;
 		});
 		lost = l;
 		return game;
@@ -407,6 +409,8 @@ public class MiniGameTests1 : MiniGameTest1
 		Engine.Run(1.5f);
 		Assert.True(lost.Visible);
 		Assert.Equal(-138f, game.timerObj.transform.eulerAngles.z - 360, 2);
+		lost.Hide(); Engine.Run(0.5f);
+		Assert.False(lost.Visible);
 		NoErrors();
 	}
 
@@ -571,6 +575,43 @@ public class MiniGameTests1 : MiniGameTest1
 		NoErrors();
 	}
 
+	// The player discards queued pieces until one tagged tag is in front, then lays it at (x,y).
+	static void Lay(DrivingMiniGame game, int x, int y, string tag)
+	{
+		for (int n = 0; n < 20 && GameObject.FindGameObjectsWithTag(tag).All(g => (g.transform.position - new Vector3(5.5f, 3, 0)).magnitude > 0.01f); n++) { Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f); }
+		Tap(Cell(x * 8 + y)); Engine.Run(0.6f);
+	}
+
+	// A road closed into a loop through the start, or one that ends on the exit cell turned up, loses.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void M9_Driving_LoopThroughStartOrExitPieceTurnedAway_Lose(bool loop)
+	{
+		var game = Driving(out var won, out var lost, types: new[] { "StreetCornerLB", "StreetCornerLT", "StreetCornerTR", "StreetCornerBR", "StreetHorizontal" });
+		game.gameTimer = 600; UnityEngine.Random.seed = 3;
+		var road = loop ? new[] { (1, 0, "StreetCornerLB"), (1, 1, "StreetCornerLT"), (0, 1, "StreetCornerTR"), (0, 0, "StreetCornerBR") }
+			: Enumerable.Range(0, 9).Select(x => (x, 0, "StreetHorizontal")).Append((9, 0, "StreetCornerLT")).ToArray();
+		foreach (var (x, y, tag) in road) Lay(game, x, y, tag);
+		Assert.True(lost.Visible);
+		Engine.Run(10.5f);
+		Assert.False(won.Visible);
+		NoErrors();
+	}
+
+	// A random layout puts the exit beside its row, and CheckWin follows its starting pieces: (0,0) and (1,0) are
+	// always on the carved path, so a turned piece at (2,0) breaks the road.
+	[Fact]
+	public void M9_Driving_RandomLayout_ExitOnItsRow_StartingPiecesAreRoad()
+	{
+		var game = Driving(out _, out var lost, types: new[] { "StreetVertical" }, random: true);
+		Near(Cell(72 + game.exitYPos) + new Vector3(1, 0, -10), game.m_exit.transform.position);
+		Near(Cell(0) - new Vector3(1, 0, 10), game.m_entrance.transform.position);
+		Lay(game, 2, 0, "StreetVertical");
+		Assert.True(lost.Visible);
+		NoErrors();
+	}
+
 	// A winding road of twenty pieces earns achievement 10 (Amazon build); the player discards queued pieces until the
 	// one needed is in front.
 	[Fact]
@@ -587,11 +628,7 @@ public class MiniGameTests1 : MiniGameTest1
 		game.gameTimer = 600; UnityEngine.Random.seed = 3;
 		var road = new (int x, int y, string tag)[] { (0, 0, H), (1, 0, LB), (1, 1, V), (1, 2, V), (1, 3, V), (1, 4, V), (1, 5, TR), (2, 5, H), (3, 5, LT),
 			(3, 4, V), (3, 3, V), (3, 2, V), (3, 1, V), (3, 0, BR), (4, 0, H), (5, 0, H), (6, 0, H), (7, 0, H), (8, 0, H), (9, 0, H) };
-		foreach (var (x, y, tag) in road)
-		{
-			for (int n = 0; n < 20 && GameObject.FindGameObjectsWithTag(tag).All(g => (g.transform.position - new Vector3(5.5f, 3, 0)).magnitude > 0.01f); n++) { Tap(game.m_destroyButton.gameObject); Engine.Run(1.1f); }
-			Tap(Cell(x * 8 + y)); Engine.Run(0.6f);
-		}
+		foreach (var (x, y, tag) in road) Lay(game, x, y, tag);
 		Engine.Run(10.5f);
 		Assert.True(won.Visible);
 		Assert.Equal(100f, GameCircle.AchievementProgress["a10"]);
