@@ -76,9 +76,12 @@ public class SkipButton : Button {
 				{
 					skipReady.Show(true, true);
 					
-					Vector3 skipScale = SkipSlider.transform.localScale;
-					skipScale.x = 0;
-					SkipSlider.transform.localScale = skipScale;
+					if(SkipSlider != null)
+					{
+						Vector3 skipScale = SkipSlider.transform.localScale;
+						skipScale.x = 0;
+						SkipSlider.transform.localScale = skipScale;
+					}
 					
 					bskipReady = true;
 				}
@@ -126,7 +129,8 @@ public class SkipButton : Button {
 	
 	public override bool TapOverride()
 	{
-		bskipReady = true;
+		// The tap's press has cleared the flag, so readiness is read from the fill time.
+		bskipReady = Time.time - skipStartTime > skipTime;
 		
 		if(Application.isEditor && bskipReady)
 		{

@@ -62,14 +62,17 @@ public class MiniGameFrameTests : StoryTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The tap's press clears the ready flag, and the tap sets it again: a skip is taken at any time.
+	// A tap before the slider has filled skips nothing; once it has filled, a tap skips.
 	// A won game stays won when the chapter is played again, and offers no skip button.
 	[Fact]
-	public void EarlySkipWinsAndTheWinIsKept()
+	public void EarlyTapSkipsNothing_LaterSkipWinsAndTheWinIsKept()
 	{
 		Scene();
 		Tap(door);
 		Engine.Run(5);
+		Tap(skip.gameObject);
+		Assert.Equal(0, game.skips);
+		Engine.Run(26);
 		Tap(skip.gameObject);
 		Assert.Equal(1, game.skips);
 		Engine.Run(1);

@@ -90,6 +90,7 @@ public abstract class MiniGameTest2 : GameTest
 	}
 
 	protected static void Taps(Vector3 p, int n) { for (int i = 0; i < n; i++) Tap(p); }
-	protected void Skip() => Tap(SkipPos);
+	// The player waits for the skip slider to fill (30 s), then taps the skip button.
+	protected void Skip() { Engine.Run(30.5f); Tap(SkipPos); }
 	protected static int Chapter(string key) => GameSave.GetChapterInt(key, -1);
 }

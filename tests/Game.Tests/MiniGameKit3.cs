@@ -43,9 +43,10 @@ public abstract class MiniGameTest3 : InventoryTest
 		return r;
 	}
 
-	// The player taps the global skip button once it has come in.
+	// The player taps the global skip button once it has come in and its slider has filled (30 s).
 	protected void TapSkip()
 	{
+		Engine.Run(30.5f);
 		var p = UICam.WorldToScreenPoint(SkipBtn.transform.position);
 		Input.SetPointer(0, p, true); Engine.Step();
 		Input.SetPointer(0, p, false); Engine.Step();
