@@ -48,8 +48,8 @@ public class FlipperPuzzleGame : MiniGame
 			for (int i = 0; i < FlipperPieces.Length; ++i)
 			{
                 FlipperPieces[i].GetComponent<BoxCollider>().size = ColliderSize;
-				GameOver.Move();	
 			}			
+			GameOver.Move();	
 		}	
 		
 		

@@ -102,6 +102,12 @@ public class MatchTwoGame : MonoBehaviour
 
 	public void Match2Hint()
 	{
+		// A hint asked again before the last one's particles have died replaces them.
+		if (lParticle!=null)
+		{
+			DestroyImmediate(lParticle.gameObject);
+			DestroyImmediate(rParticle.gameObject);
+		}
 		// With nothing selected, the first pair whose A collider is still enabled gets
 		// highlighted; matched pairs have their colliders turned off, so they are skipped.
 		if (ActiveSelection==null)
@@ -122,8 +128,6 @@ public class MatchTwoGame : MonoBehaviour
 		}
 		else
 		{
-			// Each call overwrites lParticle and rParticle, so only the latest pair is destroyed
-			// in Update.
 			lParticle=Instantiate(InventoryController.instance.HintParticle) as ParticleSystem;
 			rParticle=Instantiate(InventoryController.instance.HintParticle) as ParticleSystem;
 			int ActiveIndex=ActiveSelection.MatchIndex;
