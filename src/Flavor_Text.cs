@@ -66,7 +66,7 @@ public class Flavor_Text : MonoBehaviour
         // hide all the flavor text when one is selected
         foreach(Flavor_Text flavorText in Flavor_Text.instances)
         {
-            if(flavorText != this && flavorText != null)
+            if(flavorText != this)
             {
                 SceneController.instance.sfxAudioSource.Stop();
                 if(flavorText.currentBubble < flavorText.theTalkBubble.Length)
