@@ -229,9 +229,7 @@ public class ChapterTests : ChapterTest
 			anim.animation.clip = new AnimationClip { length = 1 };
 			anim.GetComponent<ActionAfterAnimation>().AnimationComplete = new ActionOnHelper { RotateObjects = new[] { wheel } };
 		});
-		var culture = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-		try { Tap(Vector3.zero); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		OnGermanDevice(() => Tap(Vector3.zero));
 		Engine.Run(2);
 		Assert.False(ChapterData.instance.HasState(States_t.Comic_03));
 		Assert.False(door.Visible);

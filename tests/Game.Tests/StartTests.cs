@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -115,9 +114,7 @@ public class StartTests : GameTest
 	[Fact]
 	public void J3_CutScenePagesOnNextThenLoadsTheNextLevel()
 	{
-		var culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { J3(); } finally { CultureInfo.CurrentCulture = culture; }
+		OnGermanDevice(J3);
 	}
 
 	void J3()
@@ -153,10 +150,8 @@ public class StartTests : GameTest
 	[Fact]
 	public void CaptionRows_ShortOfAPair_DropTheDanglingCellAndStopAtAnEmptyOne()
 	{
-		var culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		var setup = Loader("Panel,Text,Seconds", "P1,Hello,2.0,Dangling", "P2,Short", "P3,One,2,,Two,2");
-		try { Engine.Step(); } finally { CultureInfo.CurrentCulture = culture; }
+		LoaderSetup setup = null;
+		OnGermanDevice(() => { setup = Loader("Panel,Text,Seconds", "P1,Hello,2.0,Dangling", "P2,Short", "P3,One,2,,Two,2"); Engine.Step(); });
 		Assert.Equal(new[] { 1, 0, 1 }, setup.Scenes.Select(s => s.GetComponent<LoaderController>().theText.Length));
 		Assert.Equal(2f, setup.Scenes[0].GetComponent<LoaderController>().theText[0].duration);
 		Assert.Equal(new[] { "Hello", "One" }, RunTo(StartScenes.MainMenu));

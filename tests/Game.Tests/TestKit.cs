@@ -15,6 +15,14 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 
+	// Runs the step with a German device's number format (a comma before the decimals).
+	protected static void OnGermanDevice(Action step)
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { step(); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	// The main orthographic camera ("Main Camera", tagged MainCamera) at z = -10.
 	protected static Camera MainCamera()
 	{
