@@ -68,7 +68,7 @@ public class Button : MonoBehaviour
 			}
 			else
 			{
-				Vector3 newPos = (Unpressed.transform.position) ;
+				Vector3 newPos = Unpressed.transform.position ;
 				newPos.z -= 0.1f;
 				theButtonGO.transform.position = newPos;
 
@@ -77,7 +77,7 @@ public class Button : MonoBehaviour
 		}
 		else
 		{
-			string find = strPrefix + (this.gameObject as GameObject).name;
+			string find = strPrefix + this.gameObject.name;
 			
 			var theButtonGO =  GameObject.Find(find);
 			if (theButtonGO == null)
@@ -86,7 +86,7 @@ public class Button : MonoBehaviour
 			}
 			else
 			{
-				Vector3 newPos = (gameObject as GameObject).transform.position ;
+				Vector3 newPos = gameObject.transform.position ;
 				newPos.z -= 0.1f;				
 				theButtonGO.transform.position = newPos;
 				Unpressed = theButtonGO;

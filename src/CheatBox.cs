@@ -63,9 +63,9 @@ public class CheatBox : MonoBehaviour
 				for (int q = 0; q < currentHog.m_hiddenObjs.Count; q++)
 				{
 					// Objects whose BoxCollider size is zero are skipped and keep their color.
-					if ((((Component)currentHog.m_hiddenObjs[q].SceneObj).GetComponent<BoxCollider>().size != Vector3.zero))
+					if (currentHog.m_hiddenObjs[q].SceneObj.GetComponent<BoxCollider>().size != Vector3.zero)
 					{
-						((Component)currentHog.m_hiddenObjs[q].SceneObj).renderer.material.color = Color.red;
+						currentHog.m_hiddenObjs[q].SceneObj.renderer.material.color = Color.red;
 					}
 				}
 
@@ -84,7 +84,7 @@ public class CheatBox : MonoBehaviour
 			
 			for (int k = 0; k < items.Length; k++)
 	        {
-				((ScreenToInventory)items[k]).renderer.material.color = Color.green;
+				items[k].renderer.material.color = Color.green;
 	        }
 			
 			CheatsEnabled = true;
@@ -104,9 +104,9 @@ public class CheatBox : MonoBehaviour
 				HiddenObjectGame currentHog = levelObj.GetComponent<HiddenObjectGame>();
 				for (int q = 0; q < currentHog.m_hiddenObjs.Count; q++)
 				{
-					if ((((Component)currentHog.m_hiddenObjs[q].SceneObj).GetComponent<BoxCollider>().size != Vector3.zero))
+					if (currentHog.m_hiddenObjs[q].SceneObj.GetComponent<BoxCollider>().size != Vector3.zero)
 					{
-						((Component)currentHog.m_hiddenObjs[q].SceneObj).renderer.material.color = Color.gray;
+						currentHog.m_hiddenObjs[q].SceneObj.renderer.material.color = Color.gray;
 					}
 				}
 			}
@@ -124,7 +124,7 @@ public class CheatBox : MonoBehaviour
 			
 			for (int k = 0; k < items.Length; k++)
 	        {
-				((ScreenToInventory)items[k]).renderer.material.color = Color.gray;
+				items[k].renderer.material.color = Color.gray;
 	        }	
 			
 			

@@ -41,7 +41,7 @@ public class OptionsMenu : MonoBehaviour {
 		float volume_val = PlayerPrefs.GetFloat(MusicVolumeName, 1);
 		// With numSliderSteps at 10 each press adds 0.1; numSliderSteps of zero makes the step
 		// infinite, so the clamp below pins the value at 1.
-		volume_val = volume_val + 1.0f / (float) numSliderSteps;
+		volume_val = volume_val + 1.0f / numSliderSteps;
 		
 		// Clamp to 1 so repeated presses cannot push the stored volume past full.
 		if (volume_val > 1)
@@ -71,7 +71,7 @@ public class OptionsMenu : MonoBehaviour {
 	public void MusicVolumeDown()
 	{	
 		float volume_val = PlayerPrefs.GetFloat(MusicVolumeName, 1);
-		volume_val = volume_val - 1.0f / (float) numSliderSteps;
+		volume_val = volume_val - 1.0f / numSliderSteps;
 		
 		// Float steps can land slightly below zero, so the value is clamped rather than compared
 		// for equality.
@@ -101,7 +101,7 @@ public class OptionsMenu : MonoBehaviour {
 	public void SoundVolumeUp()
 	{
 		float volume_val = PlayerPrefs.GetFloat(SoundVolumeName, 1);
-		volume_val = volume_val + 1.0f / (float) numSliderSteps;
+		volume_val = volume_val + 1.0f / numSliderSteps;
 		
 		if (volume_val > 1)
 		{
@@ -128,7 +128,7 @@ public class OptionsMenu : MonoBehaviour {
 	public void SoundVolumeDown()
 	{
 		float volume_val = PlayerPrefs.GetFloat(SoundVolumeName, 1);
-		volume_val = volume_val - 1.0f / (float) numSliderSteps;
+		volume_val = volume_val - 1.0f / numSliderSteps;
 		
 		if (volume_val < 0) // Clamp
 		{

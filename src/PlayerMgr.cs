@@ -16,7 +16,7 @@ public class PlayerMgr : MonoBehaviour
                 GameObject go = GameObject.Find("/PlayerMgr");
                 if (go != null)
                 {
-                    s_Instance = (PlayerMgr)go.GetComponent<PlayerMgr>();
+                    s_Instance = go.GetComponent<PlayerMgr>();
                 }
             }
             return s_Instance;
