@@ -34,9 +34,8 @@ public class VolumeController : MonoBehaviour
 		}
 		
 		// Slider input reaches SetVolume only after the saved value is applied.
-		EZInputDelegate setVolume = SetVolume;
 		IUIObject theButton = (IUIObject)GetComponent(typeof(IUIObject));
-		theButton.AddInputDelegate(setVolume);
+		theButton.AddInputDelegate(SetVolume);
 	}
 	
 	public void SetVolume(ref POINTER_INFO ptr)

@@ -22,9 +22,7 @@ public class sideLoader : MonoBehaviour
         {
             Debug.Log(d.AvailableFreeSpace / 1024 / 1024);
 
-            string str = ((d.AvailableFreeSpace / 1024 / 1024)).ToString();
-
-            availableSpace.Text = str;
+            availableSpace.Text = (d.AvailableFreeSpace / 1024 / 1024).ToString();
         }
 
     }
