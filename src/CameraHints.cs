@@ -44,10 +44,10 @@ public class CameraHints : MonoBehaviour
 		int stateCount = ChapterData.instance.m_states.Count;
 		if (stateCount == 0)
 			return;
-		States_t numberOfStates = ChapterData.instance.m_states[stateCount - 1];
+		States_t latestState = ChapterData.instance.m_states[stateCount - 1];
 		for (int i = 0; i < HintStates.Length; i++)
 		{
-			if (HintStates[i] == numberOfStates)
+			if (HintStates[i] == latestState)
 			{
 				startCamera();
 				// Hides every page, so also the one startCamera opened, and then shows the page that
@@ -57,7 +57,7 @@ public class CameraHints : MonoBehaviour
 				CameraImages[i].Show(false, true);
 			}
 		}
-		Debug.Log(numberOfStates);
+		Debug.Log(latestState);
 		
 	}
 	public void startCamera()

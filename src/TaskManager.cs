@@ -7,7 +7,7 @@ public class TaskManager : MonoBehaviour {
 	
 	
 	public string levelTasks;
-	private bool upDown;
+	private bool isUp;
 	private bool canMove;
 	
 	public SpriteText textObject;
@@ -46,7 +46,7 @@ public class TaskManager : MonoBehaviour {
 
 		canMove = true;
 		
-		upDown = false;
+		isUp = false;
 		
 	}
 	
@@ -63,7 +63,7 @@ public class TaskManager : MonoBehaviour {
 	/// Does nothing unless the panel is up; then lowers it and raises it again after d seconds.
 	/// </summary>
 	public IEnumerator DownUpSwap( float d ) {
-		if(upDown){
+		if(isUp){
 			MoveTask();
 			yield return new WaitForSeconds(d);
 			MoveTask();
@@ -78,13 +78,13 @@ public class TaskManager : MonoBehaviour {
 		if(canMove){
 			canMove = false;	
 			
-			if(upDown){
+			if(isUp){
 				MoveDown();
-				upDown = false;
+				isUp = false;
 				StartCoroutine(DelayInput(0.5f));
 			} else {
 				MoveUp();
-				upDown = true;
+				isUp = true;
 				StartCoroutine(DelayInput(0.5f));
 			}		
 		}

@@ -149,8 +149,8 @@ public class Modular_Bubbles : MonoBehaviour {
 			}
 		}
 		
-		float tempWide = Mathf.Abs(textObject.transform.TransformPoint(textObject.BottomRight).x - textObject.transform.TransformPoint(textObject.TopLeft).x);
-		float tempTall = Mathf.Abs(textObject.transform.TransformPoint(textObject.BottomRight).y - textObject.transform.TransformPoint(textObject.TopLeft).y);
+		float textWidth = Mathf.Abs(textObject.transform.TransformPoint(textObject.BottomRight).x - textObject.transform.TransformPoint(textObject.TopLeft).x);
+		float textHeight = Mathf.Abs(textObject.transform.TransformPoint(textObject.BottomRight).y - textObject.transform.TransformPoint(textObject.TopLeft).y);
 		
 		// Text is placed from A1's offset to the bubble centre plus an 18 unit margin on each
 		// side, doubled for full width.
@@ -158,8 +158,8 @@ public class Modular_Bubbles : MonoBehaviour {
 		float adjY = ( Mathf.Abs(A1.position.y - this.transform.position.y) + 18 ) *2f;
 		
 		Vector3 pos = A1.position;
-		pos.x += (-18 + Mathf.Abs(this.transform.localScale.x * adjX - tempWide) * 0.5f)/crazyScaleOverride;
-		pos.y += (20 - Mathf.Abs(this.transform.localScale.y * adjY - tempTall) * 0.5f)*crazyScaleOverride;
+		pos.x += (-18 + Mathf.Abs(this.transform.localScale.x * adjX - textWidth) * 0.5f)/crazyScaleOverride;
+		pos.y += (20 - Mathf.Abs(this.transform.localScale.y * adjY - textHeight) * 0.5f)*crazyScaleOverride;
 		pos.z -= 10;
 		textObject.transform.position = pos;
 		

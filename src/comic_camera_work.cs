@@ -23,13 +23,13 @@ public class comic_camera_work : MonoBehaviour {
 		}
 	}
 
-	public void MoveCam (Vector3 pos, bool zoom) {
+	public void MoveCam (Vector3 pos, bool dontZoom) {
 		// z is pinned at -500, so only x and y come from the caller.
 		finalPos = new Vector3 (pos.x, pos.y, -500);
 		
 		StartCoroutine(DelayMove(.5f));
 		
-		if(!zoom){
+		if(!dontZoom){
 			StartCoroutine(SlowZoom(0f));
 		}
 	}
