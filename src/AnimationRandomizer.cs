@@ -16,8 +16,7 @@ public class AnimationRandomizer : MonoBehaviour {
 			Debug.Log(RandomRange);
 		}
 		
-		GameObject gameObj = gameObject;
-		CurrentObject = gameObj.GetComponent<PackedSprite>();
+		CurrentObject = gameObject.GetComponent<PackedSprite>();
 	}
 	
 	void Update () 

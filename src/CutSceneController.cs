@@ -52,10 +52,7 @@ public class CutSceneController : MonoBehaviour {
 	}
 	
 	void ReadCutSceneCSV () {
-		TextAsset tempFile;
-		tempFile = getLanguage();
-		
-		StringReader SR = new StringReader (tempFile.text);
+		StringReader SR = new StringReader (getLanguage().text);
 		int lineNumber = 0;
 		string nextLine = string.Empty;
 		while ((nextLine  = SR.ReadLine()) != null) {

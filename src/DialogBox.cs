@@ -27,10 +27,8 @@ public class DialogBox : MonoBehaviour
             return;
         }
 
-        var text = GetComponentInChildren<SpriteText>();
-        text.Text = s;
-        var showHide = GetComponent<ShowHide>();
-        if (!showHide.Visible)
+        GetComponentInChildren<SpriteText>().Text = s;
+        if (!GetComponent<ShowHide>().Visible)
         {
             GetComponent<ShowHide>().Show(true);
         }
