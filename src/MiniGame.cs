@@ -37,8 +37,7 @@ public class MiniGame : MonoBehaviour
             }
         }
         // Expects an object named GlobalSkipButton in the scene.
-        GameObject o = GameObject.Find("GlobalSkipButton");
-        skipButton = o.GetComponent<SkipButton>();
+        skipButton = GameObject.Find("GlobalSkipButton").GetComponent<SkipButton>();
         GameOwner.InstallMiniGame(this);
         Camera.main.GetComponent<CameraControls>().DisableMagnifyingGlass();
     }

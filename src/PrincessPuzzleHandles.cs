@@ -46,8 +46,7 @@ public class PrincessPuzzleHandles : MonoBehaviour
 			else
 			{				
 				// Re-enables the trigger with a unit-size collider, not its authored size.
-				Vector3 Collider = new Vector3(1, 1, 1);			
-				RotateTrigger.GetComponent<BoxCollider>().size = Collider;
+				RotateTrigger.GetComponent<BoxCollider>().size = new Vector3(1, 1, 1);
 				
 				// Turns the handle back to rotation 0 over a quarter second.
 				gameObject.GetComponent<Rotator>().RotateToTime(0, .25f, true);				
@@ -110,9 +109,8 @@ public class PrincessPuzzleHandles : MonoBehaviour
 	private void HideCollider()
 	{
 		SceneController.instance.sfxAudioSource.PlayOneShot(TriggerSound);
-		Vector3 Collider = new Vector3(0, 0, 0);												
 		// A zero-size collider blocks further clicks until Update sees the rotation end.
-		RotateTrigger.GetComponent<BoxCollider>().size = Collider;
+		RotateTrigger.GetComponent<BoxCollider>().size = new Vector3(0, 0, 0);
 		
 		bRotating = true;
 		gameObject.GetComponent<Rotator>().Rotate(true);

@@ -35,8 +35,7 @@ public class ScreenToDressup : MonoBehaviour {
 
     public void ShowDressupScreen(Dressup_Items_t selectedObject)
     {
-        GameObject currentLevel = SceneController.instance.GetCurrentLevel();
-        HOController = currentLevel.GetComponent<HiddenObjectGame>();
+        HOController = SceneController.instance.GetCurrentLevel().GetComponent<HiddenObjectGame>();
         for(int i = 0; i < Items.Length; i++)
         {
             string select = selectedObject.ToString();

@@ -28,10 +28,9 @@ public class SequencePickupObject : HotSpot
 		//set up special cases where we want to Drag an object using dragOBJ
 		if (dragObj==null)
 		{
-			string dragName=this.gameObject.name;
 			// If no drag object is set, it looks for a scene object named after this one with the
 			// suffix "_U".
-			dragObj=GameObject.Find(dragName+"_U");
+			dragObj=GameObject.Find(this.gameObject.name+"_U");
 		}
 		
 		//if there isn't a hint on this object, add a hint

@@ -235,8 +235,7 @@ public class SliderGame : MiniGame
 		{
 			if (this.Chits[c] == null)
 			{
-				ChitPosition cp = new ChitPosition(row,column);
-				return cp;
+				return new ChitPosition(row,column);
 			}
 
 			column++;
@@ -356,9 +355,7 @@ public class SliderGame : MiniGame
 
 	public void SizeGame()
 	{
-		Vector3 V = new Vector3(0.85f, 0.85f, 0.85f);
-
-		this.gameObject.transform.localScale = V;
+		this.gameObject.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 
 	}
 	
