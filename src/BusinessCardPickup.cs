@@ -51,9 +51,9 @@ public class BusinessCardPickup : MiniGame
   {
     // The win needs the count of remaining trigger spots to reach 2 or fewer; two spots are not
     // counted.
-    int num = FindObjectsOfType( typeof(AttachingTriggerSpot) ).Length -2;
+    int remaining = FindObjectsOfType( typeof(AttachingTriggerSpot) ).Length -2;
 
-    if( num <= 0 )
+    if( remaining <= 0 )
     {
       m_winCondition.RunAction( this.gameObject, null );
       Debug.Log("WE WON!");

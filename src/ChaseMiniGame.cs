@@ -371,13 +371,13 @@ public class ChaseMiniGame : MiniGame {
 		Debug.Log(current);
 		// Two passes are made: the exits of the current tile must reach the new space, then the
 		// exits of the new piece must reach back to the current tile.
-		int[] curPair2 = new int[4] {current, piece, piece, current };
+		int[] spotPairs = new int[4] {current, piece, piece, current };
 		string[] tiles = new string[2] {m_roadSpaces[current].tag, puzzlePiece.tag};
 		 
 		for(int i = 0; i < 2; ++i)
 		{
-	      	HotSpot currentSpot = m_gridSpaces[curPair2[i*2]];
-	      	HotSpot otherSpot = 	m_gridSpaces[curPair2[i*2+1]];
+	      	HotSpot currentSpot = m_gridSpaces[spotPairs[i*2]];
+	      	HotSpot otherSpot = 	m_gridSpaces[spotPairs[i*2+1]];
 		  	int[] destinations = new int[2];
 		  	//determine exit z-paths for each street type:
 		  	switch(tiles[i])
@@ -425,13 +425,13 @@ public class ChaseMiniGame : MiniGame {
 		  	{
 				// Exits that would leave the 10x8 grid are dropped, so row ±1 never wraps into the
 				// next column.
-				int x = (int)Mathf.Floor(curPair2[i*2]/8);
+				int x = (int)Mathf.Floor(spotPairs[i*2]/8);
 	  			if( Mathf.Abs(destinations[j]) == 8 )
 	  			{
 	   	 			x += destinations[j] / 8;
 	  			}
 
-				int y = curPair2[i*2] % 8;
+				int y = spotPairs[i*2] % 8;
 	  			if( Mathf.Abs(destinations[j]) == 1 )
 	  			{
 	    			y += destinations[j];
@@ -439,7 +439,7 @@ public class ChaseMiniGame : MiniGame {
 
 		    	if( x >= 0 && x < 10 && y >= 0 && y < 8 )
 	 		 	{
-	   	 			inputConnections.Add( m_gridSpaces[curPair2[i*2] + destinations[j]] );
+	   	 			inputConnections.Add( m_gridSpaces[spotPairs[i*2] + destinations[j]] );
 	  			}
 		  	}
 	

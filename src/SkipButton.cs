@@ -58,9 +58,9 @@ public class SkipButton : Button {
 					// skipTime gives 0.5 * 270 = 135.
 					float percent = (Time.time - skipStartTime) / skipTime;
 					
-					float VectorToSet = percent * skipFillFull.x;
+					float fillWidth = percent * skipFillFull.x;
 					Vector3 skipScale = SkipSlider.transform.localScale;
-					skipScale.x = VectorToSet;
+					skipScale.x = fillWidth;
 					SkipSlider.transform.localScale = skipScale;
 					
 					
