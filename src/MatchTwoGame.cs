@@ -9,7 +9,7 @@ public class MatchTwoGame : MonoBehaviour
 	public string objGUID = System.Guid.NewGuid().ToString();
 	public MatchTwoObject[] ObjectSetA;
 	public MatchTwoObject[] ObjectSetB;
-	public int Remaining=   - 1;
+	public int Remaining=-1;
 	public bool MatchActive;
 	public MatchTwoObject ActiveSelection;
 	public MatchTwoObject LookingFor;

@@ -11,7 +11,7 @@ public class MatchTwoObject : HotSpot
 	public GameObject HintObj;
 	public string ArrayName;
 	public string objGUID = System.Guid.NewGuid().ToString();
-	public int MatchIndex=   - 1;
+	public int MatchIndex=-1;
 	void Start()
 	{
 		HintObj=GameObject.Find(name+"_H");

@@ -13,10 +13,10 @@ public class SequencePickup : MonoBehaviour
 	public GameObject[] OrderedItems;
 	public bool Ordered=true;
 	public string SequenceText=string.Empty;
-	public int SequenceRemaining=   - 1;
+	public int SequenceRemaining=-1;
 	public ActionOnHelper ActionsOnWin;
 	public bool dontShowText;
-	private int lastIndex=   - 1;
+	private int lastIndex=-1;
 	public bool ActiveOnStart;
 	public bool GameWon;
 
@@ -141,7 +141,7 @@ public class SequencePickup : MonoBehaviour
 		{
 			// lastIndex 0 means the final item, and winning here takes the win path directly
 			// without going through CheckSequenceWin, so it clears the text and unlocks the hints itself.
-			if (lastIndex-1==- 1)
+			if (lastIndex-1==-1)
 			{
 				HideSeqObj(OrderedItems[lastIndex]);
 				ActionsOnWin.RunAction(gameObject, null);
@@ -218,13 +218,13 @@ public class SequencePickup : MonoBehaviour
 	{
 		if (!GameWon)
 		{
-			if (SequenceRemaining!=- 1)
+			if (SequenceRemaining!=-1)
 			{
 				if (!dontShowText)
 				{
 					// This is Length minus remaining, so 5 items with 2 remaining shows "3 of 5
 					// items found".
-					InventoryController.instance.ObjectiveText.Text=- 1 * (SequenceRemaining + - 1 * OrderedItems.Length)+" of "+OrderedItems.Length+" items found";
+					InventoryController.instance.ObjectiveText.Text=(OrderedItems.Length-SequenceRemaining)+" of "+OrderedItems.Length+" items found";
 				}
 			}
 			else
