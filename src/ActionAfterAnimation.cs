@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class ActionAfterAnimation : MonoBehaviour {
 	
-	Animation thisGO;
+	Animation thisAnim;
 	public ActionOnHelper AnimationComplete;
 		
     void Start()
     {
-		thisGO = gameObject.GetComponent<Animation>();
+		thisAnim = gameObject.GetComponent<Animation>();
     }
 	 
 	/// <summary>
@@ -16,7 +16,7 @@ public class ActionAfterAnimation : MonoBehaviour {
 	/// </summary>
 	void Update()
 	{
-		if(thisGO.animation.isPlaying)
+		if(thisAnim.animation.isPlaying)
 		{
 			return;
 		}

@@ -6,20 +6,20 @@ using UnityEngine;
 /// </summary>
 public class ActionAfterSpriteAnimation : MonoBehaviour {
 
-	PackedSprite thisGO;
+	PackedSprite thisSprite;
 	SpriteBase.AnimCompleteDelegate CurrentDelegate;
 	public ActionOnHelper AnimationComplete;
 		
     void Start()
     {
-		thisGO = gameObject.GetComponent<PackedSprite>();
+		thisSprite = gameObject.GetComponent<PackedSprite>();
 		// Created once, so the same delegate instance is registered and cleared.
 		CurrentDelegate = new SpriteBase.AnimCompleteDelegate(CurrentAnimFinished);
     }
 	 
 	private void AnimationPlaying()
 	{
-		thisGO.SetAnimCompleteDelegate(CurrentDelegate);
+		thisSprite.SetAnimCompleteDelegate(CurrentDelegate);
 	}
 	
 	private void CurrentAnimFinished(SpriteBase spr)
@@ -27,6 +27,6 @@ public class ActionAfterSpriteAnimation : MonoBehaviour {
 		Debug.Log("running delegated sequence after animation completion");
 		AnimationComplete.RunAction(this.gameObject, null);
 		// Clearing afterwards makes the action fire once per registration.
-		thisGO.SetAnimCompleteDelegate(null);
+		thisSprite.SetAnimCompleteDelegate(null);
 	}
 }

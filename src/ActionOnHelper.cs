@@ -181,9 +181,9 @@ public class ActionOnHelper {
 			if(isComic){
 				GameSave.instance.WriteLevel(LevelToLoad.ToString());
 				// Looked up by absolute path, so _SceneController must be a root object.
-				GameObject uimanager = GameObject.Find("/_SceneController");
-				if(uimanager != null){
-					SceneController sc = uimanager.GetComponent<SceneController>();
+				GameObject sceneControllerObj = GameObject.Find("/_SceneController");
+				if(sceneControllerObj != null){
+					SceneController sc = sceneControllerObj.GetComponent<SceneController>();
 					Debug.Log(sc);
 					sc.LoadChapterFade(0.5f);
 				}

@@ -277,17 +277,17 @@ public class InventoryController : MonoBehaviour {
 
     public void AddInventoryItemsFromList(Inventory_Items_t[] theList)
     {
-	foreach(Inventory_Items_t items in theList)
+	foreach(Inventory_Items_t item in theList)
 	{
-	    InventoryItemDef it = FindInventoryItem((int)items);
+	    InventoryItemDef it = FindInventoryItem((int)item);
 	    if( it == null ) 
 	    {
-		Debug.Log("Can't find inventory item preset in scene " + items);
+		Debug.Log("Can't find inventory item preset in scene " + item);
 	    }
 	    else
 	    if( it.gameObject == null ) 
 	    {
-		Debug.Log("Can't add preset inventory item... be sure inventory csv has correct names " + items);
+		Debug.Log("Can't add preset inventory item... be sure inventory csv has correct names " + item);
 	    }
 	    else
 	    {
@@ -823,9 +823,9 @@ public class InventoryController : MonoBehaviour {
     }
 
     // complete the item to inventory, making it visible again
-    IEnumerator ItemToInventoryComplete(GameObject swatch, float InvAnimTime)
+    IEnumerator ItemToInventoryComplete(GameObject swatch, float delay)
     {
-	yield return new WaitForSeconds(InvAnimTime);
+	yield return new WaitForSeconds(delay);
 	if( swatch != null ) {
 	    swatch.renderer.enabled = true;
 	}

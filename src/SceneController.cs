@@ -259,11 +259,11 @@ public class SceneController : MonoBehaviour {
 	/// Only starts the fade; the level swap happens in SceneController_FadeInCompletion once the
 	/// fader covers the screen.
 	/// </summary>
-	public void GoToLevel( String levelNum ){
-		if( levelNum != currentLevel ){
+	public void GoToLevel( String levelName ){
+		if( levelName != currentLevel ){
 			m_bFadeComplete = false;
 			
-			levelToLoad = levelNum;
+			levelToLoad = levelName;
 			GetComponent<ShowHide>().Show(true, true);
 		}
 		
