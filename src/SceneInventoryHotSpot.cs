@@ -356,18 +356,18 @@ public class SceneInventoryHotSpot :  HotSpotInvDrop
 
     public void OnDraggerDrop(DraggingParams parms)
     {
-        InventoryItem _d = parms.dragObject.GetComponent<InventoryItem>();
+        InventoryItem draggedItem = parms.dragObject.GetComponent<InventoryItem>();
         // Only a drop on another SceneInventoryHotSpot moves the item; other targets leave this
         // spot untouched except for ending the drag. A spot that refuses the item fails the drop,
         // so the item flies back here.
         SceneInventoryHotSpot siHotSpot = parms.droppedOn.GetComponent<SceneInventoryHotSpot>();
-        if (_d != null && siHotSpot != null && !siHotSpot.HitTestWantsInventory(_d.Item))
+        if (draggedItem != null && siHotSpot != null && !siHotSpot.HitTestWantsInventory(draggedItem.Item))
         {
             parms.bSucceedDrop = false;
         }
-        else if (_d != null && siHotSpot != null)
+        else if (draggedItem != null && siHotSpot != null)
         {
-            Debug.Log(name + " OnDraggerDrop " + _d.Item);
+            Debug.Log(name + " OnDraggerDrop " + draggedItem.Item);
 
             // destroy the inventory object
             if (cloneObj != null)
@@ -383,7 +383,7 @@ public class SceneInventoryHotSpot :  HotSpotInvDrop
             GameSave.SetChapterInt(objGUID, 0);
 
             // let the other scene object know what the inventory item is
-            siHotSpot.OnDropInventoryItem(_d.Item);
+            siHotSpot.OnDropInventoryItem(draggedItem.Item);
         }
 
         // Reset on every drop, whatever the target, so a new drag can start.

@@ -103,18 +103,18 @@ public class StateMachineHotSpot : HotSpot
         }
 
         Debug.Log("EZSimpleStateMachine::EnableDisable");
-        BoxCollider _d = gameObject.GetComponent<BoxCollider>();
-        if (_d != null && bEnable != true)  // turn off the collider
+        BoxCollider col = gameObject.GetComponent<BoxCollider>();
+        if (col != null && bEnable != true)  // turn off the collider
         {
-            _d.enabled = false;
+            col.enabled = false;
             m_bEnabled = false;
 
             // Save Game
             GameSave.SetChapterInt(objGUID + "enabled", 0);
         }
-        else if (_d != null)
+        else if (col != null)
         {
-            _d.enabled = true;
+            col.enabled = true;
             m_bEnabled = true;
 
             // Save Game
@@ -198,8 +198,8 @@ public class StateMachineHotSpot : HotSpot
             return base.HitTestWantsInventory(item);
 
         Debug.Log("EZSimpleStateMachine: Hit Test Wants inventory");
-        EZSimpleState _n = GetActiveInventory(item);
-        if (_n != null)
+        EZSimpleState state = GetActiveInventory(item);
+        if (state != null)
             return true;
 
         return false;
@@ -211,17 +211,17 @@ public class StateMachineHotSpot : HotSpot
             return base.OnDropInventoryItem(item);
 
         Debug.Log("EZSimpleStateMachine.OnDropInventoryItem");
-        EZSimpleState _n = GetActiveInventory(item);
-        if (_n != null)
+        EZSimpleState state = GetActiveInventory(item);
+        if (state != null)
         {
             // check the inventory controller to see if we have the required count.
-            int _c = InventoryController.instance.GetInventoryItemCount(item);
+            int heldCount = InventoryController.instance.GetInventoryItemCount(item);
             // The required count is checked against what the player holds; InventoryCount 0 always
             // passes.
-            if (_n.InventoryCount <= _c)
+            if (state.InventoryCount <= heldCount)
             {
-                int t = _n.InventoryCount;
-                ExecuteDone(_n.StateIndex);
+                int t = state.InventoryCount;
+                ExecuteDone(state.StateIndex);
 
                 // A count of 0 is reported as 1 so that a successful drop is never mistaken for a
                 // refusal, which returns 0.
@@ -267,20 +267,20 @@ public class StateMachineHotSpot : HotSpot
             
             if (ptr.hitInfo.collider != null && ptr.hitInfo.collider.gameObject == gameObject)
             {
-                EZSimpleState _this = GetActiveState();
+                EZSimpleState state = GetActiveState();
                 Debug.Log("Click: State Index " + StateIndex);
                 // Guards against the index passing the last state after every state is done.
-                if (_this != null && StateIndex < States.Length)
+                if (state != null && StateIndex < States.Length)
                 {
-                    if (_this.SuccessState == true)
+                    if (state.SuccessState == true)
                     {
-                        ExecuteDone(_this.StateIndex);
+                        ExecuteDone(state.StateIndex);
                         Debug.Log("ExecuteDone");
                     }
                     else 
                     {
                         Debug.Log("ClickState: Run Precondition");
-                        _this.Precondition.RunAction(gameObject, TextBox);
+                        state.Precondition.RunAction(gameObject, TextBox);
                     }
                 }
             }
