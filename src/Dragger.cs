@@ -294,9 +294,9 @@ public class Dragger : MonoBehaviour {
 			{
 				if (Utils.BoxCollide(siHotSpots[i].gameObject, ref pos))
 				{
-					// An item with the default inventory value matches any scene hotspot.
+					// An item set to NONE matches any scene hotspot.
 					// Otherwise the hotspot must accept this inventory item.
-					if ((Inventory == default(Inventory_Items_t)) || siHotSpots[i].HitTestWantsInventory(Inventory))
+					if ((Inventory == Inventory_Items_t.NONE) || siHotSpots[i].HitTestWantsInventory(Inventory))
 					{
 						return siHotSpots[i].gameObject;
 					}

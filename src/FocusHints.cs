@@ -30,8 +30,8 @@ public class FocusHints : MonoBehaviour
 		Hint[] hints=GetComponentsInChildren<Hint>();
 		foreach (Scene_Items_t item in HintItemOrder)
 		{
-			// An item value of 0 is treated as an empty slot and skipped.
-			if (item!=0)
+			// An item of NONE is treated as an empty slot and skipped.
+			if (item!=Scene_Items_t.NONE)
 			{
 				foreach (Hint hint in hints)
 				{

@@ -146,8 +146,8 @@ public class Hint : MonoBehaviour
 	public		void		ShowHintText()
 	{
 		Debug.Log("Show Hint Text " + gameObject.name);
-		// Any GlobalString other than 0 skips showing the text.
-		if (GlobalString != 0)
+		// Any GlobalString other than NONE skips showing the text.
+		if (GlobalString != GlobalStrings_t.NONE)
 			return;
 		ChapterData.instance.ShowString(null, SceneItem, StringAction, Inventory_Items_t.NONE);
 	}

@@ -72,8 +72,8 @@ public class Level : MonoBehaviour
             TurnOnHints();
 
         // The key uses the object's string form, which includes its type name, not just
-        // itsLevel.name. A LevelStartText of 0 turns the opening text off.
-        if (GameSave.GetChapterInt("" + itsLevel + "_firstlaunch" ,0) == 0 && LevelStartText != 0)
+        // itsLevel.name. A LevelStartText of NONE turns the opening text off.
+        if (GameSave.GetChapterInt("" + itsLevel + "_firstlaunch" ,0) == 0 && LevelStartText != Scene_Items_t.NONE)
         {
             ChapterData.instance.ShowString(null, LevelStartText, clickStringAction,Inventory_Items_t.NONE);
             GameSave.SetChapterInt("" + itsLevel + "_firstlaunch" ,1);
