@@ -35,8 +35,7 @@ public class AnimateToHOInventory : AnimateFromTo
 		
 		Debug.Log("AnimateToInventory" + m_from + " To " + m_to);
 		
-		GameObject g = fadeObj;
-		if(bFadeOutObj && (g != null && g.renderer != null))
+		if(bFadeOutObj && (fadeObj != null && fadeObj.renderer != null))
 		{
 			m_itemToInventoryFader = new FadeOut(fadeObj, delay, true, false, null, -1 );
 		}

@@ -316,7 +316,7 @@ public class ChapterData : MonoBehaviour {
 		if (NegativeStrings.Count == 0) {
 			return;
 		}
-		DialogBox.ShowText(theBox, (string)NegativeStrings[NegativeStringIdx]);
+		DialogBox.ShowText(theBox, NegativeStrings[NegativeStringIdx]);
 		NegativeStringIdx++;
 		if (NegativeStringIdx >= NegativeStrings.Count) {
 			NegativeStringIdx = 0;

@@ -68,8 +68,7 @@ public class Dragger : MonoBehaviour {
 		{
 			if (m_anim != null)
 			{
-				bool bDone = m_anim.Update();
-				if (bDone)
+				if (m_anim.Update())
 				{
 					m_anim = null;
 				}
@@ -80,8 +79,7 @@ public class Dragger : MonoBehaviour {
 		// until it lands, so the item cannot be grabbed in mid-flight.
 		if (m_fallbackAnim != null)
 		{
-			bool bDone = m_fallbackAnim.Animate();
-			if (bDone)
+			if (m_fallbackAnim.Animate())
 			{
 				m_fallbackAnim = null;
 				SaveDragger();
@@ -91,8 +89,7 @@ public class Dragger : MonoBehaviour {
 		
 		// Polling touch state every frame releases the drag even when no release event arrives.
 		// MouseUp does nothing unless a drag is active.
-		bool bTouch = Utils.IsTouching();
-		if (bTouch == false)
+		if (Utils.IsTouching() == false)
 		{
 			MouseUp();	//in case our hacky tween stuff doesn't get the mouse up event (when we move the collider)
 		}
@@ -159,8 +156,7 @@ public class Dragger : MonoBehaviour {
 			MouseUp();
 		}
 		else {
-			bool bTouch = Utils.IsTouching();
-			if (bTouch == false)
+			if (Utils.IsTouching() == false)
 			{
 				MouseUp();	//in case our hacky tween stuff doesn't get the mouse up event (when we move the collider)
 			}

@@ -64,8 +64,7 @@ internal class GameSave : MonoBehaviour
     {
         get
         {
-            int val = PlayerPrefs.GetInt("GamePlayMode", 0);
-            return (GameMode) val;
+            return (GameMode) PlayerPrefs.GetInt("GamePlayMode", 0);
         }
         set
         {
@@ -223,8 +222,7 @@ internal class GameSave : MonoBehaviour
 
     public string GetCurrentChapter()
     {
-        string chapterName = PlayerPrefs.GetString(PlayerKey + "CurrentChapter", string.Empty);
-        return chapterName;
+        return PlayerPrefs.GetString(PlayerKey + "CurrentChapter", string.Empty);
     }
 
     public void AddPlayer(string playerName, bool makeCurrentPlayer)

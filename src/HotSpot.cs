@@ -136,9 +136,8 @@ public class HotSpot : MonoBehaviour, IUIObject
 					colliderSize = GetComponent<BoxCollider>().size;
 				}
 				
-				Vector3 temp = new Vector3(0, 0, 0);
 				// Throws without a BoxCollider; only the saving step is guarded.
-				GetComponent<BoxCollider>().size = temp;
+				GetComponent<BoxCollider>().size = new Vector3(0, 0, 0);
 				
 				m_bEnabled = false;
 			}

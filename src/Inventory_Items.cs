@@ -111,9 +111,7 @@ public class AnimateToInventory : AnimateFromTo
 		// applied the offset to its own start.
 		from.x           -= xOffset;
 		
-		GameObject removeObj = fadeObj;
-		
-		if ( bFadeOutObj && removeObj != null && removeObj.renderer != null )
+		if ( bFadeOutObj && fadeObj != null && fadeObj.renderer != null )
 		{
 			m_itemToInventoryFader = new FadeOut( fadeObj, delay, true, false, null, -1 );	
 		}

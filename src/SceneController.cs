@@ -279,8 +279,7 @@ public class SceneController : MonoBehaviour {
 	public IEnumerator SceneController_FadeInCompletionRoutine(){
 		
 		if( levelToLoad != currentLevel ){
-			GameObject currentLevelName = GetCurrentLevel();
-			Destroy(currentLevelName);
+			Destroy(GetCurrentLevel());
 			
 			instance.LoadingImage(levelToLoad);
 			// Wait out the loading picture's zoom-in before loading the new level.
