@@ -701,10 +701,10 @@ public class InventoryController : MonoBehaviour {
 		Rect afterBox = Utils.GetGameObjectBox(baseItem.gameObject);
 		Vector3 invScale = go.transform.localScale;
 		// temp scaleit into the inventory size
-		float scalex = afterBox.height / m_InvItemBox.height;		// m_InvItemBox.height is the inventory swatch area
-		float scaley = afterBox.width / m_InvItemBox.width;
-		invScale.x = scaley;
-		invScale.y = scalex;
+		float heightRatio = afterBox.height / m_InvItemBox.height;		// m_InvItemBox.height is the inventory swatch area
+		float widthRatio = afterBox.width / m_InvItemBox.width;
+		invScale.x = widthRatio;
+		invScale.y = heightRatio;
 		go.transform.localScale = invScale;
 	    } else if( baseItem.scaled ) {
 		// take a copy and put it back inthe game with scaling
