@@ -259,11 +259,11 @@ public class SceneController : MonoBehaviour {
 	/// Only starts the fade; the level swap happens in SceneController_FadeInCompletion once the
 	/// fader covers the screen.
 	/// </summary>
-	public void GoToLevel( String levelNum ){
-		if( levelNum != currentLevel ){
+	public void GoToLevel( String levelName ){
+		if( levelName != currentLevel ){
 			m_bFadeComplete = false;
 			
-			levelToLoad = levelNum;
+			levelToLoad = levelName;
 			GetComponent<ShowHide>().Show(true, true);
 		}
 		
@@ -279,8 +279,7 @@ public class SceneController : MonoBehaviour {
 	public IEnumerator SceneController_FadeInCompletionRoutine(){
 		
 		if( levelToLoad != currentLevel ){
-			GameObject currentLevelName = GetCurrentLevel();
-			Destroy(currentLevelName);
+			Destroy(GetCurrentLevel());
 			
 			instance.LoadingImage(levelToLoad);
 			// Wait out the loading picture's zoom-in before loading the new level.
