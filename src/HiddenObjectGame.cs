@@ -319,12 +319,12 @@ public class HiddenObjectGame : MonoBehaviour {
 			}
 		}
 
-		List<string> go = new List<string>();
+		List<string> names = new List<string>();
 		foreach(HiddenObjectItem obj in required)
 		{
-			go.Add(obj.name);
+			names.Add(obj.name);
 		}
-		GameSave.instance.SetChapterStringList(SceneController.instance.GetCurrentLevelName()+"_list", go);
+		GameSave.instance.SetChapterStringList(SceneController.instance.GetCurrentLevelName()+"_list", names);
 		
 		GameSave.SetChapterInt(objGUID+"_objcontrol", randomLevelNum);
 
@@ -339,18 +339,18 @@ public class HiddenObjectGame : MonoBehaviour {
 	 	GameSave.GetChapterInt(objGUID+"_objcontrol", 0);
 		
 		
-		List<string> go = GameSave.instance.GetChapterStringList(SceneController.instance.GetCurrentLevelName()+"_list");
+		List<string> names = GameSave.instance.GetChapterStringList(SceneController.instance.GetCurrentLevelName()+"_list");
 		Debug.Log (SceneController.instance.GetCurrentLevelName());
-		string test = string.Empty;
-		foreach(string string_item in go)
+		string savedList = string.Empty;
+		foreach(string string_item in names)
 		{
-			test += string_item + ",";
+			savedList += string_item + ",";
 		}
 		
-		Debug.Log (test);
+		Debug.Log (savedList);
 
 		List<HiddenObjectItem> required = new List<HiddenObjectItem>();
-		foreach(string name in go)
+		foreach(string name in names)
 		{
 			HiddenObjectItem item = GetHiddenItem(name);
 			if(item != null)
@@ -368,7 +368,7 @@ public class HiddenObjectGame : MonoBehaviour {
 		{
 			// Items not in the saved list keep their existing relative order after the chosen
 			// ones.
-			if(!go.Contains(item.name))
+			if(!names.Contains(item.name))
 			{
 				required.Add(item);
 			}
@@ -585,15 +585,15 @@ public class HiddenObjectGame : MonoBehaviour {
 			for(int i = 0; i < 2; ++i)
 			{
 				InventoryController.instance.BackgroundMeshes[i].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[0];
-				InventoryController.instance.ResultsMeshes[i].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[0+i];
+				InventoryController.instance.ResultsMeshes[i].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[i];
 			}
 		}
 		else if (Player1Score > Player2Score) 
 		{
 			InventoryController.instance.BackgroundMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[1];
-			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[3+1];
+			InventoryController.instance.ResultsMeshes[0].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[4];
 			InventoryController.instance.BackgroundMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Backgrounds[0];
-			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[2+1];
+			InventoryController.instance.ResultsMeshes[1].renderer.sharedMaterial.mainTexture = InventoryController.instance.Results[3];
 		}
 		else
 		{
@@ -615,13 +615,12 @@ public class HiddenObjectGame : MonoBehaviour {
 		GameObject particle = (GameObject)Instantiate (InventoryController.instance.inventoryParticle);
 		particle.transform.parent = transform;
 		
-		BoxCollider c = obj.gameObject.GetComponent<BoxCollider>();
-		Vector3 oldSize = c.transform.position;
+		Vector3 particlePos = obj.gameObject.GetComponent<BoxCollider>().transform.position;
 		
 		// Both the animation start and the particle spawn take the z of the drag object, so they
 		// draw in the same depth layer.
-		scenePos.z = obj.dragObj.transform.position.z;	// scnPos is used by animate to text for FROM so we wanna pull the z value from above
-		oldSize.z = scenePos.z;
+		scenePos.z = obj.dragObj.transform.position.z;	// scenePos is used by animate to text for FROM so we wanna pull the z value from above
+		particlePos.z = scenePos.z;
 		
 		
 		AnimateToHOInventory inventoryAnim = new AnimateToHOInventory(
@@ -632,7 +631,7 @@ public class HiddenObjectGame : MonoBehaviour {
 			particle,
 			scenePos,
 			item.TextObj.transform.position,
-			oldSize, //particle postion
+			particlePos, //particle postion
 			InventoryController.instance.InvPickDelay, 
 			InventoryController.instance.InvAnimTime, 
 			true, 
@@ -707,10 +706,10 @@ public class HiddenObjectGame : MonoBehaviour {
 			Debug.Log ("The number remaining is now " + NumberRemaining);
 			GameSave.SetChapterInt(SceneController.instance.GetCurrentLevelName()+"_Remaining", NumberRemaining);
 			
-			GameObject buttonC = GameObject.Find("MAP_BUTTON_" + SceneController.instance.GetCurrentLevelName());
+			GameObject mapButton = GameObject.Find("MAP_BUTTON_" + SceneController.instance.GetCurrentLevelName());
 			if(SceneController.instance.MapBar != null)
 			{
-				buttonC.GetComponent<HO_MapButton>().UpdateItemCount();
+				mapButton.GetComponent<HO_MapButton>().UpdateItemCount();
 			}
 		}
 	}

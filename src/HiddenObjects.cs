@@ -43,11 +43,9 @@ public class HiddenObjects : HotSpot
 	{
 		if(dragObj == null)
 		{
-			string name = gameObject.name;
-			
 			// Falls back to a scene object named after this one with "_U" appended as the thing
 			// that flies to the bar.
-			dragObj = GameObject.Find(name + "_U");
+			dragObj = GameObject.Find(gameObject.name + "_U");
 		}
 	}
 	
