@@ -1227,20 +1227,20 @@ public class L03_Lab_Puzzle : MiniGame
     private void RandomSequences()
     {
         UnityEngine.Random.seed = (int)DateTime.UtcNow.Ticks;
-        int num = UnityEngine.Random.Range(0, 10);
+        int offset = UnityEngine.Random.Range(0, 10);
         for (int i = 0; i < threeSwitch.Length; i++)
         {
-            threeSwitch[i] = (int)Mathf.Repeat(threeSwitch[i] + num, 11f);
+            threeSwitch[i] = (int)Mathf.Repeat(threeSwitch[i] + offset, 11f);
         }
 
         for (int j = 0; j < fourSwitch.Length; j++)
         {
-            fourSwitch[j] = (int)Mathf.Repeat(fourSwitch[j] + num, 11f);
+            fourSwitch[j] = (int)Mathf.Repeat(fourSwitch[j] + offset, 11f);
         }
 
         for (int k = 0; k < fiveSwitch.Length; k++)
         {
-            fiveSwitch[k] = (int)Mathf.Repeat(fiveSwitch[k] + num, 11f);
+            fiveSwitch[k] = (int)Mathf.Repeat(fiveSwitch[k] + offset, 11f);
         }
 
         Debug.Log("3 switch sequence is: " + threeSwitch[0] + " " + threeSwitch[1] + " " + threeSwitch[2]);

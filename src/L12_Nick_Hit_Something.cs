@@ -20,7 +20,7 @@ public class L12_Nick_Hit_Something : MonoBehaviour
 		holdOn = false;
 	}
 	
-	void OnTriggerEnter(Collider wallHit)
+	void OnTriggerEnter(Collider hit)
 	{
 		if (!holdOn)
 		{
@@ -28,19 +28,19 @@ public class L12_Nick_Hit_Something : MonoBehaviour
 			// next second of hits.
 			holdOn = true;
 			StartCoroutine(WaitASec( 1f));
-			if (wallHit.CompareTag("wall"))
+			if (hit.CompareTag("wall"))
 			{
 				Debug.Log("I hit a wall?");
 				puzzleController.NickHitAWall();
 			}
 					
-			if (wallHit.CompareTag("holeInTheGround"))
+			if (hit.CompareTag("holeInTheGround"))
 			{	
 				Debug.Log("I fell in a hole.");
 				puzzleController.NickFellDown();
 			}
 					
-			if (wallHit.CompareTag("scissors"))
+			if (hit.CompareTag("scissors"))
 			{
 				Debug.Log("I got me some scissors");
 				puzzleController.NickGotScissors();

@@ -164,14 +164,14 @@ public class L16_Elevator : MiniGame {
 
 					int kingPos = kingPlaces[ i ];
 					// For example, kingPos 13 gives column 3, row 2.
-					int kindXPos = ( kingPos % 5 );
+					int kingXPos = ( kingPos % 5 );
 					int kingYPos = ( int )Mathf.Floor( kingPos / 5 );
 
 					//For cross board
 					for( int j = -5; j < 5; ++j ) {
 
 						//Vertical
-						if( 0 <= ( kindXPos + j ) && ( kindXPos + j ) < 5 ) {
+						if( 0 <= ( kingXPos + j ) && ( kingXPos + j ) < 5 ) {
 							// j runs from -5 to 4. kingPos + j stays in the king's row while
 							// column + j is within 0..4.
 							buttons[ kingPos + j ].renderer.enabled = true;
@@ -183,14 +183,14 @@ public class L16_Elevator : MiniGame {
 						}
 
 						//Diagonal
-						if( 0 <= ( kindXPos + j ) && ( kindXPos + j ) < 5 &&
+						if( 0 <= ( kingXPos + j ) && ( kingXPos + j ) < 5 &&
 							0 <= ( kingYPos + j ) && ( kingYPos + j ) < 5 ) {
 							// A step of 6 moves one row and one column the same way. The step of 4
 							// below follows the other diagonal.
 							buttons[ kingPos + ( j * 5 ) + j ].renderer.enabled = true;
 						}
 
-						if( 0 <= ( kindXPos - j ) && ( kindXPos - j ) < 5 &&
+						if( 0 <= ( kingXPos - j ) && ( kingXPos - j ) < 5 &&
 							0 <= ( kingYPos + j ) && ( kingYPos + j ) < 5 ) {
 							buttons[ kingPos + ( j * 5 ) - j ].renderer.enabled = true;
 						}
@@ -294,28 +294,28 @@ public class L16_Elevator : MiniGame {
 	void CheckWin() {
 		switch( round ) {
 			case 0:
-				bool check1 = false;
+				bool anyUncovered = false;
 				for( int i = 0; i < buttons.Length; ++i ) {
 					if( !buttons[ i ].renderer.enabled ) {
-						check1 = true;
+						anyUncovered = true;
 					}
 				}
 			
-				if( !check1 ) {
+				if( !anyUncovered ) {
 					++round;
 					StartRound();
 				}
 				break;
 				
 			case 1:
-				bool check2 = false;
+				bool anyUnmatched = false;
 				for( int i = 0; i < buttons.Length; ++i ) {
 					if( buttons[ i ].collider.enabled ) {
-						check2 = true;
+						anyUnmatched = true;
 					}
 				}
 				
-				if( !check2 ) {
+				if( !anyUnmatched ) {
 					for( int i = 0; i < chessPieces.Length; ++i ) {
 						// Chess pieces are parked off the board before the lights-out round.
 						chessPieces[ i ].transform.position = Vector3.up * 2000f;
@@ -326,14 +326,14 @@ public class L16_Elevator : MiniGame {
 				break;
 			
 			case 2:
-				bool check3 = false;
+				bool anyUnlit = false;
 				for( int i = 0; i < buttons.Length; ++i ) {
 					if( !buttons[ i ].renderer.enabled ) {
-						check3 = true;
+						anyUnlit = true;
 					}
 				}
 				
-				if( !check3 ) {
+				if( !anyUnlit ) {
 					MiniGame_Win();
 			
 					//Init an action on this minigame win

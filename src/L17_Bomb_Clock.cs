@@ -41,23 +41,23 @@ public class L17_Bomb_Clock : MiniGame {
 		
 		// These flags are shared across all hands: some hand touched a numeral, some hand a roman
 		// numeral. Each hand records the first hit of each set it touches.
-		bool matches1 = false;
-		bool matches2 = false;
+		bool numeralTouched = false;
+		bool romanTouched = false;
 		
 		//What hands are colliding and find out which place they're indicating
 		for( int h = 0; h < hands.Length; h++ ) {
 			
 			handIs[ h ] = -1;
-			bool handHit1 = false;
-			bool handHit2 = false;
+			bool handOnNumeral = false;
+			bool handOnRoman = false;
 			
 			//For normal numbers
 			for( int n = 0; n < numerals.Length; n++ ) {
 				
 				if( numerals[ n ] != null) {
-					if( numerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handHit1 ) {
+					if( numerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handOnNumeral ) {
 						handIs[ h ] = n;
-						matches1 = handHit1 = true;
+						numeralTouched = handOnNumeral = true;
 					}
 				}
 			}
@@ -66,16 +66,16 @@ public class L17_Bomb_Clock : MiniGame {
 			for( int n = 0; n < romanNumerals.Length; n++ ) {
 				
 				if( romanNumerals[ n ] != null) {
-					if( romanNumerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handHit2 ) {
+					if( romanNumerals[ n ].collider.bounds.Intersects( hands[ h ].collider.bounds ) && !handOnRoman ) {
 						handIs[ h ] = n;
-						matches2 = handHit2 = true;
+						romanTouched = handOnRoman = true;
 					}
 				}
 			}
 		}
 		
 		//Break if something doesn't match
-		if( !matches1 || !matches2 ) {
+		if( !numeralTouched || !romanTouched ) {
 			return;
 		}
 		
