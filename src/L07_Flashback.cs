@@ -43,9 +43,8 @@ public class L07_Flashback : MiniGame
 		{
 			
 			Vector3 tmp2 = TapA.transform.position;
-			Vector3 tmp3 = obj.transform.position;
 			
-			TapA.transform.position = tmp3;
+			TapA.transform.position = obj.transform.position;
 			obj.transform.position = tmp2;
 			
 			iTween.ScaleTo(TapA.gameObject, new Vector3(200, 180, 1), .25f);

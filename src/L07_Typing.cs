@@ -57,14 +57,13 @@ public class L07_Typing : MiniGame
 		tries = tryCount;
 		
 		// Chooses among the first three passwords only, so passwords must hold at least three.
-		int dude = Random.Range(0, 3);
-		string fin = passwords[dude];
+		string password = passwords[Random.Range(0, 3)];
 		
-		passwordLetters = new string[fin.Length];
+		passwordLetters = new string[password.Length];
 		
-		for(int i = 0; i < fin.Length; i++)
+		for(int i = 0; i < password.Length; i++)
 		{
-			passwordLetters[i] = fin[i].ToString();
+			passwordLetters[i] = password[i].ToString();
 		}
 		
 		displayLetters = new string[passwordLetters.Length];
@@ -80,9 +79,7 @@ public class L07_Typing : MiniGame
 	
 	public void GetLetter()
 	{
-		string currentText = string.Empty;
-		
-		currentText = theTypeWriter.CurrentString;
+		string currentText = theTypeWriter.CurrentString;
 	
 		CheckLetters(currentText);
 		

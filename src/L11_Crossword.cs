@@ -44,8 +44,7 @@ public class L11_Crossword : MiniGame
 	{
 		//This is just to simplify it a bit.
 		//Grab a string from the typewriter to figure out what happens next.
-		string letter = string.Empty;
-		letter = theTypeWriter.CurrentString;
+		string letter = theTypeWriter.CurrentString;
 		Debug.Log(letter);
 		AssignLetter(letter);//Takes the string and runs it through the algorithm to figure out what happens.
 	}

@@ -147,10 +147,8 @@ public class LockPicker : HotSpot
 		// This is based of ranges so it auto-snaps to one of the springs		
 		for (int i = 0; i < Springs.Length; ++i)
 		{
-			int j = i;
-			int j2 = i + 1;
 			// Spring i owns the range from XRanges[i] up to but not including XRanges[i+1].
-			if (middlePosPick >= XRanges[j] && middlePosPick < XRanges[j2])
+			if (middlePosPick >= XRanges[i] && middlePosPick < XRanges[i + 1])
 			{
 				pos.x = Springs[i].transform.position.x - widthPick/2;
 				selectedSpring = i;
