@@ -28,9 +28,10 @@ public class DialogBox : MonoBehaviour
         }
 
         GetComponentInChildren<SpriteText>().Text = s;
-        if (!GetComponent<ShowHide>().Visible)
+        var showHide = GetComponent<ShowHide>();
+        if (!showHide.Visible)
         {
-            GetComponent<ShowHide>().Show(true);
+            showHide.Show(true);
         }
         // Each call restarts the timer, so the box hides ShowSeconds after the latest text.
         m_bShowing = true;
